@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class UiAniColorChanger : MonoBehaviour {
+
+}

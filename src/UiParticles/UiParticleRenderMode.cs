@@ -1,0 +1,16 @@
+using System;
+using UnityEditor;
+using UnityEngine;
+using UnityObject = UnityEngine.Object;
+
+namespace UiParticles
+{
+	public enum UiParticleRenderMode
+	{
+		/// <summary>
+		/// Unity stores enum fields as integers, so append new modes after existing ones.
+		/// </summary>
+		Billboard,
+		StreachedBillboard
+	}
+}
