@@ -92,6 +92,6 @@ public class UiCostumeLi : MonoBehaviour
         }
         
         userCosS.isEquiped = true;
-        UiLobby.ins.character.ApplyCostume(cInfo, userCosS);
+        UiLobby.ins.character.ApplyCostume(cInfo, userCosS, false);
     }
 }

@@ -1,0 +1,7 @@
+// Only makes `using ExoticUnityLib;` resolve: nothing in src/ is taken from this namespace.
+namespace ExoticUnityLib
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

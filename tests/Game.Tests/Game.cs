@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the game as the start does, in a fresh world and save folder.</summary>
+public static class Game
+{
+    public static string NewSave()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Starts the game as a new process would: the game's statics as they start.</summary>
+    public static void Boot(string save)
+    {
+        Loading.opr = null;
+        Loading.isIntroLoaded = false;
+        Loading.isFirstLoadingSceneLoaded = false;
+        Loading.targetScene = null;
+        Loading.resolutionFactor = 1f;
+        Program.Boot(save, 0);
+    }
+
+    public static void Wait(float seconds) { Host.Run(seconds); }
+
+    public static string Show() { return Program.Show(); }
+
+    public static void Click(string path)
+    {
+        var output = new StringWriter();
+        Program.Click(path, output);
+        Assert.Equal("", output.ToString());
+    }
+
+    /// <summary>Quits as the player does, so the game saves on its way out.</summary>
+    public static void Quit() { Program.Command("quit", TextWriter.Null); }
+}
