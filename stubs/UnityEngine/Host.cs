@@ -80,9 +80,12 @@ namespace UnityEngine
 
         static void Wake(Component c)
         {
-            if (!c || c.awoken || !c.gameObject.activeInHierarchy) return;
-            c.awoken = true;
-            Messages.Send(c, "Awake");
+            if (!c || !c.gameObject.activeInHierarchy) return;
+            if (!c.awoken)
+            {
+                c.awoken = true;
+                Messages.Send(c, "Awake");
+            }
             if (c && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) Enable(c);
         }
 
@@ -119,12 +122,7 @@ namespace UnityEngine
             {
                 if (building > 0) { pendingAwake.AddRange(all.SelectMany(g => g.components)); return; }
                 foreach (var g in all)
-                    foreach (var c in g.components.ToArray())
-                    {
-                        if (!c || !g.activeInHierarchy) continue;
-                        if (!c.awoken) Wake(c);
-                        else if (!(c is Behaviour b) || b.enabled) Enable(c);
-                    }
+                    foreach (var c in g.components.ToArray()) Wake(c);
             }
             else
             {
