@@ -1,13 +1,13 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Types a text one character at a time. A tap on it runs the onClick given to StartIt.
+/// Types a text one character at a time, then runs the onEnd given to StartIt once the text is
+/// typed and read, unless Stop or another StartIt comes first.
 /// </summary>
-public class UiTypeWriterText : MonoBehaviour, IPointerClickHandler
+public class UiTypeWriterText : MonoBehaviour
 {
     [SerializeField]
     Text txt;
@@ -29,7 +29,7 @@ public class UiTypeWriterText : MonoBehaviour, IPointerClickHandler
 
     string str;
     float readStartT;
-    Action onClick;
+    Action onEnd;
     Coroutine co;
 
     /// <summary>
@@ -42,16 +42,16 @@ public class UiTypeWriterText : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// Returns the seconds until the text is both typed and read.
+    /// Returns the seconds until the text is both typed and read, when onEnd runs.
     /// </summary>
-    public float StartIt(string _str, float startDelay, float charDelay, Action _onClick)
+    public float StartIt(string _str, float startDelay, float charDelay, Action _onEnd)
     {
         if (txt == null)
         {
             txt = GetComponent<Text>();
         }
         str = _str;
-        onClick = _onClick;
+        onEnd = _onEnd;
         timeToRead = readT + readTPerChar * str.Length;
         readStartT = Time.time + startDelay;
 
@@ -61,9 +61,9 @@ public class UiTypeWriterText : MonoBehaviour, IPointerClickHandler
         }
         txt.text = string.Empty;
         isIng = true;
-        co = StartCoroutine(IEnum_type(startDelay, charDelay));
-
-        return startDelay + Mathf.Max(charDelay * str.Length, timeToRead);
+        var leftT = startDelay + Mathf.Max(charDelay * str.Length, timeToRead);
+        co = StartCoroutine(IEnum_type(startDelay, charDelay, leftT));
+        return leftT;
     }
 
     /// <summary>
@@ -83,8 +83,9 @@ public class UiTypeWriterText : MonoBehaviour, IPointerClickHandler
         }
     }
 
-    IEnumerator IEnum_type(float startDelay, float charDelay)
+    IEnumerator IEnum_type(float startDelay, float charDelay, float leftT)
     {
+        var endT = Time.time + leftT;
         if (startDelay > 0f)
         {
             yield return new WaitForSeconds(startDelay);
@@ -103,14 +104,11 @@ public class UiTypeWriterText : MonoBehaviour, IPointerClickHandler
             t += Time.deltaTime;
         }
         isIng = false;
+        yield return new WaitForSeconds(endT - Time.time);
         co = null;
-    }
-
-    public void OnPointerClick(PointerEventData eventData)
-    {
-        if (onClick != null)
+        if (onEnd != null)
         {
-            onClick();
+            onEnd();
         }
     }
 }
