@@ -32,7 +32,7 @@ public class StartTests
         Game.Wait(0.5f);
         Assert.Equal(Loading.Load, Host.activeScene);
         var tip = GameObject.Find("txt_tip").GetComponent<UnityEngine.UI.Text>().text;
-        Assert.Contains(Loading.tips, t => t.en == tip);
+        Assert.Contains(Loading.tips, t => JLang.ToStr(t) == tip);
         Assert.True(UnityEngine.Advertisements.Advertisement.Banner.isShowing);
         Game.Wait(4);
         Assert.Equal(Loading.Load, Host.activeScene);
