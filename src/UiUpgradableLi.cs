@@ -76,12 +76,14 @@ public class UiUpgradableLi : MonoBehaviour
         // The coin check is repeated here since the button state can be out of date.
         if (User.ins.s.coin >= price)
         {
+            // Paid first: the rebuild below can re-Init this row (a costume bonus on the stat), which
+            // sets price to the next level's.
+            User.ins.s.coin -= price;
             stat.l++;
 
             // The character is rebuilt before Init so the row shows the new stat value and price.
             LobbyManager.ins.lCharacter.Init(User.ins.s.characterS);
 
-            User.ins.s.coin -= price;
             LobbyManager.ins.OnCoinChanged();
 
             Init(stat);

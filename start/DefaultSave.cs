@@ -46,8 +46,9 @@ public static class DefaultSave
         foreach (var set in Costume.infos)
             foreach (var info in set.costumes)
             {
+                // Every piece is listed in use; level 0 means not owned yet (the gamble's progress raises it).
                 bool basic = set.id == 0;
-                c.costumeSs.Add(new Costume.S { setId = set.id, type = info.type, l = basic ? 1 : 0, use = basic, isEquiped = basic });
+                c.costumeSs.Add(new Costume.S { setId = set.id, type = info.type, l = basic ? 1 : 0, use = true, isEquiped = basic });
             }
         foreach (var id in Skill.S.GetIds()) c.skillSs.Add(new Skill.S { id = id, l = 0, use = true });
 
@@ -60,8 +61,8 @@ public static class DefaultSave
             records = new List<User.Record>(),
             quests = new List<User.Quest>
             {
-                new User.Quest(User.Record.Id.MaxDist, 500, User.Quest.RewardType.Coin, 300),
                 new User.Quest(User.Record.Id.Rate, 1, User.Quest.RewardType.Cube, 1),
+                new User.Quest(User.Record.Id.MaxDist, 500, User.Quest.RewardType.Coin, 300),
                 new User.Quest(User.Record.Id.MaxCombo, 30, User.Quest.RewardType.Coin, 500),
                 new User.Quest(User.Record.Id.TotalDmg, 10000, User.Quest.RewardType.Cube, 2),
             },

@@ -286,7 +286,8 @@ namespace UnityEngine
         public static void Send(Component c, string name)
         {
             var m = Lifecycle(c.GetType(), name);
-            if (m != null) Call(c, m, null);
+            // A Start that returns IEnumerator runs as a coroutine, as in Unity.
+            if (m != null && Call(c, m, null) is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
         }
 
         public static object Call(object target, MethodInfo m, object[] args)

@@ -26,6 +26,19 @@ public static class Game
         Program.Boot(save, 0);
     }
 
+    /// <summary>A later run just as it reaches the lobby; a first run (the intro) saves edit's changes first.</summary>
+    public static string Lobby(Action<User.S> edit = null)
+    {
+        var save = NewSave();
+        Boot(save);
+        Wait(1);
+        edit?.Invoke(User.ins.s);
+        GPSManager.ins.Save();
+        Boot(save);
+        while (Host.activeScene != Loading.Lobby) Host.Frame();
+        return save;
+    }
+
     public static void Wait(float seconds) { Host.Run(seconds); }
 
     public static string Show() { return Program.Show(); }
