@@ -129,14 +129,6 @@ namespace UnityEngine
         /// <summary>The Rigidbody on this object or the nearest parent, or null.</summary>
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
-        public Bounds bounds
-        {
-            get
-            {
-                var s = Shape();
-                return s.box ? new Bounds(s.center, s.half * 2f) : new Bounds(s.center, Vector3.one * (s.radius * 2f));
-            }
-        }
 
         /// <summary>A plain Collider counts as a sphere of radius 0.5.</summary>
         internal virtual WorldShape Shape() { return Physics.SphereShape(transform, Vector3.zero, 0.5f); }
