@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems
         public int pointerId { get; set; }
         public InputButton button { get; set; }
         public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; } = 1;
     }
 
     public interface IEventSystemHandler { }

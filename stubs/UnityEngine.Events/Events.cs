@@ -69,7 +69,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, bool arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 4, boolArg = arg }); }
         public void AddPersistentListener(Object target, string methodName, Object arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 5, objectArg = arg }); }
         void AddPersistent(PersistentCall c) { (m_PersistentCalls ??= new List<PersistentCall>()).Add(c); }
-        public int GetPersistentEventCount() { return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count; }
 
         protected void InvokePersistent(Type dynamicType, object dynamicArg)
         {

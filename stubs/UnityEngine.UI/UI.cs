@@ -82,7 +82,6 @@ namespace UnityEngine.UI
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public float value { get { return m_Value; } set { Set(value); } }
 
@@ -103,7 +102,6 @@ namespace UnityEngine.UI
         [SerializeField] int m_CharacterLimit;
         [SerializeField] ContentType m_ContentType;
 
-        public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
         public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
         public string text
         {

@@ -38,7 +38,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
 
         /// <summary>The state last asked for on layer 0 by Play or CrossFade (null before any).</summary>
-        public string currentState { get { return GetCurrentState(0); } }
         public string GetCurrentState(int layer) { return states.TryGetValue(layer, out var s) ? s : null; }
 
         public static int StringToHash(string name) { return StableHash.Of(name); }
@@ -167,10 +166,8 @@ namespace UnityEngine
         [NonSerialized] internal Renderer owner; // the renderer whose own copy this is
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
-        public bool HasProperty(string name) { return props.ContainsKey(name); }
 
         public void SetColor(string name, Color value) { props[name] = value; }
         public void SetColor(int nameID, Color value) { SetColor(Shader.NameOf(nameID), value); }
@@ -202,7 +199,6 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 
         /// <summary>This renderer's own copy of its material, made on first use as Unity does
         /// (a blank material when it has none).</summary>
@@ -264,7 +260,6 @@ namespace UnityEngine
     {
         [field: SerializeField] public float fieldOfView { get; set; } = 60f;
         [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
-        [field: SerializeField] public float farClipPlane { get; set; } = 1000f;
 
         /// <summary>The first enabled camera tagged MainCamera, else the first enabled camera, else null.</summary>
         public static Camera main
@@ -348,13 +343,12 @@ namespace UnityEngine
     // ---------------- Android bridge ----------------
 
     /// <summary>Java objects exist only on an Android device: every call fails here.</summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public T Call<T>(string methodName, params object[] args) { throw Unavailable(methodName); }
         public T GetStatic<T>(string fieldName) { throw Unavailable(fieldName); }
-        public void Dispose() { }
         protected Exception Unavailable(string member)
         {
             return new NotSupportedException("AndroidJavaObject " + className + "." + member + ": there is no Java VM outside Android");

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -58,13 +57,11 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
     }
@@ -125,16 +122,14 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    /// <summary>Input as the host feeds it: one pointer (mouse button 0 and one touch) and keys for one frame.</summary>
+    /// <summary>Input as the host feeds it: one pointer (mouse button 0 and one touch) and keys for one frame; no keyboard axes.</summary>
     public static class Input
     {
         static bool pointerDown, wasDown, downNow, upNow;
         static Vector2 pointer, lastPointer, delta;
         static readonly HashSet<KeyCode> keysFed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static Vector3 mousePosition { get { return pointer; } }
         public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
         public static bool GetMouseButton(int button) { return button == 0 && pointerDown; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
@@ -144,7 +139,7 @@ namespace UnityEngine
         {
             if (axisName == "Mouse X") return delta.x * 0.1f;
             if (axisName == "Mouse Y") return delta.y * 0.1f;
-            return axes.TryGetValue(axisName, out var v) ? v : 0f;
+            return 0f;
         }
         public static Touch[] touches
         {
@@ -159,7 +154,6 @@ namespace UnityEngine
         // what the host feeds
         public static void SetPointer(Vector2 position, bool down) { pointer = position; pointerDown = down; }
         public static void PressKey(KeyCode key) { keysFed.Add(key); }
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         internal static void BeginFrame()
         {
@@ -179,7 +173,6 @@ namespace UnityEngine
             pointer = lastPointer = delta = Vector2.zero;
             keysFed.Clear();
             keysDown.Clear();
-            axes.Clear();
         }
     }
 
