@@ -5,8 +5,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>2_lobby: the preview character, the coin and consumables bar, the tabs over the upgrade,
-    /// costume and shop panels, the quest balloon, the quit dialog and the ad-free layout.</summary>
+    /// <summary>2_lobby: the preview character, the coin and consumables bar, the random box, the tabs over
+    /// the upgrade, costume and shop panels, the quest balloon, the quit dialog, the ad-free layout, the
+    /// gamble cards and Jui's popups.</summary>
     static void BuildLobby()
     {
         var lobby = new GameObject("LobbyManager").AddComponent<LobbyManager>();
@@ -39,6 +40,8 @@ public static partial class Scenes
         Label("txt", adBg.transform, "AD");
         Node("UiAdManager", canvas).AddComponent<UiAdManager>().Set("camTr", cam.transform).Set("camOffsestY", -0.3f).Set("go_adBgImg", adBg)
             .Set("offsets", new[] { new UiAdManager.Offset { rt = panels, controlOffsetMin = true, offsetMin = 0f } });
+        Gamble(canvas);
+        BuildJui(canvas);
     }
 
     /// <summary>The version, the coins with their burst, the consumables, and the start, ranking and
@@ -78,16 +81,6 @@ public static partial class Scenes
         item.rt = (RectTransform)item.transform;
         item.Set("curve_force", Curve("zo")).Set("curve_scale", Curve("ooz")).Set("angVelY", 360f);
         return burst.Set("endRt", target).Set("ins_item", item);
-    }
-
-    /// <summary>The random box button as far as the lobby reads it (UiLobby's shop tab asks it for the
-    /// time left). The shop makes it a button (OnClick_open, OnClick_openAll) with UiGamble.</summary>
-    static UiRandomBoxBtn RandomBoxBtn(Transform canvas)
-    {
-        var box = Add<Image>("img_randomBox", canvas).gameObject.AddComponent<UiRandomBoxBtn>();
-        var t = box.transform;
-        return box.Set("ptc", Node("ptc", t).AddComponent<ParticleSystem>()).Set("txt_leftT", Label("txt_leftT", t))
-            .Set("txt_cnt", Label("txt_cnt", t)).Set("glossGo", Add<Image>("img_gloss", t).gameObject).Set("openAllBtnGo", Add<Image>("img_openAll", t).gameObject);
     }
 
     static RectTransform Panel(string name, Transform parent)
@@ -155,14 +148,6 @@ public static partial class Scenes
         return li.Set("txt_name", Label("txt_name", t)).Set("txt_effect", Label("txt_effect", t)).Set("txt_lv", Label("txt_lv", t))
             .Set("txt_lvProgress", Label("txt_lvProgress", t)).Set("img_icon", icon).Set("img_iconEquipedMark", Add<Image>("img_equipedMark", icon.transform))
             .Set("img_lvProgressBar", Add<Image>("img_lvProgressBar", t)).Set("btn_equip", equip).Set("btn_equiped", equiped);
-    }
-
-    /// <summary>The shop tab as far as UiLobby reads it: the ad box button and its label. The shop adds
-    /// its items here and wires btn_adBox (UiLobby.OnClick_adShopBox) with UiGamble.</summary>
-    static void ShopPanel(RectTransform panel, UiLobby ui)
-    {
-        var adBox = Btn("btn_adBox", panel);
-        ui.Set("btn_adBox", adBox).Set("txt_adBoxBtn", Label("txt_adBoxBtn", adBox.transform));
     }
 
     static void QuitDialog(Transform canvas)
