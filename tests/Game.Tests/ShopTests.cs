@@ -33,7 +33,7 @@ public class ShopTests
         Game.Wait(0.3f);
     }
 
-    /// <summary>Deals boxes straight through the game code until count cards are dealt.</summary>
+    /// <summary>Deals that many boxes straight through the game code and reads their cards.</summary>
     static List<(string kind, string name, string quantity, float coin)> Deal(int boxes)
     {
         var cards = new List<(string, string, string, float)>();
