@@ -623,7 +623,7 @@ public class Jui : MonoBehaviour
             if (ipField.text.Length < _minChar)
             {
                 ins.ShowToast(Type.Error,
-                              JLang.Get("Please type over " + _minChar + " characters.", _minChar + "글자 이상 입력해주세요.")
+                              JLang.Get(_minChar + "글자 이상 입력해주세요.", "Please type over " + _minChar + " characters.")
                              );
             }
             else

@@ -68,6 +68,7 @@ public class JuiTests
         field.text = "A";
         Game.Click("root_popupInputField/btn_ok");
         Assert.True(Shown("cg_toast"));
+        Assert.Equal(JLang.Get("2글자 이상 입력해주세요.", "Please type over 2 characters."), Text("cg_toast/txt_toast"));
         Assert.Null(name);
         field.text = "Alexander the Great";
         Game.Click("root_popupInputField/btn_ok");
