@@ -200,9 +200,11 @@ public class LobbyTests
         User.ins.s.coin = 4321;
         Game.Click("btn_save");
         Assert.Contains("\"coin\":4321", PlayerPrefs.GetString(GPSManager.autoSave));
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "snapshots", GPSManager.autoSave + ".json")));
         Game.Click("btn_deleteSave");
         Assert.True(Host.quitRequested);
         Assert.False(PlayerPrefs.HasKey(GPSManager.autoSave));
+        Assert.False(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "snapshots", GPSManager.autoSave + ".json")));
     }
 
     [Fact]

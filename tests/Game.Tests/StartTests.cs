@@ -96,20 +96,4 @@ public class StartTests
         Assert.Equal(DefaultSave.Make().coin, User.ins.s.coin);
         Assert.Same(User.ins.s.quests[0], User.ins.curQuest);
     }
-
-    [Fact]
-    public void DeleteAutoSaveRemovesTheLocalSaveAndTheSnapshotAndQuits()
-    {
-        var save = Game.NewSave();
-        Game.Boot(save);
-        Game.Wait(1);
-        GPSManager.ins.Save();
-        GPSManager.ins.DeleteAutoSave();
-        Assert.True(Host.quitRequested);
-        Assert.False(PlayerPrefs.HasKey(GPSManager.autoSave));
-
-        Game.Boot(save);
-        Game.Wait(1);
-        Assert.Equal(DefaultSave.Make().coin, User.ins.s.coin);
-    }
 }
