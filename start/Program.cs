@@ -77,11 +77,7 @@ public static class Program
     /// <summary>Every active object with its path: names from the root, repeats numbered #N.</summary>
     static IEnumerable<(string path, GameObject go)> Walk()
     {
-        var roots = Host.Roots().Where(g => g.activeInHierarchy).ToList();
-        foreach (var (path, go) in Named(roots.Select(r => r.transform).ToList(), ""))
-        {
-            yield return (path, go);
-        }
+        return Named(Host.Roots().Select(r => r.transform).ToList(), "");
     }
 
     static IEnumerable<(string, GameObject)> Named(List<Transform> siblings, string prefix)

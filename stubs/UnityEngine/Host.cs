@@ -134,7 +134,6 @@ namespace UnityEngine
 
         static void Gather(GameObject go, List<GameObject> list)
         {
-            if (go != null && !go.activeSelf && list.Count > 0) return;
             list.Add(go);
             foreach (Transform t in go.transform) if (t.gameObject.activeSelf) Gather(t.gameObject, list);
         }
