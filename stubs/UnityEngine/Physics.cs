@@ -43,30 +43,19 @@ namespace UnityEngine
 
         /// <summary>The force takes effect at the next physics step, with the mass the body has now.</summary>
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: accel += force * (1f / m); break;
-                case ForceMode.Acceleration: accel += force; break;
-                case ForceMode.Impulse: deltaV += force * (1f / m); break;
-                case ForceMode.VelocityChange: deltaV += force; break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { Apply(force, mode, ref accel, ref deltaV); }
 
         /// <summary>Torque over a plain inertia equal to the mass.</summary>
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
-        public void AddTorque(Vector3 torque, ForceMode mode)
+        public void AddTorque(Vector3 torque, ForceMode mode) { Apply(torque, mode, ref angAccel, ref deltaAngV); }
+
+        /// <summary>Forces and impulses divide by the mass; accelerations and velocity changes don't.</summary>
+        void Apply(Vector3 v, ForceMode mode, ref Vector3 acceleration, ref Vector3 velocityChange)
         {
             float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: angAccel += torque * (1f / m); break;
-                case ForceMode.Acceleration: angAccel += torque; break;
-                case ForceMode.Impulse: deltaAngV += torque * (1f / m); break;
-                case ForceMode.VelocityChange: deltaAngV += torque; break;
-            }
+            if (mode == ForceMode.Force || mode == ForceMode.Impulse) v *= 1f / m;
+            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) acceleration += v;
+            else velocityChange += v;
         }
 
         internal bool isDynamic { get { return !isKinematic; } }
