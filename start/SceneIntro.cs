@@ -13,12 +13,11 @@ public static partial class Scenes
         var spr = new GameObject("spr_cut").AddParentedComponent<SpriteRenderer>(intro.transform);
 
         var canvas = Canvas("Canvas");
-        var next = Btn("btn_next", canvas);
-        next.onClick.AddPersistentListener(intro, nameof(IntroManager.OnClick_nextCut));
+        var next = Btn("btn_next", canvas, intro, nameof(IntroManager.OnClick_nextCut));
         var fill = Add<Image>("img_nextBtnTime", next.transform);
         var caption = Label("txt_caption", canvas);
         var typer = caption.gameObject.AddComponent<UiTypeWriterText>().Set("txt", caption);
-        Btn("btn_skip", canvas).onClick.AddPersistentListener(intro, nameof(IntroManager.OnClick_skip));
+        Btn("btn_skip", canvas, intro, nameof(IntroManager.OnClick_skip));
 
         intro.Set("sprRen", spr).Set("txt", typer).Set("img_nextBtnTime", fill).Set("cuts", new List<IntroManager.Cut>
         {

@@ -71,7 +71,7 @@ public static partial class Scenes
         Label("txt_title", ui.root_popupInputField);
         Add<InputField>("InputField", ui.root_popupInputField);
         Btn("btn_ok", ui.root_popupInputField);
-        Btn("btn_cancle", ui.root_popupInputField).onClick.AddPersistentListener(jui, "HideInputField");
+        Btn("btn_cancle", ui.root_popupInputField, jui, "HideInputField");
         return jui;
     }
 

@@ -51,21 +51,15 @@ public static partial class Scenes
         var coin = Label("txt_coin", canvas);
         coin.rectTransform.anchoredPosition = new Vector2(-350f, 880f);
         randomBox.GetComponent<RectTransform>().anchoredPosition = new Vector2(380f, 700f);
-        var start = Btn("btn_start", canvas);
+        var start = Btn("btn_start", canvas, lobby, nameof(LobbyManager.OnClick_start), "시작", "Start");
         start.interactable = false;
-        Say("txt", start.transform, "시작", "Start");
         lobby.Set("ac_bgm", Art<AudioClip>("bgm_lobby")).Set("txt_version", Label("txt_version", canvas))
             .Set("txt_coin", coin.gameObject.AddComponent<UiPunchText>().Set("txt", coin)).Set("btn_startGame", start)
             .Set("root_adBoxBtn", randomBox.transform).Set("txt_adBoxQuantity", randomBox.Get("txt_cnt"))
             .Set("uiBurst_gold", Burst("fx_gold", canvas, coin.rectTransform)).Set("uiBurst_cube", Burst("fx_cube", canvas, (RectTransform)randomBox.transform));
-        start.onClick.AddPersistentListener(lobby, nameof(LobbyManager.OnClick_start));
-        foreach (var (name, method, ko, en) in new[] { ("btn_ranking", nameof(LobbyManager.OnClick_ranking), "랭킹", "Ranking"),
-            ("btn_save", nameof(LobbyManager.OnClick_save), "저장", "Save"), ("btn_deleteSave", nameof(LobbyManager.OnClick_deleteSave), "저장 삭제", "Delete save") })
-        {
-            var b = Btn(name, canvas);
-            b.onClick.AddPersistentListener(lobby, method);
-            Say("txt", b.transform, ko, en);
-        }
+        Btn("btn_ranking", canvas, lobby, nameof(LobbyManager.OnClick_ranking), "랭킹", "Ranking");
+        Btn("btn_save", canvas, lobby, nameof(LobbyManager.OnClick_save), "저장", "Save");
+        Btn("btn_deleteSave", canvas, lobby, nameof(LobbyManager.OnClick_deleteSave), "저장 삭제", "Delete save");
 
         var bar = Add<HorizontalLayoutGroup>("consumables", canvas);
         var icon = Add<Image>("icon", bar.transform);
@@ -111,8 +105,7 @@ public static partial class Scenes
         var list = Add<VerticalLayoutGroup>("root_upLi", panel).transform;
         var li = Add<RectTransform>("upLi", list).gameObject.AddComponent<UiUpgradableLi>();
         li.rt = (RectTransform)li.transform;
-        var buy = Btn("btn_upgrade", li.transform);
-        buy.onClick.AddPersistentListener(li, nameof(UiUpgradableLi.OnClick_upgrade));
+        var buy = Btn("btn_upgrade", li.transform, li, nameof(UiUpgradableLi.OnClick_upgrade));
         li.Set("img_icon", Add<Image>("img_icon", li.transform)).Set("txt_name", Label("txt_name", li.transform))
             .Set("txt_desc", Label("txt_desc", li.transform)).Set("txt_price", Label("txt_price", buy.transform)).Set("btn_upgrade", buy);
         ui.Set("root_upLi", list).Set("p_upLi", li);
@@ -140,11 +133,8 @@ public static partial class Scenes
         var li = Node(name, parent).AddComponent<UiCostumeLi>();
         var t = li.transform;
         var icon = Add<Image>("img_icon", t);
-        var equip = Btn("btn_equip", t);
-        equip.onClick.AddPersistentListener(li, nameof(UiCostumeLi.OnClick_equip));
-        Say("txt", equip.transform, "장착", "Equip");
-        var equiped = Btn("btn_equiped", t);
-        Say("txt", equiped.transform, "장착중", "Equipped");
+        var equip = Btn("btn_equip", t, li, nameof(UiCostumeLi.OnClick_equip), "장착", "Equip");
+        var equiped = Btn("btn_equiped", t, null, null, "장착중", "Equipped");
         return li.Set("txt_name", Label("txt_name", t)).Set("txt_effect", Label("txt_effect", t)).Set("txt_lv", Label("txt_lv", t))
             .Set("txt_lvProgress", Label("txt_lvProgress", t)).Set("img_icon", icon).Set("img_iconEquipedMark", Add<Image>("img_equipedMark", icon.transform))
             .Set("img_lvProgressBar", Add<Image>("img_lvProgressBar", t)).Set("btn_equip", equip).Set("btn_equiped", equiped);
@@ -155,12 +145,8 @@ public static partial class Scenes
         var quit = Node("UiQuit", canvas).AddComponent<UiQuit>();
         var root = Add<Image>("root", quit.transform).transform;
         Say("txt_msg", root, "게임을 종료하시겠습니까?", "Quit the game?");
-        foreach (var (name, method, ko, en) in new[] { ("btn_yes", nameof(UiQuit.OnClickYes), "예", "Yes"), ("btn_no", nameof(UiQuit.OnClickNo), "아니오", "No") })
-        {
-            var b = Btn(name, root);
-            b.onClick.AddPersistentListener(quit, method);
-            Say("txt", b.transform, ko, en);
-        }
+        Btn("btn_yes", root, quit, nameof(UiQuit.OnClickYes), "예", "Yes");
+        Btn("btn_no", root, quit, nameof(UiQuit.OnClickNo), "아니오", "No");
         quit.Set("rootRt", root);
     }
 

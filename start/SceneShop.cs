@@ -30,9 +30,7 @@ public static partial class Scenes
         var box = btn.gameObject.AddComponent<UiRandomBoxBtn>();
         btn.onClick.AddPersistentListener(box, nameof(UiRandomBoxBtn.OnClick_open));
         var t = box.transform;
-        var openAll = Btn("btn_openAll", t);
-        openAll.onClick.AddPersistentListener(box, nameof(UiRandomBoxBtn.OnClick_openAll));
-        Say("txt", openAll.transform, "모두 열기", "Open all");
+        var openAll = Btn("btn_openAll", t, box, nameof(UiRandomBoxBtn.OnClick_openAll), "모두 열기", "Open all");
         return box.Set("ptc", Node("ptc", t).AddComponent<ParticleSystem>()).Set("txt_leftT", Label("txt_leftT", t))
             .Set("txt_cnt", Label("txt_cnt", t)).Set("glossGo", Add<Image>("img_gloss", t).gameObject).Set("openAllBtnGo", openAll.gameObject);
     }
@@ -41,8 +39,7 @@ public static partial class Scenes
     /// its price on the buy button, which asks IAPManager to buy its SKU.</summary>
     static void ShopPanel(RectTransform panel, UiLobby ui)
     {
-        var adBox = Btn("btn_adBox", panel);
-        adBox.onClick.AddPersistentListener(ui, nameof(UiLobby.OnClick_adShopBox));
+        var adBox = Btn("btn_adBox", panel, ui, nameof(UiLobby.OnClick_adShopBox));
         ui.Set("btn_adBox", adBox).Set("txt_adBoxBtn", Label("txt_adBoxBtn", adBox.transform));
 
         var list = Add<VerticalLayoutGroup>("root_items", panel).transform;
@@ -74,13 +71,9 @@ public static partial class Scenes
 
         var gamble = Node("UiGamble", canvas).AddComponent<UiGamble>();
         var root = Add<Image>("root", gamble.transform).rectTransform;
-        var box = Btn("btn_box", root);
-        box.onClick.AddPersistentListener(gamble, nameof(UiGamble.OnClick_box));
-        Say("txt", box.transform, "상자 열기", "Open the box");
+        var box = Btn("btn_box", root, gamble, nameof(UiGamble.OnClick_box), "상자 열기", "Open the box");
         var card = GambleItem(root);
-        var close = Btn("btn_close", root);
-        close.onClick.AddPersistentListener(gamble, nameof(UiGamble.OnClick_close));
-        Say("txt", close.transform, "닫기", "Close");
+        var close = Btn("btn_close", root, gamble, nameof(UiGamble.OnClick_close), "닫기", "Close");
         gamble.uiItems = new UiGambleItem[4];
         gamble.uiItems[0] = card;
         gamble.Set("btn_box", box).Set("btn_close", close).Set("rootRt", root);
