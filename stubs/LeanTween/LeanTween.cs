@@ -13,7 +13,7 @@ public enum LeanTweenType
 
 public class LTDescr
 {
-    internal enum Kind { Value, Delayed, Move, MoveRect, MoveLocal, MoveLocalY, Scale, ScaleRect, ScaleX }
+    internal enum Kind { Value, Delayed, Move, MoveRect, MoveLocal, MoveLocalY, Scale, ScaleX }
 
     internal Kind kind;
     internal GameObject gameObject;   // null for delayedCall(float, Action)
@@ -71,7 +71,6 @@ public class LTDescr
             case Kind.MoveLocal:
             case Kind.MoveLocalY: return t.localPosition;
             case Kind.Scale:
-            case Kind.ScaleRect:
             case Kind.ScaleX: return t.localScale;
             default: return from;
         }
@@ -89,8 +88,7 @@ public class LTDescr
             case Kind.MoveRect: ((RectTransform)trans).anchoredPosition = new Vector2(v.x, v.y); break;
             case Kind.MoveLocal: CurrentTransform().localPosition = v; break;
             case Kind.MoveLocalY: { var t = CurrentTransform(); var p = t.localPosition; p.y = v.y; t.localPosition = p; break; }
-            case Kind.Scale:
-            case Kind.ScaleRect: CurrentTransform().localScale = v; break;
+            case Kind.Scale: CurrentTransform().localScale = v; break;
             case Kind.ScaleX: { var t = CurrentTransform(); var s = t.localScale; s.x = v.x; t.localScale = s; break; }
         }
     }
@@ -145,12 +143,7 @@ public static class LeanTween
         return d;
     }
 
-    public static LTDescr delayedCall(float delayTime, Action callback)
-    {
-        var d = Add(LTDescr.Kind.Delayed, null, null, Vector3.zero, delayTime);
-        d.onComplete = callback;
-        return d;
-    }
+    public static LTDescr delayedCall(float delayTime, Action callback) { return delayedCall(null, delayTime, callback); }
     public static LTDescr delayedCall(GameObject gameObject, float delayTime, Action callback)
     {
         var d = Add(LTDescr.Kind.Delayed, gameObject, null, Vector3.zero, delayTime);
@@ -163,7 +156,7 @@ public static class LeanTween
     public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time) { return Add(LTDescr.Kind.MoveLocal, gameObject, null, to, time); }
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.MoveLocalY, gameObject, null, new Vector3(0f, to, 0f), time); }
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time) { return Add(LTDescr.Kind.Scale, gameObject, null, to, time); }
-    public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time) { return Add(LTDescr.Kind.ScaleRect, rectTrans.gameObject, rectTrans, to, time); }
+    public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time) { return Add(LTDescr.Kind.Scale, rectTrans.gameObject, rectTrans, to, time); }
     public static LTDescr scaleX(GameObject gameObject, float to, float time) { return Add(LTDescr.Kind.ScaleX, gameObject, null, new Vector3(to, 0f, 0f), time); }
 
     /// <summary>Drops every tween on that object (delayed calls included) without calling onComplete.</summary>
