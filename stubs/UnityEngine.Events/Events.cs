@@ -9,36 +9,29 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A listener wired as a scene would: target object, public method name, optional fixed argument.
+    /// <summary>A listener wired as a scene would: target object, public method name, optional fixed string argument.
     /// It is a serialized field, so Instantiate copies it and points it at the clone of the target.</summary>
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string methodName;
-        public int argKind; // 0 none (or the event's own argument), 1 int, 2 float, 3 string, 4 bool, 5 Object
-        public int intArg;
-        public float floatArg;
-        public string stringArg;
-        public bool boolArg;
-        public Object objectArg;
+        public string stringArg; // null: none, or the event's own argument
 
         internal void Invoke(Type dynamicType, object dynamicArg)
         {
             if (!target || string.IsNullOrEmpty(methodName)) return;
-            object fixedArg = argKind == 1 ? intArg : argKind == 2 ? floatArg : argKind == 3 ? stringArg
-                : argKind == 4 ? (object)boolArg : argKind == 5 ? objectArg : null;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             foreach (var m in target.GetType().GetMethods(flags))
             {
                 if (m.Name != methodName || m.IsGenericMethodDefinition) continue;
                 var ps = m.GetParameters();
-                if (argKind == 0 && ps.Length == 0 && dynamicType == null) { Call(m, null); return; }
+                if (stringArg == null && ps.Length == 0 && dynamicType == null) { Call(m, null); return; }
                 if (ps.Length != 1) continue;
-                if (argKind == 0 && dynamicType != null && ps[0].ParameterType.IsAssignableFrom(dynamicType)) { Call(m, new[] { dynamicArg }); return; }
-                if (argKind != 0 && (fixedArg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(fixedArg))) { Call(m, new[] { fixedArg }); return; }
+                if (stringArg == null && dynamicType != null && ps[0].ParameterType.IsAssignableFrom(dynamicType)) { Call(m, new[] { dynamicArg }); return; }
+                if (stringArg != null && ps[0].ParameterType == typeof(string)) { Call(m, new object[] { stringArg }); return; }
             }
-            if (argKind == 0 && dynamicType != null)
+            if (stringArg == null && dynamicType != null)
             {
                 var m0 = target.GetType().GetMethod(methodName, flags, null, Type.EmptyTypes, null);
                 if (m0 != null) { Call(m0, null); return; }
@@ -63,11 +56,7 @@ namespace UnityEngine.Events
         protected abstract void ClearRuntime();
 
         public void AddPersistentListener(Object target, string methodName) { AddPersistent(new PersistentCall { target = target, methodName = methodName }); }
-        public void AddPersistentListener(Object target, string methodName, int arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 1, intArg = arg }); }
-        public void AddPersistentListener(Object target, string methodName, float arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 2, floatArg = arg }); }
-        public void AddPersistentListener(Object target, string methodName, string arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 3, stringArg = arg }); }
-        public void AddPersistentListener(Object target, string methodName, bool arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 4, boolArg = arg }); }
-        public void AddPersistentListener(Object target, string methodName, Object arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, argKind = 5, objectArg = arg }); }
+        public void AddPersistentListener(Object target, string methodName, string arg) { AddPersistent(new PersistentCall { target = target, methodName = methodName, stringArg = arg }); }
         void AddPersistent(PersistentCall c) { (m_PersistentCalls ??= new List<PersistentCall>()).Add(c); }
 
         protected void InvokePersistent(Type dynamicType, object dynamicArg)
