@@ -101,23 +101,9 @@ public static class Program
             var text = go.GetComponent<Text>();
             if (text && text.enabled) sb.AppendLine(path + ": " + text.text);
             var button = go.GetComponent<Button>();
-            if (button && button.enabled) sb.AppendLine(path + (Interactable(button) ? " [button]" : " [button off]"));
+            if (button && button.enabled) sb.AppendLine(path + (button.IsInteractable() ? " [button]" : " [button off]"));
         }
         return sb.ToString();
-    }
-
-    static bool Interactable(Button button)
-    {
-        if (!button.interactable) return false;
-        foreach (var cg in button.GetComponentsInParentAll<CanvasGroup>()) if (!cg.interactable) return false;
-        return true;
-    }
-
-    static T[] GetComponentsInParentAll<T>(this Component c)
-    {
-        var list = new List<T>();
-        for (var t = c.transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-        return list.ToArray();
     }
 
     public static GameObject Find(string path)
