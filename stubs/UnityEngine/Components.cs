@@ -119,31 +119,17 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
-        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
 
         /// <summary>A stable id per property name (kept across Host.Reset, since scripts cache them in statics).</summary>
         public static int PropertyToID(string name)
         {
-            lock (ids)
-            {
-                if (ids.TryGetValue(name, out var id)) return id;
-                id = ids.Count + 1;
-                ids[name] = id;
-                names[id] = name;
-                return id;
-            }
+            if (ids.TryGetValue(name, out var id)) return id;
+            id = ids.Count + 1;
+            ids[name] = id;
+            names[id] = name;
+            return id;
         }
-        internal static string NameOf(int id) { lock (ids) return names.TryGetValue(id, out var n) ? n : "#" + id; }
-
-        /// <summary>A placeholder shader of that name, the same object for the same name.</summary>
-        public static Shader Find(string name)
-        {
-            lock (found)
-            {
-                if (!found.TryGetValue(name, out var s)) found[name] = s = new Shader { name = name };
-                return s;
-            }
-        }
+        internal static string NameOf(int id) { return names.TryGetValue(id, out var n) ? n : "#" + id; }
     }
 
     public class Material : Object
