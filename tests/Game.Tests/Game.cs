@@ -43,6 +43,9 @@ public static class Game
 
     public static string Show() { return Program.Show(); }
 
+    /// <summary>The text of the Text at that path, as `show` would print it.</summary>
+    public static string Text(string path) { return Program.Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
     public static void Click(string path)
     {
         var output = new StringWriter();

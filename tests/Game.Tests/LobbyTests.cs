@@ -9,7 +9,6 @@ using T = Character.Stat.Type;
 public class LobbyTests
 {
     const string Rows = "root_upLi/";
-    static string Text(string path) { return Program.Find(path).GetComponent<Text>().text; }
     static Button Button(string path) { return Program.Find(path).GetComponent<Button>(); }
     static Character.Stat Stat(User.S s, T t) { return s.characterS.stats.Find(x => x.t == t); }
     static Costume.S Piece(int set, Costume.Type type) { return User.ins.s.characterS.costumeSs.Find(c => c.setId == set && c.type == type); }
@@ -35,8 +34,8 @@ public class LobbyTests
         Assert.False(Button("btn_start").interactable);
         Game.Wait(0.5f);
         Assert.True(Button("btn_start").interactable);
-        Assert.Equal("1", Text("txt_version"));
-        Assert.Equal("1K", Text("txt_coin"));
+        Assert.Equal("1", Game.Text("txt_version"));
+        Assert.Equal("1K", Game.Text("txt_coin"));
         var lines = Game.Show().Split('\n');
         Assert.Equal(5, lines.Count(l => l.Contains("/txt_quantity: 1")));
         Assert.Equal(22, lines.Count(l => l.Contains("/upLi(Clone)#") && l.Contains("/txt_name: ")));
@@ -53,8 +52,8 @@ public class LobbyTests
         Assert.Equal(2, Stat(User.ins.s, T.Hp).l);
         Assert.Equal(10f, User.ins.s.coin);
         Assert.Equal(113f, M(T.Hp));
-        Assert.Equal("Max HP 113", Text(Rows + "upLi(Clone)#0/txt_desc"));
-        Assert.Equal("10", Text("txt_coin"));
+        Assert.Equal("Max HP 113", Game.Text(Rows + "upLi(Clone)#0/txt_desc"));
+        Assert.Equal("10", Game.Text("txt_coin"));
         Assert.False(Button(Rows + "upLi(Clone)#1/btn_upgrade").interactable);
 
         Game.Click(Rows + "upLi(Clone)#1/btn_upgrade");
@@ -75,7 +74,7 @@ public class LobbyTests
         Assert.Equal(5f, M(T.SAtkCool));
         foreach (var row in new[] { "upLi(Clone)#3", "upLi(Clone)#12" })
         {
-            Assert.Equal("Max", Text(Rows + row + "/btn_upgrade/txt_price"));
+            Assert.Equal("Max", Game.Text(Rows + row + "/btn_upgrade/txt_price"));
             Assert.False(Button(Rows + row + "/btn_upgrade").interactable);
         }
     }
@@ -86,8 +85,8 @@ public class LobbyTests
         Game.Lobby(s => s.characterS.costumeSs.Find(c => c.setId == 2 && c.type == Costume.Type.Head).l = 1);
         Game.Wait(0.5f);
         const string head = "costumeLi(Clone)#2/root/pieces/head/";
-        Assert.Equal("Bear Mask", Text(head + "txt_name"));
-        Assert.Equal("???", Text("costumeLi(Clone)#2/root/pieces/body/txt_name"));
+        Assert.Equal("Bear Mask", Game.Text(head + "txt_name"));
+        Assert.Equal("???", Game.Text("costumeLi(Clone)#2/root/pieces/body/txt_name"));
         Assert.Equal(103f, M(T.Hp));
 
         Game.Click("tgl_costume");
@@ -110,14 +109,14 @@ public class LobbyTests
         Game.Wait(0.5f);
         const string effect = "costumeLi(Clone)#1/root/txt_effect";
         Assert.Equal(10f, M(T.MovingSpeed));
-        Assert.Equal("Set effect : 3 pieces need to activate", Text(effect));
+        Assert.Equal("Set effect : 3 pieces need to activate", Game.Text(effect));
 
         Piece(1, Costume.Type.Accesary).l = 1;
         LobbyManager.ins.lCharacter.Init(User.ins.s.characterS);
         UiLobby.ins.UpdateAllCostumeSetLis();
         Assert.Equal(11f, M(T.MovingSpeed), 3);
         Assert.Equal(2f, SkillLv(Skill.RangeShuriken));
-        Assert.Equal("Shurikens +2\nFast runner +10% up", Text(effect));
+        Assert.Equal("Shurikens +2\nFast runner +10% up", Game.Text(effect));
     }
 
     [Fact]
@@ -132,7 +131,7 @@ public class LobbyTests
         Game.Click("tgl_shop");
         Game.Wait(0.1f);
         Assert.Equal(new[] { 0f, 0f, 1f }, new[] { Alpha("panel_upgrade"), Alpha("panel_costume"), Alpha("panel_shop") });
-        Assert.Equal("Take", Text("txt_adBoxBtn"));
+        Assert.Equal("Take", Game.Text("txt_adBoxBtn"));
     }
 
     [Fact]
@@ -140,16 +139,16 @@ public class LobbyTests
     {
         Game.Lobby();
         Game.Wait(0.5f);
-        Assert.Equal("Great load, Please click me and rate this game.\nWe will devote 1 magic cubes as offering.", Text("txt_balloon"));
+        Assert.Equal("Great load, Please click me and rate this game.\nWe will devote 1 magic cubes as offering.", Game.Text("txt_balloon"));
         Assert.Contains("OpenURL: " + GPSManager.ins.url, Log(() => Game.Click("btn_quest")));
-        Assert.Equal("Great load, We prepared 1 magic cube as offering. Please click me.", Text("txt_balloon"));
+        Assert.Equal("Great load, We prepared 1 magic cube as offering. Please click me.", Game.Text("txt_balloon"));
 
         var cubes = User.ins.s.adBox;
         var burst = GameObject.Find("fx_cube").GetComponent<UiAboveGoldBurst>();
         Game.Click("btn_quest");
         Assert.Equal(cubes + 1, User.ins.s.adBox);
         Assert.Equal(11, burst.pool.Count);
-        Assert.StartsWith("Great load, Please run over 500 m.", Text("txt_balloon"));
+        Assert.StartsWith("Great load, Please run over 500 m.", Game.Text("txt_balloon"));
     }
 
     [Fact]
@@ -158,7 +157,7 @@ public class LobbyTests
         Game.Lobby(s => { s.quests[0].cpl = s.quests[0].rwd = true; s.records.Find(r => r.id == User.Record.Id.MaxDist).val = 600; });
         Game.Wait(0.5f);
         Assert.True(User.ins.s.quests[1].cpl);
-        Assert.Equal("Great load, We prepared 300 G as offering. Please click me.", Text("txt_balloon"));
+        Assert.Equal("Great load, We prepared 300 G as offering. Please click me.", Game.Text("txt_balloon"));
         var coin = User.ins.s.coin;
         Game.Click("btn_quest");
         Game.Click("btn_quest");
@@ -242,7 +241,7 @@ public class LobbyTests
         Game.Click("btn_start");
         Game.Wait(0.5f);
         Assert.Equal(Loading.Load, Host.activeScene);
-        Assert.Contains(Loading.tips, t => JLang.ToStr(t) == Text("txt_tip"));
+        Assert.Contains(Loading.tips, t => JLang.ToStr(t) == Game.Text("txt_tip"));
         Game.Wait(4);
         Assert.Equal(Loading.Load, Host.activeScene);
         Game.Wait(1);

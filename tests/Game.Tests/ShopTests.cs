@@ -11,7 +11,6 @@ public class ShopTests
 {
     static readonly string[] Cards = { "root/card", "card(Clone)#0", "card(Clone)#1", "card(Clone)#2" };
     static User.S S { get { return User.ins.s; } }
-    static string Text(string path) { return Program.Find(path).GetComponent<Text>().text; }
     static string Card(int i, string field) { return ((Text)UiGamble.ins.uiItems[i].Get(field)).text; }
     static float Coins(int i) { return float.Parse(Card(i, "txt_desc").Split(' ').Last()); }
     static double MinutesLeft() { return (S.nextAdBoxOpenTime - DateTime.UtcNow).TotalMinutes; }
@@ -52,21 +51,21 @@ public class ShopTests
     {
         Game.Lobby();
         Game.Wait(1.1f);
-        Assert.Equal("1", Text("btn_randomBox/txt_cnt"));
-        Assert.Equal("Free(AD)", Text("txt_leftT"));
+        Assert.Equal("1", Game.Text("btn_randomBox/txt_cnt"));
+        Assert.Equal("Free(AD)", Game.Text("txt_leftT"));
         Game.Click("btn_randomBox");
         Assert.NotNull(Program.Find("UiGamble/root/btn_box"));
         Assert.Equal(1f, S.adBox);
         OpenRevealClose();
         Assert.Null(Program.Find("UiGamble/root"));
         Assert.Equal(0f, S.adBox);
-        Assert.Equal("0", Text("btn_randomBox/txt_cnt"));
-        Assert.StartsWith("00:59:", Text("txt_leftT"));
+        Assert.Equal("0", Game.Text("btn_randomBox/txt_cnt"));
+        Assert.StartsWith("00:59:", Game.Text("txt_leftT"));
 
         Game.Lobby(s => s.adBox = 2);
         Game.Wait(1.1f);
-        Assert.Equal("3", Text("btn_randomBox/txt_cnt"));
-        Assert.Equal("", Text("txt_leftT"));
+        Assert.Equal("3", Game.Text("btn_randomBox/txt_cnt"));
+        Assert.Equal("", Game.Text("txt_leftT"));
         Game.Click("btn_randomBox");
         Assert.Equal(2f, S.adBox);
         Assert.NotNull(Program.Find("UiGamble/root/btn_box"));
@@ -85,7 +84,7 @@ public class ShopTests
         for (int i = 0; i < 4; i++)
         {
             Assert.Null(Program.Find("btn_close"));
-            Assert.Equal("?", Text(Cards[i] + "/img_cover/txt"));
+            Assert.Equal("?", Game.Text(Cards[i] + "/img_cover/txt"));
             var (coin, items) = (S.coin, S.consumables.Sum(c => c.q));
             var kind = Card(i, "txt_category");
             var piece = kind == "C" ? Piece(Card(i, "txt_name")) : default;
@@ -100,7 +99,7 @@ public class ShopTests
             {
                 Assert.NotEqual(progress, piece.s.l * 10 + piece.s.lProgress);
                 var row = "costumeLi(Clone)#" + piece.set.id + "/root/pieces/" + piece.info.type.ToString().ToLower() + "/txt_lvProgress";
-                Assert.Equal(piece.s.lProgress + "/10", Text(row));
+                Assert.Equal(piece.s.lProgress + "/10", Game.Text(row));
             }
         }
         Assert.Equal(new[] { "C", "G", "I" }, kinds.OrderBy(k => k));
@@ -116,15 +115,15 @@ public class ShopTests
         Game.Wait(0.5f);
         Game.Click("tgl_shop");
         Game.Wait(0.1f);
-        Assert.Equal("Take", Text("txt_adBoxBtn"));
+        Assert.Equal("Take", Game.Text("txt_adBoxBtn"));
         Game.Click("btn_adBox");
         Assert.NotNull(Program.Find("UiGamble/root/btn_box"));
         OpenRevealClose();
         Assert.Equal((0f, 0), (S.adBox, S.freeAdCnt));
         Assert.InRange(MinutesLeft(), 59, 60);
-        Assert.StartsWith("00:59:", Text("txt_adBoxBtn"));
+        Assert.StartsWith("00:59:", Game.Text("txt_adBoxBtn"));
         Assert.False(Program.Find("btn_adBox").GetComponent<Button>().interactable);
-        Assert.Equal("0", Text("btn_randomBox/txt_cnt"));
+        Assert.Equal("0", Game.Text("btn_randomBox/txt_cnt"));
     }
 
     [Fact]
@@ -133,10 +132,10 @@ public class ShopTests
         Game.Lobby();
         Game.Wait(0.5f);
         Game.Click("tgl_shop");
-        Assert.Equal(new[] { "$0.99", "$1.99", "$2.99" }, new[] { "item_removeAd", "item_coinX2", "item_box10" }.Select(i => Text(i + "/btn_buy/txt_price")));
+        Assert.Equal(new[] { "$0.99", "$1.99", "$2.99" }, new[] { "item_removeAd", "item_coinX2", "item_box10" }.Select(i => Game.Text(i + "/btn_buy/txt_price")));
         Game.Click("item_removeAd/btn_buy");
         Game.Wait(0.5f);
-        Assert.Equal("Purchase fail - unpaid", Text("cg_toast/txt_toast"));
+        Assert.Equal("Purchase fail - unpaid", Game.Text("cg_toast/txt_toast"));
         Assert.False(S.isAdDisabled);
         Assert.NotNull(Program.Find("img_adBg"));
         Game.Wait(1.5f);
@@ -154,14 +153,14 @@ public class ShopTests
         Assert.True(S.isAdDisabled);
         Assert.Null(Program.Find("img_adBg"));
         Assert.Equal(0f, ((RectTransform)GameObject.Find("root_panels").transform).offsetMin.y);
-        Assert.Equal("Purchased", Text("item_removeAd/btn_buy/txt_price"));
+        Assert.Equal("Purchased", Game.Text("item_removeAd/btn_buy/txt_price"));
         Assert.False(Program.Find("item_removeAd/btn_buy").GetComponent<Button>().interactable);
         Game.Click("item_coinX2/btn_buy");
         Assert.Equal(2f, S.coinMultiByIap);
         var boxes = S.adBox;
         Game.Click("item_box10/btn_buy");
         Assert.Equal(boxes + 10, S.adBox);
-        Assert.Equal("$2.99", Text("item_box10/btn_buy/txt_price"));
+        Assert.Equal("$2.99", Game.Text("item_box10/btn_buy/txt_price"));
         var saved = PlayerPrefs.GetString(GPSManager.autoSave);
         Assert.Contains("\"isAdDisabled\":true", saved);
         Assert.Contains("\"coinMultiByIap\":2.0", saved);
@@ -180,7 +179,7 @@ public class ShopTests
         Game.Lobby(s => s.isAdDisabled = true);
         Assert.False(Advertisement.isInitialized);
         Game.Wait(0.5f);
-        Assert.Equal("Free", Text("txt_leftT"));
+        Assert.Equal("Free", Game.Text("txt_leftT"));
         Game.Click("btn_randomBox");
         Assert.NotNull(Program.Find("UiGamble/root/btn_box"));
         Game.Click("btn_start");
@@ -260,7 +259,7 @@ public class ShopTests
         S.nextAdBoxOpenTime = DateTime.UtcNow.AddSeconds(-1);
         Game.Wait(1.1f);
         Assert.Equal((1f, 1), (S.adBox, S.freeAdCnt));
-        Assert.Equal("Free(AD)", Text("txt_leftT"));
+        Assert.Equal("Free(AD)", Game.Text("txt_leftT"));
         Game.Wait(3);
         Assert.Equal(1f, S.adBox);
     }
@@ -279,7 +278,7 @@ public class ShopTests
         Assert.NotNull(UnityEngine.EventSystems.EventSystem.current);
         Assert.Null(Program.Find("UiGamble/root"));
         Assert.Null(Program.Find("btn_openAll"));
-        Assert.Equal("Free(AD)", Text("txt_leftT"));
+        Assert.Equal("Free(AD)", Game.Text("txt_leftT"));
         Assert.All(UiGamble.ins.uiItems, c => Assert.False(((Image)c.Get("img_cover")).gameObject.activeSelf));
         Assert.True(S.coin > coin);
     }
