@@ -770,12 +770,15 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
 
     public void AddSkill(Skill.S skillS)
     {
-        // Each call raises the skill one level and reuses the existing instance if there is one.
+        // Each call raises the skill one level and reuses the existing instance if there is one; a new
+        // on-hit or on-melee instance is registered as TogglePlay does.
         skillS.l++;
 
         if (skillS.ins == null)
         {
             skillS.ins = Instantiate(skillS.p);
+            if (skillS.ins is SkillOnHit) skillOnHits.Add((SkillOnHit)skillS.ins);
+            if (skillS.ins is SkillOnMeleeAttack) skillOnMeleeAtks.Add((SkillOnMeleeAttack)skillS.ins);
         }
         skillS.ins.Init(this, skillS, null);
     }

@@ -25,7 +25,7 @@ public class ShotBoomerang : Shot {
         // are in use at once, so the queue never runs dry.
         for (int i = 0; i < 10; i++) {
             var afterImg = Instantiate (meshTr);
-            afterImg.gameObject.SetActive (true);
+            afterImg.gameObject.SetActive (false);
             afterImg.SetParent (tr);
             afterImgs.Enqueue (afterImg);
         }

@@ -20,7 +20,7 @@ public class SkillAura : Skill
                 // Parents the aura to the owner so it follows it.
                 tr.SetParent(_character.tr);
                 tr.localPosition = new Vector3(0, 0.02f, 0);
-                bz.Init(new DmgInfo { from = _character});                
+                bz.Init(new DmgInfo { from = _character, lv = s.l });                
                 // Started by name so StopCoroutine("IEnum_update") can end it. Calling Init again
                 // starts a second loop.
                 StartCoroutine("IEnum_update");

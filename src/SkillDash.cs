@@ -58,9 +58,10 @@ public class SkillDash : Skill
                 }
             }
 
-            // The Duration stat is passed here as the target Z, but StartUse does not use that
-            // argument.
-            StartUse(statsD[Stat.Type.Duration].c, null);
+            // Runs for the Duration stat, with no target distance.
+            isCheckPosZ = false;
+            StopCoroutine("IEnum_use");
+            StartCoroutine("IEnum_use", statsD[Stat.Type.Duration].c);
         }
     }
 
@@ -75,9 +76,11 @@ public class SkillDash : Skill
     public void StartUse(float _targetPosZ, Action _actOnEnd)
     {
         actOnEnd = _actOnEnd;
-        isCheckPosZ = false;
+        // Runs until the scroll passes the target distance.
+        targetPosZ = _targetPosZ;
+        isCheckPosZ = true;
         StopCoroutine("IEnum_use");
-        StartCoroutine("IEnum_use", statsD[Stat.Type.Duration].c);
+        StartCoroutine("IEnum_use", float.MaxValue);
     }
     /// <summary>
     /// Timing uses unscaled time, so the dash keeps running even when Time.timeScale is changed.
@@ -136,8 +139,7 @@ public class SkillDash : Skill
             GM.ins.canShowUiSkillCards = false;
             leftT -= Time.unscaledDeltaTime;
 
-            // Nothing in this class sets isCheckPosZ to true, so this early exit never fires from
-            // the code shown here.
+            // A dash from StartUse ends here, once the scroll passes its target distance.
             if (isCheckPosZ && scrollM.distZ > targetPosZ)
             {
                 break;

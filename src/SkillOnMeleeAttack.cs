@@ -48,7 +48,7 @@ public class SkillOnMeleeAttack : Skill
         {
             case PunchFire:
                 var shot = PoolManager.ins.GetShot(shotP, tr.position, tr.rotation);
-                shot.Init(d);
+                shot.Init((DmgInfo)d.Clone());
                 break;
             case HpDrain:
                 // When the main hit is skipped, _d is null, so this line needs the caller to pass

@@ -76,10 +76,11 @@ public class SkillRange : Skill
                 stats = info.stats;
                 statsD = info.statsD;
             }
-            // The DmgInfo is built once here and reused by every shot of this info; only target
-            // and sub-shot counts are rewritten per fire.
+            // The DmgInfo is built once here; each shot gets its own copy with its target and
+            // sub-shot counts.
             info.d = new DmgInfo
             {
+                lv = s.l,
                 from = character,
                 dmg = info.statsD[Stat.Type.Dmg].c,
                 speed = info.statsD[Stat.Type.ShotSpeed].c,
@@ -243,10 +244,11 @@ public class SkillRange : Skill
         // setInfo.ang is applied on top of the aim rotation as a local offset.
         fireRot *= Quaternion.Euler(shotAng);
         var shot = PoolManager.ins.GetShot(shotInfo.p_shot, firePos, fireRot);
-        shotInfo.d.to = targetActor;
-        shotInfo.d.leftSubShotCnt = shotInfo.subShotCnt;
-        shotInfo.d.subShotQuantity = shotInfo.subShotQunatity;
-        shot.Init(shotInfo.d);
+        var d = (DmgInfo)shotInfo.d.Clone();
+        d.to = targetActor;
+        d.leftSubShotCnt = shotInfo.subShotCnt;
+        d.subShotQuantity = shotInfo.subShotQunatity;
+        shot.Init(d);
         // At most one fire effect per 0.1 s, so fast multi-shot bursts don't stack effects.
         if (Time.time - lastFirePTime > 0.1f)
         {
