@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Stat = Character.Stat;
+
+/// <summary>
+/// The prefabs that 3_game spawns and pools: creatures, obstacles, boxes, fences and the coin, soul
+/// and potion pickups. Each is built once as an asset (layers as Layer.cs and the code's masks read them:
+/// 9 boxes and fences, 10 obstacles, 11 creatures, 24 pickups) and the same asset is handed out after.
+/// </summary>
+public static partial class Scenes
+{
+    static readonly Dictionary<string, Transform> combatPrefabs = new Dictionary<string, Transform>();
+
+    /// <summary>The creature types that have a prefab.</summary>
+    public static Creature.Type[] spawnedCreatures = { Creature.Type.Melee, Creature.Type.Defender, Creature.Type.Range };
+
+    public static Transform CreaturePrefab(Creature.Type type)
+    {
+        return spawnedCreatures.Contains(type) ? CombatPrefab("creature_" + type, () => BuildCreature(type)) : null;
+    }
+
+    public static Transform ObstaclePrefab() { return CombatPrefab("obstacle", () => BuildObstacle<Obstacle>("obstacle", 10, new Vector3(1.5f, 1.5f, 1.5f), 40f)); }
+    public static Transform BoxPrefab() { return CombatPrefab("box", BuildBox); }
+    public static Transform FencePrefab() { return CombatPrefab("fence", BuildFence); }
+    public static Transform CoinPrefab() { return CombatPrefab("coin", () => BuildPickup<PickupCoin>("coin", Pickup.Type.Coin).Set("endPos", new Vector3(-5f, 8f, 6f)).transform); }
+    public static Transform SoulPrefab() { return CombatPrefab("soul", BuildSoul); }
+    public static Transform PotionPrefab() { return CombatPrefab("potion", () => BuildPickup<PickupPotion>("potion", Pickup.Type.HpS).Set("fx", PooledFx("fx_heal")).transform); }
+
+    /// <summary>The cached asset of that name, built (and made an asset) on first use.</summary>
+    static Transform CombatPrefab(string name, Func<Transform> build)
+    {
+        if (!combatPrefabs.TryGetValue(name, out var p) || !p)
+        {
+            Host.Build(() => p = Host.Asset(build()));
+            combatPrefabs[name] = p;
+        }
+        return p;
+    }
+
+    /// <summary>A creature: a body that the physics pushes along the ground, the animator and skin under
+    /// "mesh", its stats (hp and speed grow with its level), its attack stats, and the hit effect.
+    /// Melee and Range hold and attack; Defender also wears a shield that soaks hits first.</summary>
+    static Transform BuildCreature(Creature.Type type)
+    {
+        var go = new GameObject("creature_" + type) { tag = "H", layer = 11 };
+        var body = go.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.drag = 10f;
+        body.constraints = RigidbodyConstraints.FreezePositionY;
+        var col = go.AddComponent<SphereCollider>();
+        col.radius = 0.6f;
+        col.center = new Vector3(0f, 1f, 0f);
+        var c = go.AddComponent<Creature>();
+        c.tr = go.transform;
+        c.type = type;
+        c.centerOffset = new Vector3(0f, 1f, 0f);
+        c.uiMarkOffset = new Vector3(0f, 2.2f, 0f);
+        c.fireRoot = c.tr;
+        var mesh = new GameObject("mesh");
+        mesh.transform.SetParent(c.tr, false);
+        mesh.AddComponent<Animator>().runtimeAnimatorController = Art<RuntimeAnimatorController>("ani_" + type);
+        var skin = new GameObject("skin").AddParentedComponent<SkinnedMeshRenderer>(mesh.transform);
+        skin.sharedMesh = Art<Mesh>("mesh_" + type);
+        c.s = new Character.S
+        {
+            l = 1, costumeSs = new List<Costume.S>(), skillSs = new List<Skill.S>(),
+            stats = new List<Stat>
+            {
+                new Stat { t = Stat.Type.Hp, i = type == Creature.Type.Range ? 15f : 25f, lvFactor = 10f },
+                new Stat { t = Stat.Type.MovingSpeed, i = 2f, lvFactor = 0.1f },
+            },
+        };
+        c.bSkills = new List<Character.BaseSkill>();
+        c.renderers = new List<Renderer> { skin };
+        c.armors = new Creature.Armor[0];
+        c.bSkillStats = new List<Skill.Stat>
+        {
+            new Skill.Stat { t = Skill.Stat.Type.Dmg, i = 8f, lvFactor = 2f },
+            new Skill.Stat { t = Skill.Stat.Type.CriChance, i = 0f },
+            new Skill.Stat { t = Skill.Stat.Type.CriRate, i = 1.5f },
+            new Skill.Stat { t = Skill.Stat.Type.CoolTime, i = 3f },
+            new Skill.Stat { t = Skill.Stat.Type.ShotSpeed, i = 15f },
+            new Skill.Stat { t = Skill.Stat.Type.ShotCnt, i = 1f },
+        };
+        // TODO: bSkill from the skills helper's Scenes.SkillPrefab (a melee chain for Melee and
+        // Defender, a shot for Range) once it is on main; until then these creatures hold and mark only.
+        c.Set("defaultState", Character.State.Hold).Set("stateOnMainEquipDestruct", Character.State.Hold)
+            .Set("smr", skin).Set("hitEffect", HitEffectOn(go, 2)).Set("ac_hitVoice", Art<AudioClip>("ac_hitVoice")).Set("ac_fly", Art<AudioClip>("ac_fly"));
+        if (type == Creature.Type.Defender)
+        {
+            // The shield on the right hand: a piece of armour of half the hp that breaks off as debris.
+            var rootR = new GameObject("equip_r").transform;
+            rootR.SetParent(mesh.transform, false);
+            rootR.localPosition = new Vector3(0.4f, 1f, 0.3f);
+            var shield = Host.Asset(new GameObject("shield"));
+            c.armors = new[] { new Creature.Armor { hpRatioFactor = 0.5f, debrisSpawnRoot = rootR, ac_destroy = Art<AudioClip>("ac_shieldBreak"), meshToDestory = shield.transform, debriss = DebrisOf(3) } };
+            c.Set("equipRootR", rootR).Set("equipR", shield.transform);
+        }
+        return c.tr;
+    }
+
+    /// <summary>A HitEffect on go with its particles and the debris it throws on hard hits and on destruction.</summary>
+    static HitEffect HitEffectOn(GameObject go, int debris)
+    {
+        var ptc = new GameObject("ptc_hit").AddParentedComponent<ParticleSystem>(go.transform);
+        return go.AddComponent<HitEffect>().Set("ptc_hit", ptc).Set("ac_hit", Art<AudioClip>("ac_hit"))
+            .Set("debriss", DebrisOf(debris)).Set("ac_debris", Art<AudioClip>("ac_debris"))
+            .Set("debrissOnDestroy", DebrisOf(debris * 2)).Set("ac_destroy", Art<AudioClip>("ac_destroy"));
+    }
+
+    static HitEffect.Debris[] DebrisOf(int cnt)
+    {
+        var p = CombatPrefab("debris", () => new GameObject("debris").AddComponent<Rigidbody>().transform).GetComponent<Rigidbody>();
+        return new[] { new HitEffect.Debris { p = p, cnt = cnt } };
+    }
+
+    /// <summary>An obstacle without a Rigidbody: the physics leaves it where it spawned and a hard hit shakes it.</summary>
+    static Transform BuildObstacle<T>(string name, int layer, Vector3 size, float hp) where T : Obstacle
+    {
+        var go = new GameObject(name) { layer = layer };
+        var col = go.AddComponent<BoxCollider>();
+        col.size = size;
+        col.center = new Vector3(0f, size.y * 0.5f, 0f);
+        var o = go.AddComponent<T>();
+        o.tr = go.transform;
+        o.centerOffset = col.center;
+        o.uiMarkOffset = new Vector3(0f, size.y + 0.5f, 0f);
+        o.Set("initHp", hp).Set("shadowScale", 1f).Set("hitEffect", HitEffectOn(go, 2));
+        return o.tr;
+    }
+
+    /// <summary>A box that a punch pushes away (a Rigidbody on the ground) and that may leave a coin or a potion.</summary>
+    static Transform BuildBox()
+    {
+        var tr = BuildObstacle<Box>("box", 9, new Vector3(1.2f, 1.2f, 1.2f), 15f);
+        var body = tr.gameObject.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.drag = 5f;
+        body.constraints = RigidbodyConstraints.FreezePositionY;
+        tr.GetComponent<Box>().Set("contents", new List<Box.Content>
+        {
+            new Box.Content { pickup = CoinPrefab().GetComponent<Pickup>(), chanceStack = 0.5f },
+            new Box.Content { pickup = PotionPrefab().GetComponent<Pickup>(), chanceStack = 0.3f },
+        });
+        return tr;
+    }
+
+    static Transform BuildFence()
+    {
+        var go = new GameObject("fence") { layer = 9 };
+        var col = go.AddComponent<BoxCollider>();
+        col.size = new Vector3(4f, 1.2f, 0.3f);
+        col.center = new Vector3(0f, 0.6f, 0f);
+        var f = go.AddComponent<Fence>();
+        f.tr = go.transform;
+        f.centerOffset = col.center;
+        f.Set("hp", 20f).Set("hitEffect", HitEffectOn(go, 1));
+        return f.tr;
+    }
+
+    /// <summary>A pickup on layer 24 with a trigger that the character's body walks into.</summary>
+    static T BuildPickup<T>(string name, Pickup.Type type) where T : Pickup
+    {
+        var go = new GameObject(name) { layer = 24 };
+        var col = go.AddComponent<SphereCollider>();
+        col.isTrigger = true;
+        col.radius = 0.6f;
+        var p = go.AddComponent<T>();
+        p.tr = go.transform;
+        p.type = type;
+        p.amount = 1f;
+        return p.Set("curve_forMagnet", Curve("oz"));
+    }
+
+    /// <summary>The soul: its particles scale with the amount; it stays where it dropped (a kinematic
+    /// body) until taken.</summary>
+    static Transform BuildSoul()
+    {
+        var soul = BuildPickup<PickupSoul>("soul", Pickup.Type.Soul);
+        soul.rg = soul.gameObject.AddComponent<Rigidbody>();
+        soul.rg.isKinematic = true;
+        soul.rg.useGravity = false;
+        soul.col = soul.GetComponent<Collider>();
+        var ptc = new GameObject("ptc_soul").AddParentedComponent<ParticleSystem>(soul.tr);
+        return soul.Set("endPos", new Vector3(5f, 8f, 6f)).Set("ptcs", new[] { ptc }).tr;
+    }
+
+    /// <summary>A pooled effect that plays on enable and goes back to the pool after a second.</summary>
+    public static FX PooledFx(string name)
+    {
+        return CombatPrefab(name, () =>
+        {
+            var fx = new GameObject(name).AddComponent<FX>();
+            fx.tr = fx.transform;
+            return fx.Set("ptc", new GameObject("ptc").AddParentedComponent<ParticleSystem>(fx.tr)).Set("acs", new AudioClip[0]).tr;
+        }).GetComponent<FX>();
+    }
+}
