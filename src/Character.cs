@@ -577,12 +577,6 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
             return;
         }
 
-        // Zero or negative damage is ignored before any on-hit skill runs.
-        if (d.dmg <= 0)
-        {
-            return;
-        }
-
         // The global multiplier runs before on-hit skills, so those skills see and can change the
         // scaled damage.
         d.dmg *= GM.ins.dmgMulti;
@@ -590,6 +584,12 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
         for (int i = 0; i < skillOnHits.Count; i++)
         {
             skillOnHits[i].OnHit(d);
+        }
+
+        // Zero or negative damage, also a hit an on-hit skill zeroed, costs nothing.
+        if (d.dmg <= 0)
+        {
+            return;
         }
 
         Stat statHp = statsD[Stat.Type.Hp];

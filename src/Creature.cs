@@ -432,7 +432,7 @@ public class Creature : Character
                 if (d.from.CompareTag(tag)) { d.dmg *= 0.1f; } //아군유닛에게 준 데미지 피해줌
             }
             // Runs at most once; the loop only gives the armor pass a break exit. Damage soaks
-            // through each piece in order, and leftover damage reaches hp.
+            // through each unbroken piece in order, and leftover damage reaches hp.
             while (hasArmor)
             {
                 if (d.dmg <= 0) break;
@@ -440,6 +440,7 @@ public class Creature : Character
                 for (int i = 0; i < armors.Length; i++)
                 {
                     Armor a = armors[i];
+                    if (a.hp <= 0) continue;
                     float appliedDmg = Mathf.Min(a.hp, d.dmg);
                     a.hp -= appliedDmg;
                     d.dmg -= appliedDmg;

@@ -252,8 +252,9 @@ public class GM : MonoBehaviour
                 ScrollManager.ins.velZ = defaultScrollVelZ;
             });
         } else {
-            // The best distance is recorded before the game-over screen is shown.
+            // The best distance and combo are recorded before the game-over screen is shown.
             User.ins.records[User.Record.Id.MaxDist].Set(scrollM.distZ);
+            User.ins.records[User.Record.Id.MaxCombo].Set(maxCombo);
             UiGameOver.ins.Show();
         }
     }

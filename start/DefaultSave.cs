@@ -64,7 +64,7 @@ public static class DefaultSave
                 new User.Quest(User.Record.Id.Rate, 1, User.Quest.RewardType.Cube, 1),
                 new User.Quest(User.Record.Id.MaxDist, 500, User.Quest.RewardType.Coin, 300),
                 new User.Quest(User.Record.Id.MaxCombo, 30, User.Quest.RewardType.Coin, 500),
-                new User.Quest(User.Record.Id.TotalDmg, 10000, User.Quest.RewardType.Cube, 2),
+                new User.Quest(User.Record.Id.MaxDist, 2000, User.Quest.RewardType.Cube, 2),
             },
         };
         foreach (var info in Consumable.infos) s.consumables.Add(new Consumable(info.id, 1, "", "", "", ""));
