@@ -24,7 +24,7 @@ public static partial class Scenes
     public static Transform ObstaclePrefab() { return CombatPrefab("obstacle", () => BuildObstacle<Obstacle>("obstacle", 10, new Vector3(1.5f, 1.5f, 1.5f), 40f)); }
     public static Transform BoxPrefab() { return CombatPrefab("box", BuildBox); }
     public static Transform FencePrefab() { return CombatPrefab("fence", BuildFence); }
-    public static Transform CoinPrefab() { return CombatPrefab("coin", () => BuildPickup<PickupCoin>("coin", Pickup.Type.Coin).Set("endPos", new Vector3(-5f, 8f, 6f)).transform); }
+    public static Transform CoinPrefab() { return CombatPrefab("coin", () => BuildPickup<PickupCoin>("coin", Pickup.Type.Coin).Set("endPos", new Vector3(-6f, 4f, 8f)).transform); }
     public static Transform SoulPrefab() { return CombatPrefab("soul", BuildSoul); }
     public static Transform PotionPrefab() { return CombatPrefab("potion", () => BuildPickup<PickupPotion>("potion", Pickup.Type.HpS).Set("fx", PooledFx("fx_heal")).transform); }
 
@@ -52,6 +52,7 @@ public static partial class Scenes
         var col = go.AddComponent<SphereCollider>();
         col.radius = 0.6f;
         col.center = new Vector3(0f, 1f, 0f);
+        go.AddComponent<SpawnedObjTriggerCheck>();
         var c = go.AddComponent<Creature>();
         c.tr = go.transform;
         c.type = type;
@@ -123,6 +124,7 @@ public static partial class Scenes
         var col = go.AddComponent<BoxCollider>();
         col.size = size;
         col.center = new Vector3(0f, size.y * 0.5f, 0f);
+        go.AddComponent<SpawnedObjTriggerCheck>();
         var o = go.AddComponent<T>();
         o.tr = go.transform;
         o.centerOffset = col.center;
@@ -153,6 +155,7 @@ public static partial class Scenes
         var col = go.AddComponent<BoxCollider>();
         col.size = new Vector3(4f, 1.2f, 0.3f);
         col.center = new Vector3(0f, 0.6f, 0f);
+        go.AddComponent<SpawnedObjTriggerCheck>();
         var f = go.AddComponent<Fence>();
         f.tr = go.transform;
         f.centerOffset = col.center;
@@ -167,6 +170,7 @@ public static partial class Scenes
         var col = go.AddComponent<SphereCollider>();
         col.isTrigger = true;
         col.radius = 0.6f;
+        go.AddComponent<SpawnedObjTriggerCheck>();
         var p = go.AddComponent<T>();
         p.tr = go.transform;
         p.type = type;
@@ -184,7 +188,7 @@ public static partial class Scenes
         soul.rg.useGravity = false;
         soul.col = soul.GetComponent<Collider>();
         var ptc = new GameObject("ptc_soul").AddParentedComponent<ParticleSystem>(soul.tr);
-        return soul.Set("endPos", new Vector3(5f, 8f, 6f)).Set("ptcs", new[] { ptc }).tr;
+        return soul.Set("endPos", new Vector3(6f, 4f, 8f)).Set("ptcs", new[] { ptc }).tr;
     }
 
     /// <summary>A pooled effect that plays on enable and goes back to the pool after a second.</summary>
