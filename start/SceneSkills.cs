@@ -36,34 +36,34 @@ public static partial class Scenes
         switch (id)
         {
             case Skill.Punch:
-                var punch = SkillAsset<SkillMelee>(id, Stat(Type.Dmg, 10f), Stat(Type.CriChance, 0.1f), Stat(Type.CriRate, 2f), Stat(Type.CoolTime, 1f));
+                var punch = SkillAsset<SkillMelee>(id, SkillStat(Type.Dmg, 10f), SkillStat(Type.CriChance, 0.1f), SkillStat(Type.CriRate, 2f), SkillStat(Type.CoolTime, 1f));
                 var chain = new[] { "punch_000", "punch_001" }.Select(ani => new SkillMelee.Shot { ani = ani, force = new Vector3(1f, 2f, 10f) }).ToArray();
                 return punch.Set("shots", new[] { chain }).Set("ac_attackVoices", new[] { Art<AudioClip>("punch") });
             case Skill.RageBurst:
             case Skill.RageBurstForAWhile:
-                var dash = SkillAsset<SkillDash>(id, Stat(Type.Dmg, 10f), Stat(Type.CoolTime, 10f), Stat(Type.Duration, 3f, 0.5f));
+                var dash = SkillAsset<SkillDash>(id, SkillStat(Type.Dmg, 10f), SkillStat(Type.CoolTime, 10f), SkillStat(Type.Duration, 3f, 0.5f));
                 return dash.Set("curve_speed", Curve("oo")).Set("triggerCol", Trigger(dash.transform, 1.5f, false)).Set("useAtInit", id == Skill.RageBurstForAWhile);
             case Skill.Dash:
-                return SkillAsset<SkillDashPrompt>(id, Stat(Type.Dmg, 20f, 5f), Stat(Type.ShotCnt, 2f, 1f), Stat(Type.CoolTime, 8f, -0.2f, 3f))
+                return SkillAsset<SkillDashPrompt>(id, SkillStat(Type.Dmg, 20f, 5f), SkillStat(Type.ShotCnt, 2f, 1f), SkillStat(Type.CoolTime, 8f, -0.2f, 3f))
                     .Set("hitPtcP", Effect("fx_dashHit"));
             case Skill.PunchFire:
                 var pillars = ShotAsset<ShotChainExplosion>("shot_firePillar").Set("ang", 40).Set("ac_explode", Art<AudioClip>("explode"))
                     .Set("explosionP", Effect("fx_firePillar"));
-                return SkillAsset<SkillOnMeleeAttack>(id, Stat(Type.Chance, 0.3f, 0.02f), Stat(Type.Dmg, 15f, 3f), Stat(Type.ShotCnt, 1f, 0.34f))
+                return SkillAsset<SkillOnMeleeAttack>(id, SkillStat(Type.Chance, 0.3f, 0.02f), SkillStat(Type.Dmg, 15f, 3f), SkillStat(Type.ShotCnt, 1f, 0.34f))
                     .Set("shotP", pillars);
             case Skill.HpDrain:
-                var drain = SkillAsset<SkillOnMeleeAttack>(id, Stat(Type.Chance, 0.3f, 0.05f, 0f, 1f), Stat(Type.Multi, 0.1f, 0.02f));
+                var drain = SkillAsset<SkillOnMeleeAttack>(id, SkillStat(Type.Chance, 0.3f, 0.05f, 0f, 1f), SkillStat(Type.Multi, 0.1f, 0.02f));
                 return drain.Set("ptc", Add<ParticleSystem>("ptc_drain", drain.transform));
             case Skill.GenExp:
                 var circle = new GameObject("SummonCircle").AddComponent<SummonCircle>();
                 var stone = new GameObject("mesh").transform;
                 stone.SetParent(circle.transform, false);
-                circle.Set("meshTr", stone).Set("ptc_magicMark", circle.gameObject.AddComponent<ParticleSystem>());
-                return SkillAsset<SkillBooster>(id, Stat(Type.Duration, 3f)).Set("p", Host.Asset(circle.transform));
+                circle.Set("p", SoulPrefab()).Set("meshTr", stone).Set("ptc_magicMark", circle.gameObject.AddComponent<ParticleSystem>());
+                return SkillAsset<SkillBooster>(id, SkillStat(Type.Duration, 3f)).Set("p", Host.Asset(circle.transform));
             case Skill.ExpBoost:
             case Skill.CoinBoost:
             case Skill.CoinChance:
-                return SkillAsset<SkillBooster>(id, Stat(Type.Add, 0.2f, 0.1f));
+                return SkillAsset<SkillBooster>(id, SkillStat(Type.Add, 0.2f, 0.1f));
             case Skill.HpRecharge:
             case Skill.RageBurstRecharge:
                 return SkillAsset<SkillBooster>(id);
@@ -71,29 +71,29 @@ public static partial class Scenes
                 return SkillAsset<SkillUpgradableMultiply>(id);
             case Skill.MagnetCoin:
             case Skill.MagnetSoul:
-                var magnet = SkillAsset<SkillMagnet>(id, Stat(Type.Size, 4f, 0.5f), Stat(Type.Force, 10f, 2f));
+                var magnet = SkillAsset<SkillMagnet>(id, SkillStat(Type.Size, 4f, 0.5f), SkillStat(Type.Force, 10f, 2f));
                 magnet.gameObject.layer = MagnetLayer;
                 magnet.gameObject.AddComponent<Rigidbody>().isKinematic = true;
                 return magnet.Set("type", id == Skill.MagnetCoin ? Pickup.Type.Coin : Pickup.Type.Soul).Set("sCol", Trigger(magnet.transform, 4f));
             case Skill.Invincible:
-                var invincible = SkillAsset<SkillOnHit>(id, Stat(Type.Duration, 2f, 0.2f), Stat(Type.CoolTime, 10f, -0.5f, 3f));
+                var invincible = SkillAsset<SkillOnHit>(id, SkillStat(Type.Duration, 2f, 0.2f), SkillStat(Type.CoolTime, 10f, -0.5f, 3f));
                 var barrier = new GameObject("barrier").AddParentedComponent<MeshRenderer>(invincible.transform);
                 barrier.gameObject.SetActive(false);
                 return invincible.Set("invincibleTr", barrier.transform);
             case Skill.OnHitBuff:
-                return SkillAsset<SkillOnHit>(id, Stat(Type.Chance, 0.3f, 0.05f, 0f, 1f), Stat(Type.Multi, 1.5f, 0.1f), Stat(Type.Duration, 3f, 0.2f));
+                return SkillAsset<SkillOnHit>(id, SkillStat(Type.Chance, 0.3f, 0.05f, 0f, 1f), SkillStat(Type.Multi, 1.5f, 0.1f), SkillStat(Type.Duration, 3f, 0.2f));
             case Skill.Reflect:
-                return SkillAsset<SkillOnHit>(id, Stat(Type.Chance, 0.2f, 0.05f, 0f, 1f));
+                return SkillAsset<SkillOnHit>(id, SkillStat(Type.Chance, 0.2f, 0.05f, 0f, 1f));
             case Skill.RevolvingShield:
             case Skill.RevolvingFire:
                 return Revolving(id);
             case Skill.Resurrection:
                 return SkillAsset<SkillResurrection>(id);
             case Skill.Invisible:
-                return SkillAsset<SkillDuration>(id, Stat(Type.Duration, 2f, 0.2f), Stat(Type.CoolTime, 10f, -0.5f, 3f))
+                return SkillAsset<SkillDuration>(id, SkillStat(Type.Duration, 2f, 0.2f), SkillStat(Type.CoolTime, 10f, -0.5f, 3f))
                     .Set("invisibleShader", Art<Shader>("invisible"));
             case Skill.AuraDmg:
-                var aura = SkillAsset<SkillAura>(id, Stat(Type.Duration, 3f, 0.2f), Stat(Type.CoolTime, 3f, -0.1f, 1f));
+                var aura = SkillAsset<SkillAura>(id, SkillStat(Type.Duration, 3f, 0.2f), SkillStat(Type.CoolTime, 3f, -0.1f, 1f));
                 return aura.Set("bz", Zone("zone_aura", Buff.Id.Poison, true, aura.transform));
             case Skill.FollowingLaser:
                 var eye = SkillAsset<SkillFollowingObject>(id);
@@ -153,7 +153,7 @@ public static partial class Scenes
     }
 
     /// <summary>A skill stat: i at level 1 plus lvFactor a level, within min and max (max 0: no bound).</summary>
-    static Skill.Stat Stat(Type t, float i, float lvFactor = 0f, float min = 0f, float max = 0f)
+    static Skill.Stat SkillStat(Type t, float i, float lvFactor = 0f, float min = 0f, float max = 0f)
     {
         return new Skill.Stat { t = t, i = i, lvFactor = lvFactor, min = min, max = max };
     }
@@ -215,7 +215,7 @@ public static partial class Scenes
         var info = new SkillRange.ShotInfo
         {
             p_shot = shot, aniName = "shot", subShotCnt = subShots, subShotQunatity = subShots > 0 ? 2 : 0,
-            stats = new List<Skill.Stat> { Stat(Type.Dmg, 10f, 2f), Stat(Type.ShotSpeed, 15f), Stat(Type.CoolTime, 3f, -0.1f, 1f) },
+            stats = new List<Skill.Stat> { SkillStat(Type.Dmg, 10f, 2f), SkillStat(Type.ShotSpeed, 15f), SkillStat(Type.CoolTime, 3f, -0.1f, 1f) },
         };
         var sets = Enumerable.Range(0, shots > 1 ? 3 : 1).Select(k => new SkillRange.ShotSet
         {
@@ -230,8 +230,8 @@ public static partial class Scenes
     static SkillRevolvingObject Revolving(string id)
     {
         bool fire = id == Skill.RevolvingFire;
-        var skill = SkillAsset<SkillRevolvingObject>(id, Stat(Type.ShotCnt, 1f, 1f, 0f, 5f), Stat(Type.Hp, 30f, 10f), Stat(Type.CoolTime, 5f, -0.2f, 1f),
-            Stat(Type.Dmg, 5f, 2f));
+        var skill = SkillAsset<SkillRevolvingObject>(id, SkillStat(Type.ShotCnt, 1f, 1f, 0f, 5f), SkillStat(Type.Hp, 30f, 10f), SkillStat(Type.CoolTime, 5f, -0.2f, 1f),
+            SkillStat(Type.Dmg, 5f, 2f));
         var box = new GameObject("shield") { layer = fire ? 2 : 8 }.AddParentedComponent<HitBox>(skill.transform);
         box.tr = box.transform;
         Trigger(box.transform, 0.7f);
