@@ -28,8 +28,9 @@ namespace UnityEngine
         [field: NonSerialized] public Vector3 velocity { get; set; }
         [field: NonSerialized] public Vector3 angularVelocity { get; set; }
 
-        /// <summary>The body's pose is its Transform's: setting it moves the object at once.</summary>
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        /// <summary>The body's pose is its Transform's: setting it moves the object at once; after MovePosition
+        /// it reads the target, so moves given in frames between two steps add up.</summary>
+        public Vector3 position { get { return pendingPosition ?? transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         [NonSerialized] internal Vector3? pendingPosition;
@@ -178,10 +179,17 @@ namespace UnityEngine
 
         sealed class Contact { public Collider a, b; public bool trigger; }
         static readonly Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
+        static readonly HashSet<int> ignoredLayers = new HashSet<int>();
 
         static Physics()
         {
-            Host.onReset += () => { contacts.Clear(); gravity = defaultGravity; };
+            Host.onReset += () => { contacts.Clear(); ignoredLayers.Clear(); gravity = defaultGravity; };
+        }
+
+        /// <summary>The project's layer collision matrix, as the start sets it: colliders on these two layers never touch.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignoredLayers.Add(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
         }
 
         internal static WorldShape SphereShape(Transform t, Vector3 center, float radius)
@@ -333,6 +341,8 @@ namespace UnityEngine
                     Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null) continue;
                     if (ra != null && ReferenceEquals(ra, rb)) continue;
+                    int la = a.gameObject.layer, lb = b.gameObject.layer;
+                    if (ignoredLayers.Contains(Math.Min(la, lb) * 32 + Math.Max(la, lb))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !(ra != null && ra.isDynamic) && !(rb != null && rb.isDynamic)) continue;
                     if (!Overlap(shapes[i], shapes[j])) continue;
