@@ -20,5 +20,6 @@ public class UiVirtualControllerSensor : UiVirtualController
         {
             inputY = -1.5f;
         }
+        move = new Vector2(inputX, inputY);
     }
 }
