@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The host: does what the engine and the player would do. Loads 0_loading, then reads one
-/// command a line (wait, show, click, touch, move, release, key, button, quit).
+/// command a line (wait, show, click, touch, move, release, key, pos, button, quit).
 /// </summary>
 public static class Program
 {
@@ -61,6 +61,7 @@ public static class Program
             case "move": Pointer(parts, pointerDown); break;
             case "release": Input.SetPointer(pointer, pointerDown = false); break;
             case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
+            case "pos": output.Write(Pos(arg)); break;
             case "button": OdinButton(parts[1], parts[2], output); break;
             case "quit": Application.Quit(); break;
             default: output.WriteLine("unknown command: " + parts[0]); break;
@@ -102,6 +103,18 @@ public static class Program
             if (text && text.enabled) sb.AppendLine(path + ": " + text.text);
             var button = go.GetComponent<Button>();
             if (button && button.enabled) sb.AppendLine(path + (button.IsInteractable() ? " [button]" : " [button off]"));
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>The world part of the screen: each active object whose name starts with name, with its position.</summary>
+    public static string Pos(string name)
+    {
+        var sb = new StringBuilder();
+        foreach (var (path, go) in Walk().Where(x => x.go.name.StartsWith(name)))
+        {
+            var p = go.transform.position;
+            sb.AppendLine(FormattableString.Invariant($"{path} ({p.x:0.0}, {p.y:0.0}, {p.z:0.0})"));
         }
         return sb.ToString();
     }

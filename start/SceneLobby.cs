@@ -60,7 +60,12 @@ public static partial class Scenes
         Btn("btn_ranking", canvas, lobby, nameof(LobbyManager.OnClick_ranking), "랭킹", "Ranking");
         Btn("btn_save", canvas, lobby, nameof(LobbyManager.OnClick_save), "저장", "Save");
         Btn("btn_deleteSave", canvas, lobby, nameof(LobbyManager.OnClick_deleteSave), "저장 삭제", "Delete save");
+        Consumables(canvas);
+    }
 
+    /// <summary>The consumables bar with its icon template and quantity.</summary>
+    static void Consumables(Transform canvas)
+    {
         var bar = Add<HorizontalLayoutGroup>("consumables", canvas);
         var icon = Add<Image>("icon", bar.transform);
         Label("txt_quantity", Add<Image>("img_quantity", icon.transform).transform);
