@@ -19,8 +19,8 @@ public static partial class Scenes
         return p;
     }
 
-    /// <summary>Every skill's prefab under "Skills/{id}" and its blank icon under "Skills/Icons/{id}", and
-    /// each buff's particles under "buff/{id}".</summary>
+    /// <summary>Every skill's prefab under "Skills/{id}" and its blank icon under "Skills/Icons/{id}", each
+    /// buff's particles under "buff/{id}", and the magnets' layer.</summary>
     public static void RegisterSkills()
     {
         foreach (var id in Skill.infos.Keys)
@@ -29,6 +29,9 @@ public static partial class Scenes
             Host.RegisterResource("Skills/Icons/" + id, Art<Sprite>(id));
         }
         foreach (var id in Buff.info.Keys) Host.RegisterResource("buff/" + id, Effect("buff_" + id, false));
+        // The project's layer matrix: a magnet reaches the pickups alone.
+        for (int l = 0; l < 32; l++)
+            if (l != 24) Physics.IgnoreLayerCollision(MagnetLayer, l);
     }
 
     static Skill MakeSkill(string id)
