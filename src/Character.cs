@@ -577,12 +577,6 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
             return;
         }
 
-        // Zero or negative damage is ignored before any on-hit skill runs.
-        if (d.dmg <= 0)
-        {
-            return;
-        }
-
         // The global multiplier runs before on-hit skills, so those skills see and can change the
         // scaled damage.
         d.dmg *= GM.ins.dmgMulti;
@@ -590,6 +584,12 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
         for (int i = 0; i < skillOnHits.Count; i++)
         {
             skillOnHits[i].OnHit(d);
+        }
+
+        // Zero or negative damage, also a hit an on-hit skill zeroed, costs nothing.
+        if (d.dmg <= 0)
+        {
+            return;
         }
 
         Stat statHp = statsD[Stat.Type.Hp];
@@ -770,12 +770,15 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
 
     public void AddSkill(Skill.S skillS)
     {
-        // Each call raises the skill one level and reuses the existing instance if there is one.
+        // Each call raises the skill one level and reuses the existing instance if there is one; a new
+        // on-hit or on-melee instance is registered as TogglePlay does.
         skillS.l++;
 
         if (skillS.ins == null)
         {
             skillS.ins = Instantiate(skillS.p);
+            if (skillS.ins is SkillOnHit) skillOnHits.Add((SkillOnHit)skillS.ins);
+            if (skillS.ins is SkillOnMeleeAttack) skillOnMeleeAtks.Add((SkillOnMeleeAttack)skillS.ins);
         }
         skillS.ins.Init(this, skillS, null);
     }
