@@ -183,19 +183,10 @@ public static partial class Scenes
         foreach (var mesh in Costume.infos.SelectMany(s => s.costumes).Select(i => i.meshName).Where(m => m != "").Distinct())
             c.renderers.Add(new GameObject(mesh).AddParentedComponent<SkinnedMeshRenderer>(c.meshRoot));
         c.bSkills = new List<Character.BaseSkill>();
-        c.bSkill = CharacterSkill<SkillMelee>(c, Skill.Punch, Skill.Stat.Type.Dmg, Skill.Stat.Type.CriChance, Skill.Stat.Type.CriRate, Skill.Stat.Type.CoolTime);
-        c.bSkill.Set("shots", new SkillMelee.Shot[0][]);
-        c.sSkill = CharacterSkill<SkillDash>(c, Skill.RageBurst, Skill.Stat.Type.Dmg, Skill.Stat.Type.CoolTime, Skill.Stat.Type.Duration);
-        c.sSkill.Set("curve_speed", Curve("oo"));
+        c.bSkill = Object.Instantiate(SkillPrefab(Skill.Punch));
+        c.bSkill.transform.SetParent(c.tr, false);
+        c.sSkill = Object.Instantiate(SkillPrefab(Skill.RageBurst));
+        c.sSkill.transform.SetParent(c.tr, false);
         return c;
-    }
-
-    /// <summary>A skill under the character with the stats the character overwrites (values 1 at every level).</summary>
-    static T CharacterSkill<T>(Character c, string id, params Skill.Stat.Type[] stats) where T : Skill
-    {
-        var skill = new GameObject("skill_" + id).AddParentedComponent<T>(c.tr);
-        skill.s = new Skill.S { id = id, l = 1 };
-        skill.stats = stats.Select(t => new Skill.Stat { t = t, i = 1f }).ToList();
-        return skill.Set("tr", skill.transform);
     }
 }
