@@ -39,6 +39,24 @@ public static class Game
         return save;
     }
 
+    /// <summary>A later run from the lobby's start button into a running round of 3_game, the tutorial done
+    /// unless edit says otherwise.</summary>
+    public static string Round(Action<User.S> edit = null)
+    {
+        var save = Lobby(s => { s.isTutoDone = true; edit?.Invoke(s); });
+        StartRound();
+        return save;
+    }
+
+    /// <summary>From the lobby, through its start button, into a running round.</summary>
+    public static void StartRound()
+    {
+        Wait(0.5f);
+        Click("btn_start");
+        while (Host.activeScene != Loading.Game) Host.Frame();
+        Host.Frame();
+    }
+
     public static void Wait(float seconds) { Host.Run(seconds); }
 
     public static string Show() { return Program.Show(); }
