@@ -56,7 +56,7 @@ public static partial class Scenes
         GameHud(canvas, gm, cam);
         ComboHud(canvas, gm);
         GameOver(canvas);
-        SkillHud(canvas, gm, c);
+        SkillHud(canvas, gm);
         Consumables(canvas);
         QuitDialog(canvas);
 
@@ -197,7 +197,7 @@ public static partial class Scenes
     }
 
     /// <summary>The rage burst button, the skill icons with their template, and the skill cards.</summary>
-    static void SkillHud(Transform canvas, GM gm, Character c)
+    static void SkillHud(Transform canvas, GM gm)
     {
         var btn = Btn("btn_skill", canvas);
         var skillBtn = btn.gameObject.AddComponent<UiSkillButton>();
