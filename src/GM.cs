@@ -470,8 +470,8 @@ public class GM : MonoBehaviour
         // Integer division is intended: partial progress toward the next step gives no boost.
         comboSoulBoostRate = 1f + (comboCnt / soulBootsUpComboCnt) * soulBootUpRatio;
         comboCoinBoostRate = 1f + (comboCnt / goldBoostUpComboCnt) * goldBootUpRatio;
-        txt_soulBoostRate.text = "+" + ((comboSoulBoostRate - 1) * 100).ToString() + "%";
-        txt_goldBoostRate.text = "+" + ((comboCoinBoostRate - 1) * 100).ToString() + "%";
+        txt_soulBoostRate.text = "+" + ((comboSoulBoostRate - 1) * 100).ToString("0") + "%";
+        txt_goldBoostRate.text = "+" + ((comboCoinBoostRate - 1) * 100).ToString("0") + "%";
         float soulBoostFill = (float)(comboCnt % soulBootsUpComboCnt) / (float)soulBootsUpComboCnt;
         float goldBoostFill = (float)(comboCnt % goldBoostUpComboCnt) / (float)goldBoostUpComboCnt;
         // A count that lands exactly on a threshold would read as an empty bar, so it is drawn

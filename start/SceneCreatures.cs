@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Stat = Character.Stat;
 
 /// <summary>
 /// The prefabs that 3_game spawns and pools: creatures, obstacles, boxes, fences and the coin, soul
@@ -41,7 +40,8 @@ public static partial class Scenes
 
     /// <summary>A creature: a body that the physics pushes along the ground, the animator and skin under
     /// "mesh", its stats (hp and speed grow with its level), its attack stats, and the hit effect.
-    /// Melee and Range hold and attack; Defender also wears a shield that soaks hits first.</summary>
+    /// Melee and Defender hold and punch when the loop says (Defender also wears a shield that soaks hits
+    /// first); Range follows the character sideways and shoots at it.</summary>
     static Transform BuildCreature(Creature.Type type)
     {
         var go = new GameObject("creature_" + type) { tag = "H", layer = 11 };
@@ -67,10 +67,10 @@ public static partial class Scenes
         c.s = new Character.S
         {
             l = 1, costumeSs = new List<Costume.S>(), skillSs = new List<Skill.S>(),
-            stats = new List<Stat>
+            stats = new List<Character.Stat>
             {
-                new Stat { t = Stat.Type.Hp, i = type == Creature.Type.Range ? 15f : 25f, lvFactor = 10f },
-                new Stat { t = Stat.Type.MovingSpeed, i = 2f, lvFactor = 0.1f },
+                new Character.Stat { t = Character.Stat.Type.Hp, i = type == Creature.Type.Range ? 15f : 25f, lvFactor = 10f },
+                new Character.Stat { t = Character.Stat.Type.MovingSpeed, i = 2f, lvFactor = 0.1f },
             },
         };
         c.bSkills = new List<Character.BaseSkill>();
@@ -81,25 +81,43 @@ public static partial class Scenes
             new Skill.Stat { t = Skill.Stat.Type.Dmg, i = 8f, lvFactor = 2f },
             new Skill.Stat { t = Skill.Stat.Type.CriChance, i = 0f },
             new Skill.Stat { t = Skill.Stat.Type.CriRate, i = 1.5f },
-            new Skill.Stat { t = Skill.Stat.Type.CoolTime, i = 3f },
-            new Skill.Stat { t = Skill.Stat.Type.ShotSpeed, i = 15f },
-            new Skill.Stat { t = Skill.Stat.Type.ShotCnt, i = 1f },
+            new Skill.Stat { t = Skill.Stat.Type.CoolTime, i = 2f },
         };
-        // TODO: bSkill from the skills helper's Scenes.SkillPrefab (a melee chain for Melee and
-        // Defender, a shot for Range) once it is on main; until then these creatures hold and mark only.
-        c.Set("defaultState", Character.State.Hold).Set("stateOnMainEquipDestruct", Character.State.Hold)
+        if (type == Creature.Type.Range)
+            c.bSkills.Add(new Character.BaseSkill { skill = CreatureShot(c, Skill.RangePoison) });
+        else
+            c.bSkill = SkillPrefab(Skill.Punch);
+        c.Set("defaultState", type == Creature.Type.Range ? Character.State.Idle : Character.State.Hold).Set("stateOnMainEquipDestruct", Character.State.Hold)
             .Set("smr", skin).Set("hitEffect", HitEffectOn(go, 2)).Set("ac_hitVoice", Art<AudioClip>("ac_hitVoice")).Set("ac_fly", Art<AudioClip>("ac_fly"));
         if (type == Creature.Type.Defender)
         {
-            // The shield on the right hand: a piece of armour of half the hp that breaks off as debris.
+            // A shield on the right hand that breaks off as debris, and a helmet whose loss swaps the skin.
             var rootR = new GameObject("equip_r").transform;
             rootR.SetParent(mesh.transform, false);
             rootR.localPosition = new Vector3(0.4f, 1f, 0.3f);
             var shield = Host.Asset(new GameObject("shield"));
-            c.armors = new[] { new Creature.Armor { hpRatioFactor = 0.5f, debrisSpawnRoot = rootR, ac_destroy = Art<AudioClip>("ac_shieldBreak"), meshToDestory = shield.transform, debriss = DebrisOf(3) } };
+            c.armors = new[]
+            {
+                new Creature.Armor { hpRatioFactor = 0.4f, debrisSpawnRoot = rootR, ac_destroy = Art<AudioClip>("ac_shieldBreak"), meshToDestory = shield.transform, debriss = DebrisOf(3) },
+                new Creature.Armor { hpRatioFactor = 0.4f, debrisSpawnRoot = c.tr, ac_destroy = Art<AudioClip>("ac_helmetBreak"), meshOnDestoryed = Art<Mesh>("mesh_DefenderBare"), debriss = DebrisOf(2) },
+            };
             c.Set("equipRootR", rootR).Set("equipR", shield.transform);
         }
         return c.tr;
+    }
+
+    /// <summary>A range skill as a creature holds it: a copy under the creature with its own stats, firing by
+    /// itself while the creature's attack loop has it on.</summary>
+    static Skill CreatureShot(Creature c, string id)
+    {
+        var skill = UnityEngine.Object.Instantiate(SkillPrefab(id), c.tr);
+        skill.stats = new List<Skill.Stat>
+        {
+            new Skill.Stat { t = Skill.Stat.Type.Dmg, i = 5f, lvFactor = 1f },
+            new Skill.Stat { t = Skill.Stat.Type.ShotSpeed, i = 15f },
+            new Skill.Stat { t = Skill.Stat.Type.CoolTime, i = 3f },
+        };
+        return skill;
     }
 
     /// <summary>A HitEffect on go with its particles and the debris it throws on hard hits and on destruction.</summary>
