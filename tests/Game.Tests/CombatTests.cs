@@ -1,0 +1,298 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using T = Character.Stat.Type;
+
+public class CombatTests
+{
+    static Character Hero { get { return GM.ins.lCharacter; } }
+    static Character.Stat Hp(Character c) { return c.statsD[T.Hp]; }
+    static bool GameOverShown { get { return ((RectTransform)UiGameOver.ins.Get("rt_root")).gameObject.activeSelf; } }
+    static void Command(string line) { Program.Command(line, TextWriter.Null); }
+
+    /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
+    static Creature Spawn(Creature.Type type, float dz, float x = 0f)
+    {
+        var p = Hero.tr.position;
+        var c = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(type), new Vector3(x, 0f, p.z + dz), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
+        c.Init(c.s);
+        return c;
+    }
+
+    /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
+    static void Round() { Game.Round(s => s.consumables.Clear()); }
+
+    static DmgInfo Blow(Actor from, float dmg) { return new DmgInfo { dmg = dmg, from = from, dmgType = DmgType.Melee, force = Vector3.forward }; }
+
+    [Fact]
+    public void HeldPointerChargesTheGaugeAndMarksTheCreatureInFrontAndReleasePunchesIt()
+    {
+        Round();
+        var creature = Spawn(Creature.Type.Melee, 9f);
+        Command("touch 540 960");
+        Game.Wait(0.5f);
+        Assert.InRange(GM.ins.img_power.fillAmount, 0.4f, 0.6f);
+        Assert.True(GM.ins.rt_targetMark.gameObject.activeSelf);
+        Assert.Same(creature, Hero.targetActor);
+        Command("release");
+        Host.Frame();
+        Assert.Equal(0f, GM.ins.img_power.fillAmount);
+        Game.Wait(0.5f);
+        Assert.True(Hp(creature).c < Hp(creature).m);
+        Assert.Equal("1 COMBO", Game.Text("txt_combo"));
+        Assert.False(GM.ins.rt_targetMark.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PunchHitsCountTheComboAndItsBoostsUntilItsTimeRunsOut()
+    {
+        Round();
+        for (int i = 1; i <= 3; i++) GM.ins.OnCreaturePunchHit(Blow(Hero, 10f * i));
+        Assert.Equal("3 COMBO", Game.Text("txt_combo"));
+        Assert.Equal("60", Game.Text("txt_totalDmg"));
+        Assert.Equal("30", Game.Text("txt_maxDmg"));
+        Assert.Equal("3", Game.Text("txt_maxCombo"));
+        Assert.Equal("+10%", Game.Text("txt_soulBoostRate"));
+        Assert.Equal("+0%", Game.Text("txt_goldBoostRate"));
+        Game.Wait(3.5f);
+        Assert.True(((RectTransform)GM.ins.Get("rt_comboBoost")).gameObject.activeSelf);
+        Game.Wait(1f);
+        Assert.False(((RectTransform)GM.ins.Get("rt_comboBoost")).gameObject.activeSelf);
+        GM.ins.OnCreaturePunchHit(Blow(Hero, 5f));
+        Assert.Equal("1 COMBO", Game.Text("txt_combo"));
+        Assert.Equal("3", Game.Text("txt_maxCombo"));
+    }
+
+    [Fact]
+    public void ComboBoostsRiseInWholeStepsAndScaleCoinsAndSouls()
+    {
+        Round();
+        for (int i = 0; i < 10; i++) GM.ins.OnCreaturePunchHit(Blow(Hero, 1f));
+        Assert.Equal("+30%", Game.Text("txt_soulBoostRate"));
+        Assert.Equal("+20%", Game.Text("txt_goldBoostRate"));
+        GM.ins.coin = 0f;
+        GM.ins.OnGetCoin(10f);
+        // 10 x (1 + CoinMulti 1) x ItemCoinMulti 1 x combo 1.2
+        Assert.Equal(24f, GM.ins.coin, 3);
+        Assert.Equal("24", Game.Text("txt_coin"));
+    }
+
+    [Fact]
+    public void SoulsFillTheBarAndEachSkillUpNeedsTenMore()
+    {
+        Round();
+        GM.ins.OnGetSoul(2f);
+        // 2 x (1 + ExpMulti 1) of 10
+        Assert.Equal(0.4f, GM.ins.img_soulBar.fillAmount, 3);
+        GM.ins.OnGetSoul(3f);
+        Assert.Equal(20f, (float)GM.ins.Get("nextSoulToSkillUp"));
+        Assert.Equal(0f, GM.ins.img_soulBar.fillAmount);
+        Game.Wait(0.1f);
+        Assert.True(Program.Find("UiSkillSelect/root").gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void CreaturesInitialiseByTypeAttackTheCharacterAndDropASoulOnDeath()
+    {
+        Round();
+        var melee = Spawn(Creature.Type.Melee, 20f);
+        Assert.Equal(Character.State.Hold, melee.state);
+        Assert.Equal(11, melee.gameObject.layer);
+        Assert.Contains(melee, GM.ins.creatures);
+        Game.Wait(0.2f);
+        Assert.True(((UiMarkWarning)melee.Get("uiMarkWarning")).gameObject.activeSelf);
+        melee.OnHit(Blow(Hero, 1000f));
+        Assert.Equal(28, melee.gameObject.layer);
+        Game.Wait(0.5f);
+        Assert.False(melee.gameObject.activeSelf);
+        Assert.DoesNotContain(melee, GM.ins.creatures);
+        Assert.Contains(Program.Find("PoolManager/soul").transform.Cast<Transform>(), s => s.gameObject.activeSelf);
+
+        var shooter = Spawn(Creature.Type.Range, 14f, 3f);
+        Assert.Equal(Character.State.Idle, shooter.state);
+        float hp = Hp(Hero).c;
+        Game.Wait(4f);
+        Assert.True(Mathf.Abs(shooter.tr.position.x) < 1f);
+        Assert.True(Hp(Hero).c < hp);
+    }
+
+    [Fact]
+    public void ArmourSoaksHitsPieceByPieceAndABrokenPieceIsPassedOver()
+    {
+        Round();
+        var defender = Spawn(Creature.Type.Defender, 20f);
+        var shield = defender.armors[0];
+        var helmet = defender.armors[1];
+        Assert.Equal(10f, shield.hp);
+        defender.OnHit(Blow(Hero, 15f));
+        Assert.False(shield.meshToDestory.gameObject.activeSelf);
+        Assert.Equal(5f, helmet.hp);
+        Assert.Equal(25f, Hp(defender).c);
+        int debris = GameObject.FindObjectsOfType<Rigidbody>().Length;
+        shield.meshToDestory.gameObject.SetActive(true);
+        defender.OnHit(Blow(Hero, 3f));
+        Assert.Equal(2f, helmet.hp);
+        Assert.True(shield.meshToDestory.gameObject.activeSelf);
+        Assert.Equal(debris, GameObject.FindObjectsOfType<Rigidbody>().Length);
+        defender.OnHit(Blow(Hero, 10f));
+        Assert.Equal(17f, Hp(defender).c);
+        Assert.Equal("mesh_DefenderBare", ((SkinnedMeshRenderer)defender.Get("smr")).sharedMesh.name);
+    }
+
+    [Fact]
+    public void AHitFromTheSameSideDealsATenth()
+    {
+        Round();
+        var a = Spawn(Creature.Type.Melee, 20f);
+        var b = Spawn(Creature.Type.Melee, 24f);
+        a.OnHit(Blow(b, 10f));
+        Assert.Equal(24f, Hp(a).c);
+    }
+
+    [Fact]
+    public void ABrokenBoxMayLeaveAPickupAndAnObstacleAheadStopsTheScrollUntilTheWayIsClear()
+    {
+        Round();
+        var p = Hero.tr.position;
+        var box = PoolManager.ins.GetObjectFromPool(Scenes.BoxPrefab(), p + new Vector3(0f, 0f, 20f), Quaternion.identity).GetComponent<Box>();
+        ((System.Collections.Generic.List<Box.Content>)box.Get("contents"))[0].chanceStack = 1f;
+        box.Respawn(null, null);
+        box.OnHit(Blow(Hero, 100f));
+        Assert.False(box.gameObject.activeSelf);
+        Assert.Contains(Program.Find("PoolManager/coin").transform.Cast<Transform>(), c => c.gameObject.activeSelf && (c.position - box.tr.position).magnitude < 0.1f);
+
+        var obstacle = PoolManager.ins.GetObjectFromPool(Scenes.ObstaclePrefab(), p + new Vector3(0f, 0f, 6f), Quaternion.identity).GetComponent<Obstacle>();
+        obstacle.Respawn(null, null);
+        Game.Wait(2f);
+        Assert.Equal(0f, ScrollManager.ins.velZ);
+        float dist = ScrollManager.ins.distZ;
+        Game.Wait(1f);
+        Assert.Equal(dist, ScrollManager.ins.distZ);
+        PoolManager.ins.ReturnObjToPool(obstacle.tr);
+        Game.Wait(1f);
+        Assert.Equal(GM.ins.defaultScrollVelZ, ScrollManager.ins.velZ);
+    }
+
+    [Fact]
+    public void ObstaclesAndFencesTakeHitsAsTheirCodeSays()
+    {
+        Round();
+        var p = Hero.tr.position + new Vector3(5f, 0f, 15f);
+        var obstacle = PoolManager.ins.GetObjectFromPool(Scenes.ObstaclePrefab(), p, Quaternion.identity).GetComponent<Obstacle>();
+        obstacle.Respawn(null, null);
+        var creature = Spawn(Creature.Type.Melee, 15f, 3f);
+        creature.OnHit(new DmgInfo { dmg = 1f, from = Hero, dmgType = DmgType.Melee, force = new Vector3(60f, 0f, 0f) });
+        Game.Wait(1f);
+        Assert.True((float)obstacle.Get("hp") < 40f);
+
+        var fence = Object.Instantiate(Scenes.FencePrefab(), p, Quaternion.identity).GetComponent<Fence>();
+        fence.OnHit(Blow(Hero, 10f));
+        Assert.True(fence);
+        fence.OnHit(Blow(Hero, 10f));
+        Game.Wait(0.1f);
+        Assert.False(fence);
+    }
+
+    [Fact]
+    public void TouchedCoinsAndSoulsFlyToTheirBarsAndAPotionHeals()
+    {
+        Round();
+        var p = Hero.tr.position + new Vector3(0f, 0.5f, 3f);
+        PoolManager.ins.GetObjectFromPool(GM.ins.p_coin, p, Quaternion.identity).GetComponent<PickupCoin>().Init(1f);
+        PoolManager.ins.GetObjectFromPool(GM.ins.p_soul, p, Quaternion.identity).GetComponent<PickupSoul>().Init(1f);
+        Hp(Hero).c = 50f;
+        PoolManager.ins.GetObjectFromPool(Scenes.PotionPrefab(), p, Quaternion.identity);
+        Game.Wait(2f);
+        Assert.Equal(2f, GM.ins.coin);
+        Assert.Equal(Mathf.Round(GM.ins.coin).ToString(), Game.Text("txt_coin"));
+        Assert.Equal(0.2f, GM.ins.img_soulBar.fillAmount, 3);
+        Assert.True(Hp(Hero).c >= 60f);
+    }
+
+    [Fact]
+    public void HitsLowerHpAndAtZeroTheCharacterDiesAndTheRoundEnds()
+    {
+        Round();
+        var creature = Spawn(Creature.Type.Melee, 20f);
+        Hero.OnHit(Blow(creature, 30f));
+        Assert.Equal(Hp(Hero).m - 30f, Hp(Hero).c);
+        Assert.Equal(Hp(Hero).c / Hp(Hero).m, Program.Find("UiHpBar").GetComponent<UnityEngine.UI.Slider>().value, 3);
+        Hero.OnHit(Blow(creature, 1000f));
+        Assert.Equal(Character.State.Dead, Hero.state);
+        Game.Wait(3.5f);
+        Assert.Equal(0f, ScrollManager.ins.velZ);
+        Assert.True(GameOverShown);
+    }
+
+    [Fact]
+    public void TheSkillRevivesBeforeTheItemAndTheItemOnlyOnce()
+    {
+        Game.Round(s => s.consumables.RemoveAll(x => x.id != Consumable.Id.Resurraction));
+        Hero.s.skillSs.Find(x => x.id == Skill.Resurrection).l = 1;
+        Assert.Equal(1, User.ins.s.consumables.Find(x => x.id == Consumable.Id.Resurraction).q);
+        for (int life = 0; life < 2; life++)
+        {
+            Hero.OnHit(Blow(null, 10000f));
+            Game.Wait(4.5f);
+            Assert.Equal(Character.State.Idle, Hero.state);
+            Assert.InRange(Hp(Hero).c, Hp(Hero).m * 0.3f, Hp(Hero).m * 0.3f + 1f);
+            Assert.False(GameOverShown);
+        }
+        Assert.Equal(0, User.ins.s.consumables.Find(x => x.id == Consumable.Id.Resurraction).q);
+        User.ins.s.consumables.Find(x => x.id == Consumable.Id.Resurraction).q = 1;
+        Hero.OnHit(Blow(null, 10000f));
+        Game.Wait(4.5f);
+        Assert.Equal(Character.State.Dead, Hero.state);
+        Assert.True(GameOverShown);
+    }
+
+    [Fact]
+    public void AHitAnOnHitSkillZeroedCostsNothing()
+    {
+        Round();
+        float hp = Hp(Hero).c;
+        Hero.AddSkill(Hero.s.skillSs.Find(x => x.id == Skill.Invincible));
+        Game.Wait(0.1f);
+        Hero.OnHit(Blow(null, 50f));
+        Assert.Equal(hp, Hp(Hero).c);
+    }
+
+    [Fact]
+    public void GameOverShowsTheRoundAndAddsItsGoldOnceMoreWithTheAdAndRecordsTheBests()
+    {
+        Round();
+        float coins = User.ins.s.coin;
+        GM.ins.coin = 40f;
+        GM.ins.maxCombo = 7;
+        GM.ins.OnCharacterDie();
+        Assert.Equal("40", Game.Text("UiGameOver/root/popup/txt_gold"));
+        Assert.Equal("7", Game.Text("UiGameOver/root/popup/txt_combo"));
+        Assert.Equal(ScrollManager.ins.distZ.ToString("N0"), Game.Text("UiGameOver/root/popup/txt_dist"));
+        Assert.Equal(coins + 40f, User.ins.s.coin);
+        Assert.Equal(7f, User.ins.records[User.Record.Id.MaxCombo].val);
+        Assert.Equal(ScrollManager.ins.distZ, User.ins.records[User.Record.Id.MaxDist].val);
+        Game.Click("btn_adGold");
+        Game.Wait(0.1f);
+        Assert.Equal("120", Game.Text("UiGameOver/root/popup/txt_gold"));
+        Assert.Equal(coins + 120f, User.ins.s.coin);
+        Assert.Contains("btn_adGold [button off]", Game.Show());
+    }
+
+    [Fact]
+    public void GameOverRestartsTheRoundOrGoesToTheLobby()
+    {
+        Round();
+        GM.ins.OnCharacterDie();
+        Game.Click("btn_restart");
+        Game.Wait(0.1f);
+        Assert.Equal(Loading.Load, Host.activeScene);
+        while (Host.activeScene != Loading.Game) Host.Frame();
+        Game.Wait(1f);
+        Assert.False(GameOverShown);
+        GM.ins.OnCharacterDie();
+        Game.Click("btn_lobby");
+        while (Host.activeScene != Loading.Lobby) Host.Frame();
+    }
+}
