@@ -46,6 +46,7 @@ public static partial class Scenes
     {
         var go = new GameObject("creature_" + type) { tag = "H", layer = 11 };
         var body = go.AddComponent<Rigidbody>();
+        // Held on the ground, where the drag stands in for the friction that slows a knocked-back body.
         body.useGravity = false;
         body.drag = 10f;
         body.constraints = RigidbodyConstraints.FreezePositionY;
@@ -58,7 +59,6 @@ public static partial class Scenes
         c.type = type;
         c.centerOffset = new Vector3(0f, 1f, 0f);
         c.uiMarkOffset = new Vector3(0f, 2.2f, 0f);
-        c.fireRoot = c.tr;
         var mesh = new GameObject("mesh");
         mesh.transform.SetParent(c.tr, false);
         mesh.AddComponent<Animator>().runtimeAnimatorController = Art<RuntimeAnimatorController>("ani_" + type);
@@ -74,7 +74,6 @@ public static partial class Scenes
             },
         };
         c.bSkills = new List<Character.BaseSkill>();
-        c.renderers = new List<Renderer> { skin };
         c.armors = new Creature.Armor[0];
         c.bSkillStats = new List<Skill.Stat>
         {
