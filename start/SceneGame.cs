@@ -35,6 +35,7 @@ public static partial class Scenes
         var scroll = BuildScroll(rig);
 
         var c = BuildCharacter("Character");
+        c.gameObject.AddComponent<AfterImage>().Set("character", c).Set("afterImgMat", Art<Material>("afterImg"));
         c.gameObject.layer = 8;
         // No ground here: the body that play makes dynamic keeps its height.
         c.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
