@@ -160,6 +160,8 @@ public class Buff : MonoBehaviour {
 	public static Buff MakeBuff (Buff.S s) {
 
 		var queue = pool[s.id];
+		// Buffs destroyed with an earlier scene are left out.
+		while (queue.Count > 0 && !queue.Peek()) queue.Dequeue();
 		if (queue.Count > 0) {
 			
 			var buff = queue.Dequeue();

@@ -8,7 +8,6 @@ public static partial class Scenes
 {
     const int MagnetLayer = 25;
     static readonly Dictionary<string, Skill> skillPrefabs = new Dictionary<string, Skill>();
-    static readonly Dictionary<string, Transform> effects = new Dictionary<string, Transform>();
 
     /// <summary>The prefab asset of a skill id, as Resources "Skills/{id}" holds it: the Skill subclass
     /// that handles that id with its per-level stats.</summary>
@@ -28,7 +27,7 @@ public static partial class Scenes
             Host.RegisterResource("Skills/" + id, SkillPrefab(id));
             Host.RegisterResource("Skills/Icons/" + id, Art<Sprite>(id));
         }
-        foreach (var id in Buff.info.Keys) Host.RegisterResource("buff/" + id, Effect("buff_" + id, false));
+        foreach (var id in Buff.info.Keys) Host.RegisterResource("buff/" + id, CombatPrefab("buff_" + id, () => new GameObject("buff_" + id).AddComponent<ParticleSystem>().transform));
         // The project's layer matrix: a magnet reaches the pickups alone.
         for (int l = 0; l < 32; l++)
             if (l != 24) Physics.IgnoreLayerCollision(MagnetLayer, l);
@@ -48,10 +47,10 @@ public static partial class Scenes
                 return dash.Set("curve_speed", Curve("oo")).Set("triggerCol", Trigger(dash.transform, 1.5f, false)).Set("useAtInit", id == Skill.RageBurstForAWhile);
             case Skill.Dash:
                 return SkillAsset<SkillDashPrompt>(id, SkillStat(Type.Dmg, 20f, 5f), SkillStat(Type.ShotCnt, 2f, 1f), SkillStat(Type.CoolTime, 8f, -0.2f, 3f))
-                    .Set("hitPtcP", Effect("fx_dashHit"));
+                    .Set("hitPtcP", PooledFx("fx_dashHit").tr);
             case Skill.PunchFire:
                 var pillars = ShotAsset<ShotChainExplosion>("shot_firePillar").Set("ang", 40).Set("ac_explode", Art<AudioClip>("explode"))
-                    .Set("explosionP", Effect("fx_firePillar"));
+                    .Set("explosionP", PooledFx("fx_firePillar").tr);
                 return SkillAsset<SkillOnMeleeAttack>(id, SkillStat(Type.Chance, 0.3f, 0.02f), SkillStat(Type.Dmg, 15f, 3f), SkillStat(Type.ShotCnt, 1f, 0.34f))
                     .Set("shotP", pillars);
             case Skill.HpDrain:
@@ -124,7 +123,7 @@ public static partial class Scenes
                 boomerang.lmask_attackable = Layer.GetEnmeyAndObj("A") | 1;
                 boomerang.life = 4f;
                 var mesh = new GameObject("mesh").AddParentedComponent<MeshRenderer>(boomerang.transform);
-                return Range(id, boomerang.Set("curve_rotDamp", Curve("zho")).Set("curve_speed", Curve("ohh")).Set("meshTr", mesh.transform), Aim.Fwd, 1);
+                return Range(id, boomerang.Set("curve_rotDamp", Curve("zzho")).Set("curve_speed", Curve("ohh")).Set("meshTr", mesh.transform), Aim.Fwd, 1);
             case Skill.RangeFlyingSword:
                 var sword = ShotAsset<ShotEjectMissile>("shot_sword");
                 sword.penatrateCnt = 2;
@@ -139,9 +138,9 @@ public static partial class Scenes
                 var shell = ShotAsset<ThrowableNonPhysicsSpherecast>("shot_explosion");
                 shell.lmask_attackable = Layer.GetEnemy("A");
                 shell.p_hit = Zone("zone_explosion", Buff.Id.Fire, false, null).transform;
-                shell.life = 1.5f;
+                shell.life = 3f;
                 shell.Set("isDestroyOnHit", true).Set("maxBounceCnt", 0).Set("shotRadius", 0.5f);
-                return Range(id, shell, Aim.Fwd, ang: new Vector3(-10f, 0f, 0f));
+                return Range(id, shell, Aim.Fwd, ang: new Vector3(-20f, 0f, 0f));
         }
         return null;
     }
@@ -170,34 +169,19 @@ public static partial class Scenes
         return col;
     }
 
-    /// <summary>Pooled particles: an effect (FX) that plays when taken from the pool and goes back after a
-    /// second, or (fx false) particles that their user stops and pools.</summary>
-    static Transform Effect(string name, bool fx = true)
-    {
-        if (effects.TryGetValue(name, out var p)) return p;
-        Host.Build(() =>
-        {
-            var go = new GameObject(name);
-            var ptc = go.AddComponent<ParticleSystem>();
-            if (fx) go.AddComponent<FX>().Set("ptc", ptc).Set("acs", new AudioClip[0]).tr = go.transform;
-            p = effects[name] = Host.Asset(go.transform);
-        });
-        return p;
-    }
-
     /// <summary>A shot prefab carrying buff (None: no buff), with a hit effect.</summary>
     static T ShotAsset<T>(string name, Buff.Id buff = Buff.Id.None) where T : Shot
     {
         var shot = new GameObject(name).AddComponent<T>();
         shot.buffS = new Buff.S { id = buff };
-        shot.p_hit = Effect("fx_hit_" + name);
+        shot.p_hit = PooledFx("fx_hit_" + name).tr;
         shot.knockBack = 5f;
         return Host.Asset(shot);
     }
 
     static Bullet Bolt(string name, Buff.Id buff = Buff.Id.None)
     {
-        return ShotAsset<Bullet>(name, buff).Set("rayRadius", 0.3f).Set("trails", new TrailRenderer[0]);
+        return ShotAsset<Bullet>(name, buff).Set("rayRadius", 0.5f).Set("trails", new TrailRenderer[0]);
     }
 
     /// <summary>A buff zone: a trigger that gives the buff to the enemies entering it (a child of parent,
