@@ -27,12 +27,14 @@ public static partial class Scenes
             Host.RegisterResource("Skills/" + id, SkillPrefab(id));
             Host.RegisterResource("Skills/Icons/" + id, Art<Sprite>(id));
         }
-        foreach (var id in Buff.info.Keys) Host.RegisterResource("buff/" + id, CombatPrefab("buff_" + id, () => new GameObject("buff_" + id).AddComponent<ParticleSystem>().transform));
+        foreach (var id in Buff.info.Keys)
+            Host.RegisterResource("buff/" + id, CombatPrefab("buff_" + id, () => new GameObject("buff_" + id).AddComponent<ParticleSystem>().transform));
         // The project's layer matrix: a magnet reaches the pickups alone.
         for (int l = 0; l < 32; l++)
             if (l != 24) Physics.IgnoreLayerCollision(MagnetLayer, l);
     }
 
+    /// <summary>The Skill subclass whose code switches on that id, with the stats and parts that code reads.</summary>
     static Skill MakeSkill(string id)
     {
         switch (id)
@@ -55,7 +57,7 @@ public static partial class Scenes
                     .Set("shotP", pillars);
             case Skill.HpDrain:
                 var drain = SkillAsset<SkillOnMeleeAttack>(id, SkillStat(Type.Chance, 0.3f, 0.05f, 0f, 1f), SkillStat(Type.Multi, 0.1f, 0.02f));
-                return drain.Set("ptc", Add<ParticleSystem>("ptc_drain", drain.transform));
+                return drain.Set("ptc", new GameObject("ptc_drain").AddParentedComponent<ParticleSystem>(drain.transform));
             case Skill.GenExp:
                 var circle = new GameObject("SummonCircle").AddComponent<SummonCircle>();
                 var stone = new GameObject("mesh").transform;
@@ -99,7 +101,7 @@ public static partial class Scenes
                 return aura.Set("bz", Zone("zone_aura", Buff.Id.Poison, true, aura.transform));
             case Skill.FollowingLaser:
                 var eye = SkillAsset<SkillFollowingObject>(id);
-                var gun = Range("laser", Bolt("shot_laser"), Aim.ClosestTarget);
+                var gun = Range("gun", Bolt("shot_laser"), Aim.ClosestTarget);
                 gun.transform.SetParent(eye.transform, false);
                 var laser = new GameObject("laser").AddParentedComponent<ShooterLaser>(eye.transform);
                 laser.Set("fireRoot", gun.transform).Set("lr", laser.gameObject.AddComponent<LineRenderer>());
@@ -123,7 +125,7 @@ public static partial class Scenes
                 boomerang.lmask_attackable = Layer.GetEnmeyAndObj("A") | 1;
                 boomerang.life = 4f;
                 var mesh = new GameObject("mesh").AddParentedComponent<MeshRenderer>(boomerang.transform);
-                return Range(id, boomerang.Set("curve_rotDamp", Curve("zzho")).Set("curve_speed", Curve("ohh")).Set("meshTr", mesh.transform), Aim.Fwd, 1);
+                return Range(id, boomerang.Set("curve_rotDamp", Curve("zzho")).Set("curve_speed", Curve("ohh")).Set("meshTr", mesh.transform), Aim.Fwd);
             case Skill.RangeFlyingSword:
                 var sword = ShotAsset<ShotEjectMissile>("shot_sword");
                 sword.penatrateCnt = 2;
