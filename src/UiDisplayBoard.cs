@@ -46,9 +46,8 @@ public class UiDisplayBoard : MonoBehaviour
         for (int i = 0; i < units.Count; i++)
         {
             string str = JLang.ToStr(units[i].msg);
-            // Min, so a width never exceeds minWidth; e.g. 40 chars at 20 = 800 clamps to minWidth
-            // if smaller.
-            units[i].width = Mathf.Min(minWidth, str.Length * charSize);
+            // minWidth is a floor: a short text still takes minWidth, a long one its length times charSize.
+            units[i].width = Mathf.Max(minWidth, str.Length * charSize);
             var ins = Instantiate(p_textRt);
             ins.SetParent(rt);
             ins.localPosition = new Vector3(rt.localPosition.x, rt.localPosition.y, 0);

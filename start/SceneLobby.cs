@@ -35,6 +35,7 @@ public static partial class Scenes
         quest.Set("txt_balloon", Label("txt_balloon", Add<Image>("img_balloon", quest.transform).transform));
 
         QuitDialog(canvas);
+        BuildDisplayBoard(canvas);
 
         var adBg = Add<Image>("img_adBg", canvas).gameObject;
         Label("txt", adBg.transform, "AD");
