@@ -101,7 +101,8 @@ public static partial class Scenes
             AddSpawner(unit, Spawner.Type.Obj, -8f, new Spawner.Spawned { prefab = ObstaclePrefab(), lPos = new Vector3(-5f, 0f, 0f) },
                 new Spawner.Spawned { prefab = BoxPrefab(), lPos = new Vector3(4f, 0f, 0f) }, new Spawner.Spawned { prefab = FencePrefab(), lPos = new Vector3(7f, 0f, 4f) });
             AddSpawner(unit, Spawner.Type.Creautre, 6f, new Spawner.Spawned { type = kind == 0 ? Creature.Type.Melee : Creature.Type.Range },
-                new Spawner.Spawned { type = Creature.Type.Melee, lPos = new Vector3(4f, 0f, 2f) });
+                new Spawner.Spawned { type = kind == 0 ? Creature.Type.Range : Creature.Type.Melee, lPos = new Vector3(4f, 0f, 2f) },
+                new Spawner.Spawned { type = Creature.Type.Defender, lPos = new Vector3(-4f, 0f, 2f) });
             Host.Asset(unit);
         });
         return unit;
@@ -129,6 +130,7 @@ public static partial class Scenes
         var coin = Label("txt_coin", canvas);
         gm.uiCoin = coin.gameObject.AddComponent<UiPunchText>().Set("txt", coin);
         gm.img_soulBar = Add<Image>("img_soulBar", canvas);
+        gm.img_soulBar.fillAmount = 0f;
         gm.img_soulBarBlink = Add<Image>("img_soulBarBlink", gm.img_soulBar.transform);
         gm.img_power = Add<Image>("img_power", canvas);
         gm.txt_dist = Label("txt_dist", canvas, "0");
@@ -136,8 +138,9 @@ public static partial class Scenes
         gm.txt_maxDmg = Label("txt_maxDmg", canvas, "0");
         gm.txt_maxCombo = Label("txt_maxCombo", canvas, "0");
 
-        var flash = Add<Image>("UiDmgHud", canvas);
-        flash.gameObject.AddComponent<UiDmgHud>().Set("cr", flash.gameObject.AddComponent<CanvasRenderer>()).Set("img", flash).Set("hitColor", new Color(1f, 0f, 0f, 0.5f));
+        var flash = Add<Image>("img_flash", Node("UiDmgHud", canvas).transform);
+        flash.transform.parent.gameObject.AddComponent<UiDmgHud>().Set("cr", flash.gameObject.AddComponent<CanvasRenderer>()).Set("img", flash).Set("hitColor", new Color(1f, 0f, 0f, 0.5f));
+        flash.gameObject.SetActive(false);
         var hp = Add<Slider>("UiHpBar", canvas);
         hp.gameObject.AddComponent<UiHpBar>().Set("sld", hp).Set("cr_hitFx", Add<CanvasRenderer>("img_hitFx", hp.transform));
 
