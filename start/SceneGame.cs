@@ -71,6 +71,7 @@ public static partial class Scenes
         gm.vController = pad.Set("isForceNotUseKeyboard", true).Set("rt_imgBg", bg.rectTransform)
             .Set("rt_imgJoystic", Add<Image>("img_joystic", pad.transform).rectTransform);
         bg.rectTransform.anchoredPosition = new Vector2(0f, -600f);
+        BuildGameExtras(canvas);
     }
 
     /// <summary>The scroll: two kinds of chunk, each with spawners of objects and of creatures, and one
