@@ -38,7 +38,7 @@ public static partial class Scenes
     }
 
     /// <summary>A storm: the sun, the thunder flash, two rain volumes 40 apart, two point lights lit at
-    /// night; the sky is dark at midnight, white at noon, and the sun is up between 6 and 18.</summary>
+    /// night; the sky is dark at midnight, white at noon, and the sun is up from 7 to 17.</summary>
     static void Weather()
     {
         var tw = new GameObject("TimeAndWeather").AddComponent<TimeAndWeather>();
@@ -58,7 +58,7 @@ public static partial class Scenes
         var sky = new Gradient
         {
             colorKeys = new[] { new GradientColorKey(night, 0f), new GradientColorKey(dusk, 0.25f), new GradientColorKey(Color.white, 0.5f), new GradientColorKey(dusk, 0.75f), new GradientColorKey(night, 1f) },
-            alphaKeys = new[] { new GradientAlphaKey(0.1f, 0f), new GradientAlphaKey(0.4f, 0.25f), new GradientAlphaKey(1f, 0.5f), new GradientAlphaKey(0.4f, 0.75f), new GradientAlphaKey(0.1f, 1f) },
+            alphaKeys = new[] { new GradientAlphaKey(0.1f, 0f), new GradientAlphaKey(0.3f, 0.25f), new GradientAlphaKey(1f, 0.5f), new GradientAlphaKey(0.3f, 0.75f), new GradientAlphaKey(0.1f, 1f) },
         };
         tw.Set("light_sun", sun).Set("tr_lightSun", sun.transform).Set("gra_sky", sky).Set("trs_rainPtc", rain)
             .Set("aClip_rain", Art<AudioClip>("ac_rain")).Set("light_thunder", thunder)
