@@ -22,7 +22,7 @@ public class UiFramePerSecond : MonoBehaviour
     {
         timeleft -= Time.deltaTime;
         // Sums instantaneous fps scaled by timeScale, so a paused game reads 0.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.timeScale / Time.unscaledDeltaTime;
         ++frames;
 
         if (timeleft <= 0.0)

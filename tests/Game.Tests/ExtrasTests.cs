@@ -105,6 +105,13 @@ public class ExtrasTests
         Assert.Equal("60.00", Game.Text("txt_fps"));
         Assert.NotEmpty(GM.ins.creatures);
         Assert.Equal(GM.ins.creatures.Count.ToString(), Game.Text("txt_creatureCnt"));
+
+        // Paused frames count as 0 in the next average.
+        Program.Command("key Escape", TextWriter.Null);
+        Game.Wait(1f);
+        Game.Click("btn_no");
+        Game.Wait(0.5f);
+        Assert.InRange(float.Parse(Game.Text("txt_fps")), 1f, 59f);
     }
 
     [Fact]
