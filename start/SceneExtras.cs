@@ -21,10 +21,7 @@ public static partial class Scenes
                 new UiDisplayBoard.Unit { msg = new JLang.Data("더 멀리 달려 랭킹에 오르세요", "Run farther to climb the ranking") },
             });
     }
-}
 
-public static partial class Scenes
-{
     /// <summary>3_game's extras: time and weather with its lights and rain, the mini leaderboard, the
     /// capture key, a model to customize and the frame counter on GM's txt_fps. After GM and
     /// ScrollManager, whose speed carries the rain.</summary>
