@@ -138,8 +138,7 @@ public static class Program
     /// <summary>An Odin [Button] of the inspector, on the first object of that name.</summary>
     static void OdinButton(string objectName, string method, TextWriter output)
     {
-        var go = Host.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).FirstOrDefault(g => g.name == objectName);
-        var target = go == null ? default : go.GetComponents<MonoBehaviour>()
+        var target = Host.Roots().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Where(c => c.gameObject.name == objectName)
             .Select(c => (c, m: c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)))
             .FirstOrDefault(x => x.m != null && x.m.IsDefined(typeof(Sirenix.OdinInspector.ButtonAttribute), true));
         if (target.m == null) { output.WriteLine("no button " + method + " on " + objectName); return; }
