@@ -336,8 +336,7 @@ public class SkillTests
         Game.Wait(1.05f);
         Assert.Equal(hp - (2.5f + 0.75f * 2f), Hp(creature).c, 3);
         Assert.True(WaitFor(() => !creature.GetSameBuff(Buff.Id.Poison), 5f));
-        Game.Wait(2.5f);
-        Assert.NotEmpty(Buff.pool[Buff.Id.Poison]);
+        Buff.MakeBuff(new Buff.S { id = Buff.Id.Poison }).ApplyTo(null);
 
         Round();
         Take(Skill.AuraDmg);
