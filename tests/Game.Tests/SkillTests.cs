@@ -32,7 +32,7 @@ public class SkillTests
         return c;
     }
 
-    static bool Hurt(Creature c) { return Hp(c).c < Hp(c).m || !c.gameObject.activeSelf; }
+    static bool Hurt(Creature c) { return Hp(c).c < Hp(c).m; }
 
     /// <summary>Runs the round until the condition holds or the time is up; whether it held.</summary>
     static bool WaitFor(Func<bool> done, float seconds)
@@ -97,6 +97,7 @@ public class SkillTests
         Assert.False(fire.isOn);
         Game.Wait(0.5f);
         Assert.False(creature.gameObject.activeSelf);
+        Assert.Contains(Program.Find("PoolManager/soul").transform.Cast<Transform>(), s => s.gameObject.activeSelf);
         Game.Wait(2f);
         Assert.Equal("0", Game.Text("btn_skill/txt_cnt"));
         Assert.InRange(CoolFill(), 0.4f, 0.6f);
@@ -198,7 +199,8 @@ public class SkillTests
     [InlineData(Skill.RangeElectric, 25f)]
     [InlineData(Skill.RangeBoomerang, 25f)]
     [InlineData(Skill.RangeFlyingSword, 25f)]
-    [InlineData(Skill.RangeBomb, 25f)]
+    [InlineData(Skill.RangeBomb, 21f)]
+    [InlineData(Skill.RangeExplosion, 15f)]
     [InlineData(Skill.RevolvingFire, 2f)]
     [InlineData(Skill.FollowingLaser, 25f)]
     [InlineData(Skill.AuraDmg, 2f)]
@@ -206,7 +208,7 @@ public class SkillTests
     public void EachSkillThatAttacksHurtsACreatureInARound(string id, float ahead)
     {
         Round();
-        Take(id);
+        if (Take(id).statsD.TryGetValue(Skill.Stat.Type.CoolTime, out var cool)) cool.c = 0f;
         var creature = Spawn(ahead);
         Assert.True(WaitFor(() => Hurt(creature), 8f));
     }
