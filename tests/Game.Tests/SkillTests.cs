@@ -25,9 +25,9 @@ public class SkillTests
     }
 
     /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
-    static Creature Spawn(float dz, float x = 0f)
+    static Creature Spawn(float dz, float x = 0f, Creature.Type type = Creature.Type.Melee)
     {
-        var c = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(Creature.Type.Melee), new Vector3(x, 0f, Hero.tr.position.z + dz), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
+        var c = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(type), new Vector3(x, 0f, Hero.tr.position.z + dz), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
         c.Init(c.s);
         return c;
     }
@@ -262,8 +262,7 @@ public class SkillTests
         onHitBuff.statsD[Skill.Stat.Type.Chance].c = 1f;
         var reflect = Take(Skill.Reflect);
         reflect.statsD[Skill.Stat.Type.Chance].c = 1f;
-        var shooter = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(Creature.Type.Range), Hero.tr.position + new Vector3(0f, 0f, 12f), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
-        shooter.Init(shooter.s);
+        Spawn(12f, 0f, Creature.Type.Range);
         var speed = Hero.statsD[T.MovingSpeed];
         Assert.True(WaitFor(() => speed.c > speed.m, 12f));
         Assert.Contains(PoolManager.ins.GetComponentsInChildren<Bullet>(), b => b.gameObject.activeSelf && ((DmgInfo)b.Get("d")).from == Hero);
