@@ -14,10 +14,10 @@ public class SkillTests
     /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
     static void Round(Action<User.S> edit = null) { Game.Round(s => { s.consumables.Clear(); edit?.Invoke(s); }); }
 
-    /// <summary>A stat of the save at the level that gives it that value.</summary>
+    /// <summary>Sets the level of a stat in the save.</summary>
     static void Level(User.S s, T t, float l) { s.characterS.stats.Find(x => x.t == t).l = l; }
 
-    /// <summary>The skill raised a level as a card does it, its instance.</summary>
+    /// <summary>Raises the skill a level as a picked card does; its instance.</summary>
     static Skill Take(string id)
     {
         Hero.AddSkill(SkillS(id));
