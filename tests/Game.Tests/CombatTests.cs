@@ -2,23 +2,14 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 using T = Character.Stat.Type;
 
 public class CombatTests
 {
-    static Character Hero { get { return GM.ins.lCharacter; } }
     static Character.Stat Hp(Character c) { return c.statsD[T.Hp]; }
     static bool GameOverShown { get { return ((RectTransform)UiGameOver.ins.Get("rt_root")).gameObject.activeSelf; } }
     static void Command(string line) { Program.Command(line, TextWriter.Null); }
-
-    /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
-    static Creature Spawn(Creature.Type type, float dz, float x = 0f)
-    {
-        var p = Hero.tr.position;
-        var c = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(type), new Vector3(x, 0f, p.z + dz), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
-        c.Init(c.s);
-        return c;
-    }
 
     /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
     static void Round() { Game.Round(s => s.consumables.Clear()); }
@@ -29,7 +20,7 @@ public class CombatTests
     public void HeldPointerChargesTheGaugeAndMarksTheCreatureInFrontAndReleasePunchesIt()
     {
         Round();
-        var creature = Spawn(Creature.Type.Melee, 9f);
+        var creature = Spawn(9f);
         Command("touch 540 960");
         Game.Wait(0.5f);
         Assert.InRange(GM.ins.img_power.fillAmount, 0.4f, 0.6f);
@@ -97,7 +88,7 @@ public class CombatTests
     public void CreaturesInitialiseByTypeAttackTheCharacterAndDropASoulOnDeath()
     {
         Round();
-        var melee = Spawn(Creature.Type.Melee, 20f);
+        var melee = Spawn(20f);
         Assert.Equal(Character.State.Hold, melee.state);
         Assert.Equal(11, melee.gameObject.layer);
         Assert.Contains(melee, GM.ins.creatures);
@@ -110,7 +101,7 @@ public class CombatTests
         Assert.DoesNotContain(melee, GM.ins.creatures);
         Assert.Contains(Program.Find("PoolManager/soul").transform.Cast<Transform>(), s => s.gameObject.activeSelf);
 
-        var shooter = Spawn(Creature.Type.Range, 14f, 3f);
+        var shooter = Spawn(14f, 3f, Creature.Type.Range);
         Assert.Equal(Character.State.Idle, shooter.state);
         float hp = Hp(Hero).c;
         Game.Wait(4f);
@@ -122,7 +113,7 @@ public class CombatTests
     public void ArmourSoaksHitsPieceByPieceAndABrokenPieceIsPassedOver()
     {
         Round();
-        var defender = Spawn(Creature.Type.Defender, 20f);
+        var defender = Spawn(20f, 0f, Creature.Type.Defender);
         var shield = defender.armors[0];
         var helmet = defender.armors[1];
         Assert.Equal(10f, shield.hp);
@@ -145,8 +136,8 @@ public class CombatTests
     public void AHitFromTheSameSideDealsATenth()
     {
         Round();
-        var a = Spawn(Creature.Type.Melee, 20f);
-        var b = Spawn(Creature.Type.Melee, 24f);
+        var a = Spawn(20f);
+        var b = Spawn(24f);
         a.OnHit(Blow(b, 10f));
         Assert.Equal(24f, Hp(a).c);
     }
@@ -182,7 +173,7 @@ public class CombatTests
         var p = Hero.tr.position + new Vector3(5f, 0f, 15f);
         var obstacle = PoolManager.ins.GetObjectFromPool(Scenes.ObstaclePrefab(), p, Quaternion.identity).GetComponent<Obstacle>();
         obstacle.Respawn(null, null);
-        var creature = Spawn(Creature.Type.Melee, 15f, 3f);
+        var creature = Spawn(15f, 3f);
         creature.OnHit(new DmgInfo { dmg = 1f, from = Hero, dmgType = DmgType.Melee, force = new Vector3(60f, 0f, 0f) });
         Game.Wait(1f);
         Assert.True((float)obstacle.Get("hp") < 40f);
@@ -215,7 +206,7 @@ public class CombatTests
     public void HitsLowerHpAndAtZeroTheCharacterDiesAndTheRoundEnds()
     {
         Round();
-        var creature = Spawn(Creature.Type.Melee, 20f);
+        var creature = Spawn(20f);
         Hero.OnHit(Blow(creature, 30f));
         Assert.Equal(Hp(Hero).m - 30f, Hp(Hero).c);
         Assert.Equal(Hp(Hero).c / Hp(Hero).m, Program.Find("UiHpBar").GetComponent<UnityEngine.UI.Slider>().value, 3);

@@ -57,6 +57,16 @@ public static class Game
         Host.Frame();
     }
 
+    public static Character Hero { get { return GM.ins.lCharacter; } }
+
+    /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
+    public static Creature Spawn(float dz, float x = 0f, Creature.Type type = Creature.Type.Melee)
+    {
+        var c = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(type), new Vector3(x, 0f, Hero.tr.position.z + dz), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
+        c.Init(c.s);
+        return c;
+    }
+
     public static void Wait(float seconds) { Host.Run(seconds); }
 
     public static string Show() { return Program.Show(); }

@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 using T = Character.Stat.Type;
 
 public class SkillTests
 {
-    static Character Hero { get { return GM.ins.lCharacter; } }
     static Character.Stat Hp(Character c) { return c.statsD[T.Hp]; }
     static Transform Root { get { return (Transform)UiSkillSelect.ins.Get("root"); } }
     static Skill.S SkillS(string id) { return Hero.s.skillSs.Find(s => s.id == id); }
@@ -22,14 +22,6 @@ public class SkillTests
     {
         Hero.AddSkill(SkillS(id));
         return SkillS(id).ins;
-    }
-
-    /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
-    static Creature Spawn(float dz, float x = 0f, Creature.Type type = Creature.Type.Melee)
-    {
-        var c = PoolManager.ins.GetObjectFromPool(Scenes.CreaturePrefab(type), new Vector3(x, 0f, Hero.tr.position.z + dz), Quaternion.Euler(0f, 180f, 0f)).GetComponent<Creature>();
-        c.Init(c.s);
-        return c;
     }
 
     static bool Hurt(Creature c) { return Hp(c).c < Hp(c).m; }
