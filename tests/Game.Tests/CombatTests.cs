@@ -7,7 +7,6 @@ using T = Character.Stat.Type;
 
 public class CombatTests
 {
-    static Character.Stat Hp(Character c) { return c.statsD[T.Hp]; }
     static bool GameOverShown { get { return ((RectTransform)UiGameOver.ins.Get("rt_root")).gameObject.activeSelf; } }
     static void Command(string line) { Program.Command(line, TextWriter.Null); }
 

@@ -58,6 +58,7 @@ public static class Game
     }
 
     public static Character Hero { get { return GM.ins.lCharacter; } }
+    public static Character.Stat Hp(Character c) { return c.statsD[Character.Stat.Type.Hp]; }
 
     /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
     public static Creature Spawn(float dz, float x = 0f, Creature.Type type = Creature.Type.Melee)

@@ -7,7 +7,6 @@ using T = Character.Stat.Type;
 
 public class SkillTests
 {
-    static Character.Stat Hp(Character c) { return c.statsD[T.Hp]; }
     static Transform Root { get { return (Transform)UiSkillSelect.ins.Get("root"); } }
     static Skill.S SkillS(string id) { return Hero.s.skillSs.Find(s => s.id == id); }
 
