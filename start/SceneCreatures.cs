@@ -10,30 +10,30 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-    static readonly Dictionary<string, Transform> combatPrefabs = new Dictionary<string, Transform>();
+    static readonly Dictionary<string, Transform> cachedPrefabs = new Dictionary<string, Transform>();
 
     /// <summary>The creature types that have a prefab.</summary>
     public static Creature.Type[] spawnedCreatures = { Creature.Type.Melee, Creature.Type.Defender, Creature.Type.Range };
 
     public static Transform CreaturePrefab(Creature.Type type)
     {
-        return spawnedCreatures.Contains(type) ? CombatPrefab("creature_" + type, () => BuildCreature(type)) : null;
+        return spawnedCreatures.Contains(type) ? CachedPrefab("creature_" + type, () => BuildCreature(type)) : null;
     }
 
-    public static Transform ObstaclePrefab() { return CombatPrefab("obstacle", () => BuildObstacle<Obstacle>("obstacle", 10, new Vector3(1.5f, 1.5f, 1.5f), 40f)); }
-    public static Transform BoxPrefab() { return CombatPrefab("box", BuildBox); }
-    public static Transform FencePrefab() { return CombatPrefab("fence", BuildFence); }
-    public static Transform CoinPrefab() { return CombatPrefab("coin", () => BuildPickup<PickupCoin>("coin", Pickup.Type.Coin).Set("endPos", new Vector3(-6f, 4f, 8f)).transform); }
-    public static Transform SoulPrefab() { return CombatPrefab("soul", BuildSoul); }
-    public static Transform PotionPrefab() { return CombatPrefab("potion", () => BuildPickup<PickupPotion>("potion", Pickup.Type.HpS).Set("fx", PooledFx("fx_heal")).transform); }
+    public static Transform ObstaclePrefab() { return CachedPrefab("obstacle", () => BuildObstacle<Obstacle>("obstacle", 10, new Vector3(1.5f, 1.5f, 1.5f), 40f)); }
+    public static Transform BoxPrefab() { return CachedPrefab("box", BuildBox); }
+    public static Transform FencePrefab() { return CachedPrefab("fence", BuildFence); }
+    public static Transform CoinPrefab() { return CachedPrefab("coin", () => BuildPickup<PickupCoin>("coin", Pickup.Type.Coin).Set("endPos", new Vector3(-6f, 4f, 8f)).transform); }
+    public static Transform SoulPrefab() { return CachedPrefab("soul", BuildSoul); }
+    public static Transform PotionPrefab() { return CachedPrefab("potion", () => BuildPickup<PickupPotion>("potion", Pickup.Type.HpS).Set("fx", PooledFx("fx_heal")).transform); }
 
     /// <summary>The cached asset of that name, built (and made an asset) on first use.</summary>
-    static Transform CombatPrefab(string name, Func<Transform> build)
+    static Transform CachedPrefab(string name, Func<Transform> build)
     {
-        if (!combatPrefabs.TryGetValue(name, out var p) || !p)
+        if (!cachedPrefabs.TryGetValue(name, out var p) || !p)
         {
             Host.Build(() => p = Host.Asset(build()));
-            combatPrefabs[name] = p;
+            cachedPrefabs[name] = p;
         }
         return p;
     }
@@ -130,7 +130,7 @@ public static partial class Scenes
 
     static HitEffect.Debris[] DebrisOf(int cnt)
     {
-        var p = CombatPrefab("debris", () => new GameObject("debris").AddComponent<Rigidbody>().transform).GetComponent<Rigidbody>();
+        var p = CachedPrefab("debris", () => new GameObject("debris").AddComponent<Rigidbody>().transform).GetComponent<Rigidbody>();
         return new[] { new HitEffect.Debris { p = p, cnt = cnt } };
     }
 
@@ -211,7 +211,7 @@ public static partial class Scenes
     /// <summary>A pooled effect that plays on enable and goes back to the pool after a second.</summary>
     public static FX PooledFx(string name)
     {
-        return CombatPrefab(name, () =>
+        return CachedPrefab(name, () =>
         {
             var fx = new GameObject(name).AddComponent<FX>();
             fx.tr = fx.transform;

@@ -6,7 +6,7 @@ public static partial class Scenes
 {
     /// <summary>The lobby's display board: short notices in the player's language scrolling leftward
     /// end to end, from the board's right edge.</summary>
-    public static void BuildDisplayBoard(Transform canvas)
+    static void BuildDisplayBoard(Transform canvas)
     {
         var board = Add<Image>("UiDisplayBoard", canvas).rectTransform;
         board.anchoredPosition = new Vector2(0f, 780f);
@@ -23,12 +23,12 @@ public static partial class Scenes
     }
 
     /// <summary>3_game's extras: time and weather with its lights and rain, the mini leaderboard, the
-    /// capture key, a model to customize and the frame counter on GM's txt_fps. After GM and
-    /// ScrollManager, whose speed carries the rain.</summary>
-    public static void BuildGameExtras(Transform canvas)
+    /// capture key, a model to customize and the frame counter on GM's txt_fps; the scroll's speed
+    /// carries the rain.</summary>
+    static void BuildGameExtras(Transform canvas, Text txt_fps, ScrollManager scroll)
     {
-        ((Text)Object.FindObjectOfType<GM>().Get("txt_fps")).gameObject.AddComponent<UiFramePerSecond>();
-        Weather();
+        txt_fps.gameObject.AddComponent<UiFramePerSecond>();
+        Weather(scroll);
         MiniLeaderboard(canvas);
         new GameObject("CaptureHelper").AddComponent<CaptureHelper>();
         CustomizeModel();
@@ -36,7 +36,7 @@ public static partial class Scenes
 
     /// <summary>A storm: the sun, the thunder flash, two rain volumes 40 apart, two point lights lit at
     /// night; the sky is dark at midnight, white at noon, and the sun is up from 7 to 17.</summary>
-    static void Weather()
+    static void Weather(ScrollManager scroll)
     {
         var tw = new GameObject("TimeAndWeather").AddComponent<TimeAndWeather>();
         var sun = Lamp("light_sun", tw.transform, LightType.Directional);
@@ -60,7 +60,7 @@ public static partial class Scenes
         tw.Set("light_sun", sun).Set("tr_lightSun", sun.transform).Set("gra_sky", sky).Set("trs_rainPtc", rain)
             .Set("aClip_rain", Art<AudioClip>("ac_rain")).Set("light_thunder", thunder)
             .Set("ac_thunders", new[] { Art<AudioClip>("ac_thunder0"), Art<AudioClip>("ac_thunder1") })
-            .Set("scrollM", Object.FindObjectOfType<ScrollManager>());
+            .Set("scrollM", scroll);
         tw.isOnRain = true;
         tw.isOnThunder = true;
     }

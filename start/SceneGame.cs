@@ -12,10 +12,6 @@ public static partial class Scenes
     /// spawners, the pool, the running character, the HUD and the virtual joystick.</summary>
     public static void BuildGame()
     {
-        // The project's layer matrix: a spawner is reached by the camera's triggers alone.
-        for (int l = 0; l < 32; l++)
-            if (l != PoolReturnLayer) Physics.IgnoreLayerCollision(SpawnerLayer, l);
-
         var gm = new GameObject("GM").AddComponent<GM>();
         var rig = new GameObject("Cam").transform;
         var arm = new GameObject("CamArm").AddParentedComponent<CamEffect>(rig);
@@ -44,6 +40,7 @@ public static partial class Scenes
         c.Set("hitEffect", c.gameObject.AddComponent<HitEffect>().Set("ptc_hit", new GameObject("ptc_hit").AddParentedComponent<ParticleSystem>(c.tr)));
 
         var canvas = Canvas("Canvas");
+        var fps = Label("txt_fps", canvas);
         gm.lCharacter = c;
         gm.skillSs = Skill.S.GetIds().Select(id => new Skill.S { id = id }).ToList();
         gm.canvsa = canvas.GetComponent<Canvas>();
@@ -53,7 +50,7 @@ public static partial class Scenes
         gm.p_hitFx = PooledFx("fx_hit").tr;
         gm.p_hitTrailFx = PooledFx("fx_hitTrail").tr;
         gm.Set("scrollM", scroll).Set("subCols", subCols).Set("ac_bgm", Art<AudioClip>("bgm_game"))
-            .Set("txt_creatureCnt", Label("txt_creatureCnt", canvas)).Set("txt_fps", Label("txt_fps", canvas));
+            .Set("txt_creatureCnt", Label("txt_creatureCnt", canvas)).Set("txt_fps", fps);
         GameHud(canvas, gm, cam);
         ComboHud(canvas, gm);
         GameOver(canvas);
@@ -72,7 +69,7 @@ public static partial class Scenes
         gm.vController = pad.Set("isForceNotUseKeyboard", true).Set("rt_imgBg", bg.rectTransform)
             .Set("rt_imgJoystic", Add<Image>("img_joystic", pad.transform).rectTransform);
         bg.rectTransform.anchoredPosition = new Vector2(0f, -600f);
-        BuildGameExtras(canvas);
+        BuildGameExtras(canvas, fps, scroll);
     }
 
     /// <summary>The scroll: two kinds of chunk, each with spawners of objects and of creatures, and one
@@ -140,8 +137,9 @@ public static partial class Scenes
         gm.txt_maxDmg = Label("txt_maxDmg", canvas, "0");
         gm.txt_maxCombo = Label("txt_maxCombo", canvas, "0");
 
-        var flash = Add<Image>("img_flash", Node("UiDmgHud", canvas).transform);
-        flash.transform.parent.gameObject.AddComponent<UiDmgHud>().Set("cr", flash.gameObject.AddComponent<CanvasRenderer>()).Set("img", flash).Set("hitColor", new Color(1f, 0f, 0f, 0.5f));
+        var hud = Node("UiDmgHud", canvas);
+        var flash = Add<Image>("img_flash", hud.transform);
+        hud.AddComponent<UiDmgHud>().Set("cr", flash.gameObject.AddComponent<CanvasRenderer>()).Set("img", flash).Set("hitColor", new Color(1f, 0f, 0f, 0.5f));
         flash.gameObject.SetActive(false);
         var hp = Add<Slider>("UiHpBar", canvas);
         hp.gameObject.AddComponent<UiHpBar>().Set("sld", hp).Set("cr_hitFx", Add<CanvasRenderer>("img_hitFx", hp.transform));

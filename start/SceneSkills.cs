@@ -7,19 +7,16 @@ using Aim = SkillRange.ShotSet.Targeting;
 public static partial class Scenes
 {
     const int MagnetLayer = 25;
-    static readonly Dictionary<string, Skill> skillPrefabs = new Dictionary<string, Skill>();
 
     /// <summary>The prefab asset of a skill id, as Resources "Skills/{id}" holds it: the Skill subclass
     /// that handles that id with its per-level stats.</summary>
     public static Skill SkillPrefab(string id)
     {
-        if (!skillPrefabs.TryGetValue(id, out var p))
-            Host.Build(() => p = skillPrefabs[id] = MakeSkill(id));
-        return p;
+        return CachedPrefab("skill_" + id, () => MakeSkill(id).transform).GetComponent<Skill>();
     }
 
     /// <summary>Every skill's prefab under "Skills/{id}" and its blank icon under "Skills/Icons/{id}", each
-    /// buff's particles under "buff/{id}", and the magnets' layer.</summary>
+    /// buff's particles under "buff/{id}".</summary>
     public static void RegisterSkills()
     {
         foreach (var id in Skill.infos.Keys)
@@ -28,10 +25,7 @@ public static partial class Scenes
             Host.RegisterResource("Skills/Icons/" + id, Art<Sprite>(id));
         }
         foreach (var id in Buff.info.Keys)
-            Host.RegisterResource("buff/" + id, CombatPrefab("buff_" + id, () => new GameObject("buff_" + id).AddComponent<ParticleSystem>().transform));
-        // The project's layer matrix: a magnet reaches the pickups alone.
-        for (int l = 0; l < 32; l++)
-            if (l != 24) Physics.IgnoreLayerCollision(MagnetLayer, l);
+            Host.RegisterResource("buff/" + id, CachedPrefab("buff_" + id, () => new GameObject("buff_" + id).AddComponent<ParticleSystem>().transform));
     }
 
     /// <summary>The Skill subclass whose code switches on that id, with the stats and parts that code reads.</summary>
