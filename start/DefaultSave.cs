@@ -13,7 +13,7 @@ public static class DefaultSave
     {
         { Stat.Type.Hp, new float[] { 100, 10, 0, 0 } },
         { Stat.Type.HpRegen, new float[] { 1, 0.1f, 0, 0 } },
-        { Stat.Type.Defense, new float[] { 0, 1, 0, 0 } },
+        { Stat.Type.Defense, new float[] { 5, 1, 0, 0 } },
         { Stat.Type.MovingSpeed, new float[] { 10, 0.1f, 0, 20 } },
         { Stat.Type.CoinChance, new float[] { 0.1f, 0.01f, 0, 1 } },
         { Stat.Type.CoinMulti, new float[] { 1, 0.01f, 0, 0 } },

@@ -42,7 +42,8 @@ public static partial class Scenes
         var canvas = Canvas("Canvas");
         var fps = Label("txt_fps", canvas);
         gm.lCharacter = c;
-        gm.skillSs = Skill.S.GetIds().Select(id => new Skill.S { id = id }).ToList();
+        // The character's own Punch and Rage Burst are not dealt as cards.
+        gm.skillSs = Skill.S.GetIds().Select(id => new Skill.S { id = id, use = id != Skill.Punch && id != Skill.RageBurst }).ToList();
         gm.canvsa = canvas.GetComponent<Canvas>();
         gm.camTr = rig;
         gm.p_coin = CoinPrefab();

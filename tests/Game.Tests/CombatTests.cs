@@ -207,7 +207,7 @@ public class CombatTests
         Round();
         var creature = Spawn(20f);
         Hero.OnHit(Blow(creature, 30f));
-        Assert.Equal(Hp(Hero).m - 30f, Hp(Hero).c);
+        Assert.Equal(Hp(Hero).m - (30f - Hero.statsD[T.Defense].c), Hp(Hero).c);
         Assert.Equal(Hp(Hero).c / Hp(Hero).m, Program.Find("UiHpBar").GetComponent<UnityEngine.UI.Slider>().value, 3);
         Hero.OnHit(Blow(creature, 1000f));
         Assert.Equal(Character.State.Dead, Hero.state);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -212,12 +213,6 @@ public class SkillTests
         var booster = Take(Skill.CoinBoost);
         Assert.Equal(coinMulti.m + booster.statsD[Skill.Stat.Type.Add].c, coinMulti.c);
 
-        var defense = Hero.statsD[T.Defense];
-        defense.i = 10f;
-        float m = defense.m;
-        Take(Skill.DefenseUp);
-        Assert.Equal(m + 0.2f, defense.m, 3);
-
         Hp(Hero).c = 10f;
         Take(Skill.HpRecharge);
         Assert.Equal(10f + Hp(Hero).m * 0.5f, Hp(Hero).c, 3);
@@ -229,6 +224,33 @@ public class SkillTests
         Assert.Equal(0f, SkillS(Skill.GenExp).l);
         Game.Wait(4f);
         Assert.Contains(Program.Find("PoolManager/soul").transform.Cast<Transform>(), s => s.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void IronSkinRaisesDefenseSoACreaturesHitTakesLess()
+    {
+        Round();
+        var creature = Spawn(20f);
+        var defense = Hero.statsD[T.Defense];
+        float Lost() { float hp = Hp(Hero).c; Hero.OnHit(new DmgInfo { dmg = 8f, from = creature, dmgType = DmgType.Melee }); return hp - Hp(Hero).c; }
+        float bare = Lost();
+        Take(Skill.DefenseUp);
+        float iron = Lost();
+        Assert.True(iron < bare);
+        Assert.Equal(bare - defense.i * 0.02f, iron, 3);
+    }
+
+    [Fact]
+    public void DealsLeaveOutTheCharactersOwnPunchAndRageBurst()
+    {
+        Round();
+        var dealt = new HashSet<string>();
+        for (int i = 0; i < 100; i++)
+        {
+            UiSkillSelect.ins.Show(Hero, 1, null);
+            for (int c = 0; c < 4; c++) dealt.Add(CardSkill(c));
+        }
+        Assert.Equal(Skill.S.GetIds().Where(id => id != Skill.Punch && id != Skill.RageBurst).OrderBy(id => id), dealt.OrderBy(id => id));
     }
 
     [Fact]
