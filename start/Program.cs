@@ -60,9 +60,15 @@ public static class Program
             case "touch": Pointer(parts, true); break;
             case "move": Pointer(parts, pointerDown); break;
             case "release": Input.SetPointer(pointer, pointerDown = false); break;
-            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
+            case "key":
+                if (parts.Length > 1 && Enum.TryParse(parts[1], out KeyCode key) && Enum.IsDefined(key)) Input.PressKey(key);
+                else output.WriteLine("no key " + arg);
+                break;
             case "pos": output.Write(Pos(arg)); break;
-            case "button": OdinButton(parts[1], parts[2], output); break;
+            case "button":
+                if (parts.Length > 2) OdinButton(parts[1], parts[2], output);
+                else output.WriteLine("button takes an object and a method: " + arg);
+                break;
             case "quit": Application.Quit(); break;
             default: output.WriteLine("unknown command: " + parts[0]); break;
         }

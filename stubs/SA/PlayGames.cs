@@ -1,8 +1,9 @@
-// Stand-in for Android Native's Google Play Games services (sign-in, saved games, leaderboards): a local player; snapshots and best scores kept in files under Application.persistentDataPath.
+// Stand-in for Android Native's Google Play Games services (sign-in, saved games, leaderboards): a local player; snapshots and each board's scores (the player's best and other players') kept in files under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using SA.Common.Pattern;
 using UnityEngine;
 
@@ -113,6 +114,9 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public GooglePlayerTemplate player { get; internal set; }
 
+    // Each board's window of its last player-centred load: GetLeaderBoard returns that many scores around the player.
+    readonly Dictionary<string, int> centred = new Dictionary<string, int>();
+
     /// <summary>Keeps the better of the stored and the given score for the local player.</summary>
     public void SubmitScore(string leaderboardName, long score)
     {
@@ -120,11 +124,13 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         var status = GooglePlayResult.Status();
         if (status == GP_GamesStatusCodes.STATUS_OK)
         {
-            var best = ReadBest();
-            if (!best.TryGetValue(id, out long old) || score > old)
+            var lines = ReadScores();
+            int own = lines.FindIndex(l => l.id == id && l.name == player.name);
+            if (own < 0 || score > lines[own].score)
             {
-                best[id] = score;
-                WriteBest(best);
+                if (own < 0) lines.Add((id, player.name, score));
+                else lines[own] = (id, player.name, score);
+                WriteScores(lines);
             }
         }
         ActionScoreSubmited?.Invoke(new GP_LeaderboardResult(GetLeaderBoard(id), status));
@@ -132,15 +138,29 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public GPLeaderBoard GetLeaderBoard(string leaderboardId)
     {
-        var scores = new List<GPScore>();
-        if (player != null && ReadBest().TryGetValue(leaderboardId, out long score))
-            scores.Add(new GPScore(1, score, player));
+        var scores = Ranked(leaderboardId);
+        if (centred.TryGetValue(leaderboardId, out int max) && scores.Count > max)
+        {
+            int own = scores.FindIndex(s => s.Player == player);
+            scores = scores.GetRange(Mathf.Clamp(own - (max - 1) / 2, 0, scores.Count - max), max);
+        }
         return new GPLeaderBoard(leaderboardId, NameOf(leaderboardId), scores);
     }
 
     public void LoadPlayerCenteredScores(string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection, int maxResults)
     {
-        ActionScoresListLoaded?.Invoke(new GooglePlayResult(GooglePlayResult.Status()));
+        var status = GooglePlayResult.Status();
+        if (status == GP_GamesStatusCodes.STATUS_OK) centred[leaderboardId] = maxResults;
+        ActionScoresListLoaded?.Invoke(new GooglePlayResult(status));
+    }
+
+    /// <summary>The board's scores from the best down, ranked from 1; the signed-in player's line is theirs.</summary>
+    List<GPScore> Ranked(string id)
+    {
+        var scores = new List<GPScore>();
+        foreach (var l in ReadScores().Where(l => l.id == id).OrderByDescending(l => l.score))
+            scores.Add(new GPScore(scores.Count + 1, l.score, l.name == player?.name ? player : new GooglePlayerTemplate(l.name, l.name)));
+        return scores;
     }
 
     /// <summary>No leaderboard screen: each board and its ranks go to the log.</summary>
@@ -153,12 +173,11 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         }
         var ids = new List<string>();
         for (int i = 0; i < settingsBoards.GetLength(0); i++) ids.Add(settingsBoards[i, 0]);
-        foreach (var id in ReadBest().Keys) if (!ids.Contains(id)) ids.Add(id);
+        foreach (var l in ReadScores()) if (!ids.Contains(l.id)) ids.Add(l.id);
         foreach (var id in ids)
         {
-            var board = GetLeaderBoard(id);
-            var scores = board.GetScoresList(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL);
-            Debug.Log("Leaderboard " + board.Name + ":" + (scores.Count == 0 ? " no scores" : ""));
+            var scores = Ranked(id);
+            Debug.Log("Leaderboard " + NameOf(id) + ":" + (scores.Count == 0 ? " no scores" : ""));
             foreach (var s in scores) Debug.Log("  " + s.Rank + ". " + s.Player.name + " " + s.LongScore);
         }
     }
@@ -174,27 +193,25 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         return id;
     }
 
-    // <persistentDataPath>/leaderboards.txt: one line per board, "id<TAB>best score".
-    static string BestFile { get { return Path.Combine(Application.persistentDataPath ?? "", "leaderboards.txt"); } }
+    // <persistentDataPath>/leaderboards.txt: one line per board and player, "id<TAB>player name<TAB>score".
+    static string ScoresFile { get { return Path.Combine(Application.persistentDataPath ?? "", "leaderboards.txt"); } }
 
-    static Dictionary<string, long> ReadBest()
+    static List<(string id, string name, long score)> ReadScores()
     {
-        var best = new Dictionary<string, long>();
-        if (!File.Exists(BestFile)) return best;
-        foreach (var line in File.ReadAllLines(BestFile))
+        var lines = new List<(string id, string name, long score)>();
+        if (!File.Exists(ScoresFile)) return lines;
+        foreach (var line in File.ReadAllLines(ScoresFile))
         {
             var parts = line.Split('\t');
-            if (parts.Length == 2 && long.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out long v)) best[parts[0]] = v;
+            if (parts.Length == 3 && long.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out long v)) lines.Add((parts[0], parts[1], v));
         }
-        return best;
+        return lines;
     }
 
-    static void WriteBest(Dictionary<string, long> best)
+    static void WriteScores(List<(string id, string name, long score)> lines)
     {
-        var lines = new List<string>();
-        foreach (var kv in best) lines.Add(kv.Key + "\t" + kv.Value.ToString(CultureInfo.InvariantCulture));
-        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(BestFile)));
-        File.WriteAllLines(BestFile, lines);
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(ScoresFile)));
+        File.WriteAllLines(ScoresFile, lines.Select(l => l.id + "\t" + l.name + "\t" + l.score.ToString(CultureInfo.InvariantCulture)));
     }
 }
 

@@ -192,6 +192,24 @@ public class LobbyTests
     }
 
     [Fact]
+    public void BoardsRankOtherPlayersAndTheMiniLeaderboardCentresOnThePlayerWhoRisesPastTheNextScore()
+    {
+        var save = Game.Lobby(s => s.isTutoDone = true);
+        File.WriteAllLines(Path.Combine(save, "leaderboards.txt"), new[] { "Dee 10", "Player 50", "Ann 5000", "Cid 40", "Bob 100" }
+            .Select(l => GPSManager.leaderBoard_distnaceId + "\t" + l.Replace(' ', '\t')));
+        Game.Wait(0.5f);
+        var log = Log(() => Game.Click("btn_ranking"));
+        Assert.Contains(string.Join(Environment.NewLine, "1. Ann 5000", "  2. Bob 100", "  3. Player 50", "  4. Cid 40", "  5. Dee 10"), log);
+        Game.StartRound();
+        string Row(int i, string text) { return Game.Text("UiMiniLeaderboardLi#" + i + "/" + text); }
+        string Rows() { return string.Join(" | ", Enumerable.Range(0, 3).Select(i => Row(i, "txt_rank") + " " + Row(i, "txt_playerName") + " " + Row(i, "txt_score"))); }
+        Assert.Equal("2 Bob 100 | 3 Player 50 | 4 Cid 40", Rows());
+        Assert.Equal(new[] { false, true, false }, Enumerable.Range(0, 3).Select(i => Program.Find("UiMiniLeaderboardLi#" + i + "/img_highlight").GetComponent<Image>().enabled));
+        Game.Wait(10.2f);
+        Assert.Equal("1 Ann 5000 | 2 Player " + (long)User.ins.records[User.Record.Id.MaxDist].Get() + " | 3 Bob 100", Rows());
+    }
+
+    [Fact]
     public void SaveWritesTheSaveAndDeleteSaveRemovesItAndQuits()
     {
         Game.Lobby();
