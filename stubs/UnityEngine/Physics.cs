@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: plain sphere/box colliders, ray and sphere casts, overlaps, Rigidbody motion and trigger/collision messages (no contact response).
+// Stand-in for UnityEngine's physics: plain sphere/box colliders, ray and sphere casts, overlaps, Rigidbody motion with a plain contact response, trigger/collision messages.
 using System;
 using System.Collections.Generic;
 
@@ -320,8 +320,9 @@ namespace UnityEngine
 
         // ---------------- the physics step ----------------
 
-        /// <summary>One physics step: moves the Rigidbodies, then sends OnTriggerEnter/OnTriggerExit (a trigger
-        /// involved) or OnCollisionEnter (a non-kinematic body involved) for pairs that began or stopped touching.</summary>
+        /// <summary>One physics step: moves the Rigidbodies, puts a moving body back out of a solid collider without
+        /// one, then sends OnTriggerEnter/OnTriggerExit (a trigger involved) or OnCollisionEnter (a non-kinematic
+        /// body involved) for pairs that began or stopped touching.</summary>
         public static void Simulate(float step)
         {
             foreach (var rb in Host.AllComponents<Rigidbody>())
@@ -346,6 +347,7 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && !(ra != null && ra.isDynamic) && !(rb != null && rb.isDynamic)) continue;
                     if (!Overlap(shapes[i], shapes[j])) continue;
+                    if (!trigger) PushOut(cols, bodies, shapes, i, j);
                     long key = Key(a, b);
                     touching.Add(key);
                     if (contacts.ContainsKey(key)) continue;
@@ -384,6 +386,30 @@ namespace UnityEngine
 
             foreach (var send in messages) send();
         }
+
+        /// <summary>The contact response: a non-kinematic body in a solid collider with no body or a kinematic one is put
+        /// back to its surface along the axis of least overlap, unless its constraints freeze that axis.</summary>
+        static void PushOut(List<Collider> cols, Rigidbody[] bodies, WorldShape[] shapes, int i, int j)
+        {
+            bool di = bodies[i] != null && bodies[i].isDynamic, dj = bodies[j] != null && bodies[j].isDynamic;
+            if (di == dj) return;
+            int m = di ? i : j, s = di ? j : i;
+            Vector3 em = Extent(shapes[m]), es = Extent(shapes[s]), d = shapes[m].center - shapes[s].center;
+            int axis = 0;
+            float depth = float.PositiveInfinity;
+            for (int k = 0; k < 3; k++)
+            {
+                float o = em[k] + es[k] - Math.Abs(d[k]);
+                if (o < depth) { depth = o; axis = k; }
+            }
+            if (depth <= 0f || (bodies[m].constraints & (RigidbodyConstraints)(2 << axis)) != 0) return;
+            var push = Vector3.zero;
+            push[axis] = d[axis] < 0f ? -depth : depth;
+            bodies[m].transform.position += push;
+            shapes[m] = cols[m].Shape();
+        }
+
+        static Vector3 Extent(WorldShape s) { return s.box ? s.half : new Vector3(s.radius, s.radius, s.radius); }
 
         static long Key(Collider a, Collider b)
         {
