@@ -24,7 +24,8 @@ public static partial class Scenes
     public static Transform BoxPrefab() { return CachedPrefab("box", BuildBox); }
     public static Transform FencePrefab() { return CachedPrefab("fence", BuildFence); }
     public static Transform CoinPrefab() { return CachedPrefab("coin", () => BuildPickup<PickupCoin>("coin", Pickup.Type.Coin).Set("endPos", new Vector3(-6f, 4f, 8f)).transform); }
-    public static Transform SoulPrefab() { return CachedPrefab("soul", BuildSoul); }
+    public static Transform SoulPrefab() { return CachedPrefab("soul", () => BuildSoul("soul", true)); }
+    public static Transform SummonedSoulPrefab() { return CachedPrefab("soul_summoned", () => BuildSoul("soul_summoned", false)); }
     public static Transform PotionPrefab() { return CachedPrefab("potion", () => BuildPickup<PickupPotion>("potion", Pickup.Type.HpS).Set("fx", PooledFx("fx_heal")).transform); }
 
     /// <summary>The cached asset of that name, built (and made an asset) on first use.</summary>
@@ -195,14 +196,14 @@ public static partial class Scenes
         return p.Set("curve_forMagnet", Curve("oz"));
     }
 
-    /// <summary>The soul: its particles scale with the amount; it stays where it dropped (a kinematic
-    /// body) until taken.</summary>
-    static Transform BuildSoul()
+    /// <summary>The soul: its particles scale with the amount; a creature's stays where it dropped (held: a
+    /// kinematic body) until taken, the Soul Generator's falls where SummonCircle throws it.</summary>
+    static Transform BuildSoul(string name, bool held)
     {
-        var soul = BuildPickup<PickupSoul>("soul", Pickup.Type.Soul);
+        var soul = BuildPickup<PickupSoul>(name, Pickup.Type.Soul);
         soul.rg = soul.gameObject.AddComponent<Rigidbody>();
-        soul.rg.isKinematic = true;
-        soul.rg.useGravity = false;
+        soul.rg.isKinematic = held;
+        soul.rg.useGravity = !held;
         soul.col = soul.GetComponent<Collider>();
         var ptc = new GameObject("ptc_soul").AddParentedComponent<ParticleSystem>(soul.tr);
         return soul.Set("endPos", new Vector3(6f, 4f, 8f)).Set("ptcs", new[] { ptc }).tr;

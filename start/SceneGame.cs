@@ -25,7 +25,8 @@ public static partial class Scenes
         var area = subCols.AddComponent<BoxCollider>();
         area.isTrigger = true;
         area.center = new Vector3(0f, 0f, 10f);
-        area.size = new Vector3(40f, 10f, 40f);
+        // Tall enough to hold what is thrown up, as the Soul Generator's souls are.
+        area.size = new Vector3(40f, 20f, 40f);
 
         new GameObject("PoolManager").AddComponent<PoolManager>();
         var scroll = BuildScroll(rig);
@@ -88,15 +89,20 @@ public static partial class Scenes
         return scroll.Set("camTr", rig).Set("unitSizeZ", 30f).Set("ptc_speedFx", speedFx).Set("units", units).Set("creatures", creatures);
     }
 
-    /// <summary>A chunk 30 units long: the ground, a spawner of obstacle, box and fence, and a spawner
-    /// of creatures (kind picks which creature types it asks for).</summary>
+    /// <summary>A chunk 30 units long: the ground (solid, its top at y 0, as wide as the spawners), a spawner
+    /// of obstacle, box and fence, and a spawner of creatures (kind picks which creature types it asks for).</summary>
     static Transform Unit(string name, int kind)
     {
         Transform unit = null;
         Host.Build(() =>
         {
             unit = new GameObject(name).transform;
-            new GameObject("ground").transform.SetParent(unit, false);
+            // A chunk's length past either end: the field ahead of the scroll is solid where shots and souls
+            // land, and a chunk laid as the scroll reaches it has its ground's near edge behind the character,
+            // out of the character's obstacle ray at y 0.
+            var ground = new GameObject("ground").AddParentedComponent<BoxCollider>(unit);
+            ground.size = new Vector3(20f, 1f, 90f);
+            ground.center = new Vector3(0f, -0.5f, 0f);
             AddSpawner(unit, Spawner.Type.Obj, -8f, new Spawner.Spawned { prefab = ObstaclePrefab(), lPos = new Vector3(-5f, 0f, 0f) },
                 new Spawner.Spawned { prefab = BoxPrefab(), lPos = new Vector3(4f, 0f, 0f) }, new Spawner.Spawned { prefab = FencePrefab(), lPos = new Vector3(7f, 0f, 4f) });
             AddSpawner(unit, Spawner.Type.Creautre, 6f, new Spawner.Spawned { type = kind == 0 ? Creature.Type.Melee : Creature.Type.Range },

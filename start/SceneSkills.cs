@@ -56,7 +56,7 @@ public static partial class Scenes
                 var circle = new GameObject("SummonCircle").AddComponent<SummonCircle>();
                 var stone = new GameObject("mesh").transform;
                 stone.SetParent(circle.transform, false);
-                circle.Set("p", SoulPrefab()).Set("meshTr", stone).Set("ptc_magicMark", circle.gameObject.AddComponent<ParticleSystem>());
+                circle.Set("p", SummonedSoulPrefab()).Set("meshTr", stone).Set("ptc_magicMark", circle.gameObject.AddComponent<ParticleSystem>());
                 return SkillAsset<SkillBooster>(id, SkillStat(Type.Duration, 3f)).Set("p", Host.Asset(circle.transform));
             case Skill.ExpBoost:
             case Skill.CoinBoost:
@@ -128,7 +128,7 @@ public static partial class Scenes
                 var bomb = ShotAsset<ThrowableNonPhysics>("shot_bomb");
                 bomb.gameObject.AddComponent<TrailRenderer>();
                 bomb.p_hit = Zone("zone_bomb", Buff.Id.Fire, false, null).transform;
-                bomb.Set("isDestroyOnHit", true).Set("isDmgOnHit", true).Set("maxBounceCnt", 0);
+                bomb.Set("isDestroyOnHit", true).Set("maxBounceCnt", 0);
                 return Range(id, bomb, Aim.Fwd, ang: new Vector3(-30f, 0f, 0f));
             case Skill.RangeExplosion:
                 var shell = ShotAsset<ThrowableNonPhysicsSpherecast>("shot_explosion");
@@ -181,10 +181,11 @@ public static partial class Scenes
     }
 
     /// <summary>A buff zone: a trigger that gives the buff to the enemies entering it (a child of parent,
-    /// else a pooled prefab that a shot leaves where it hits).</summary>
+    /// else a pooled prefab that a shot leaves where it hits), on layer 2 (Ignore Raycast), out of the
+    /// masks that look for the ground and obstacles.</summary>
     static BuffZone Zone(string name, Buff.Id buff, bool infinite, Transform parent)
     {
-        var zone = new GameObject(name).AddParentedComponent<BuffZone>(parent);
+        var zone = new GameObject(name) { layer = 2 }.AddParentedComponent<BuffZone>(parent);
         zone.ptc_zone = zone.gameObject.AddComponent<ParticleSystem>();
         zone.col = Trigger(zone.transform, 3f);
         zone.Set("buffS", new Buff.S { id = buff }).Set("isInfinite", infinite);

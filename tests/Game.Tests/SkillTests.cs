@@ -228,7 +228,7 @@ public class SkillTests
         Take(Skill.GenExp);
         Assert.Equal(0f, SkillS(Skill.GenExp).l);
         Game.Wait(4f);
-        Assert.Contains(Program.Find("PoolManager/soul").transform.Cast<Transform>(), s => s.gameObject.activeSelf);
+        Assert.Contains(Program.Find("PoolManager/soul_summoned").transform.Cast<Transform>(), s => s.gameObject.activeSelf);
     }
 
     [Fact]
