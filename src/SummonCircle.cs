@@ -65,6 +65,7 @@ public class SummonCircle : MonoBehaviour
             // if the pooled copy lacks one.
             soul.col.isTrigger = false;
             if (!soul.rg) soul.rg = ins.gameObject.AddComponent<Rigidbody>();
+            soul.rg.isKinematic = false;
             soul.rg.constraints = RigidbodyConstraints.FreezeRotation;
             soul.rg.AddForce(new Vector3(Random.Range(-7f, 7f), Random.Range(0f, 5), Random.Range(-7f, 7f)), ForceMode.VelocityChange);
             yield return new WaitForSeconds(interval);
