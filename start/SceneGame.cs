@@ -34,7 +34,7 @@ public static partial class Scenes
         var c = BuildCharacter("Character");
         c.gameObject.AddComponent<AfterImage>().Set("character", c).Set("afterImgMat", Art<Material>("afterImg"));
         c.gameObject.layer = 8;
-        // No ground here: the body that play makes dynamic keeps its height.
+        // The body that play makes dynamic keeps its height over the ground.
         c.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
         var body = c.gameObject.AddComponent<SphereCollider>();
         body.center = c.centerOffset;
