@@ -184,10 +184,8 @@ public static partial class Scenes
         foreach (var mesh in Costume.infos.SelectMany(s => s.costumes).Select(i => i.meshName).Where(m => m != "").Distinct())
             c.renderers.Add(new GameObject(mesh).AddParentedComponent<SkinnedMeshRenderer>(c.meshRoot));
         c.bSkills = new List<Character.BaseSkill>();
-        c.bSkill = Object.Instantiate(SkillPrefab(Skill.Punch));
-        c.bSkill.transform.SetParent(c.tr, false);
-        c.sSkill = Object.Instantiate(SkillPrefab(Skill.RageBurst));
-        c.sSkill.transform.SetParent(c.tr, false);
+        c.bSkill = Object.Instantiate(SkillPrefab(Skill.Punch), c.tr);
+        c.sSkill = Object.Instantiate(SkillPrefab(Skill.RageBurst), c.tr);
         return c;
     }
 }
