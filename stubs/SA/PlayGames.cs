@@ -138,7 +138,7 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     public GPLeaderBoard GetLeaderBoard(string leaderboardId)
     {
-        var scores = Ranked(leaderboardId);
+        var scores = Ranked(leaderboardId, ReadScores());
         if (centred.TryGetValue(leaderboardId, out int max) && scores.Count > max)
         {
             int own = scores.FindIndex(s => s.Player == player);
@@ -154,11 +154,11 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
         ActionScoresListLoaded?.Invoke(new GooglePlayResult(status));
     }
 
-    /// <summary>The board's scores from the best down, ranked from 1; the signed-in player's line is theirs.</summary>
-    List<GPScore> Ranked(string id)
+    /// <summary>The board's scores among the file's lines, from the best down, ranked from 1; the signed-in player's line is theirs.</summary>
+    List<GPScore> Ranked(string id, List<(string id, string name, long score)> lines)
     {
         var scores = new List<GPScore>();
-        foreach (var l in ReadScores().Where(l => l.id == id).OrderByDescending(l => l.score))
+        foreach (var l in lines.Where(l => l.id == id).OrderByDescending(l => l.score))
             scores.Add(new GPScore(scores.Count + 1, l.score, l.name == player?.name ? player : new GooglePlayerTemplate(l.name, l.name)));
         return scores;
     }
@@ -171,12 +171,13 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
             Debug.Log("Leaderboards: not signed in");
             return;
         }
+        var lines = ReadScores();
         var ids = new List<string>();
         for (int i = 0; i < settingsBoards.GetLength(0); i++) ids.Add(settingsBoards[i, 0]);
-        foreach (var l in ReadScores()) if (!ids.Contains(l.id)) ids.Add(l.id);
+        foreach (var l in lines) if (!ids.Contains(l.id)) ids.Add(l.id);
         foreach (var id in ids)
         {
-            var scores = Ranked(id);
+            var scores = Ranked(id, lines);
             Debug.Log("Leaderboard " + NameOf(id) + ":" + (scores.Count == 0 ? " no scores" : ""));
             foreach (var s in scores) Debug.Log("  " + s.Rank + ". " + s.Player.name + " " + s.LongScore);
         }
