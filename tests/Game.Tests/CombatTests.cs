@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,17 +7,13 @@ using T = Character.Stat.Type;
 public class CombatTests
 {
     static bool GameOverShown { get { return ((RectTransform)UiGameOver.ins.Get("rt_root")).gameObject.activeSelf; } }
-    static void Command(string line) { Program.Command(line, TextWriter.Null); }
-
-    /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
-    static void Round() { Game.Round(s => s.consumables.Clear()); }
 
     static DmgInfo Blow(Actor from, float dmg) { return new DmgInfo { dmg = dmg, from = from, dmgType = DmgType.Melee, force = Vector3.forward }; }
 
     [Fact]
     public void HeldPointerChargesTheGaugeAndMarksTheCreatureInFrontAndReleasePunchesIt()
     {
-        Round();
+        BareRound();
         var creature = Spawn(9f);
         Command("touch 540 960");
         Game.Wait(0.5f);
@@ -37,7 +32,7 @@ public class CombatTests
     [Fact]
     public void PunchHitsCountTheComboAndItsBoostsUntilItsTimeRunsOut()
     {
-        Round();
+        BareRound();
         for (int i = 1; i <= 3; i++) GM.ins.OnCreaturePunchHit(Blow(Hero, 10f * i));
         Assert.Equal("3 COMBO", Game.Text("txt_combo"));
         Assert.Equal("60", Game.Text("txt_totalDmg"));
@@ -57,7 +52,7 @@ public class CombatTests
     [Fact]
     public void ComboBoostsRiseInWholeStepsAndScaleCoinsAndSouls()
     {
-        Round();
+        BareRound();
         for (int i = 0; i < 10; i++) GM.ins.OnCreaturePunchHit(Blow(Hero, 1f));
         Assert.Equal("+30%", Game.Text("txt_soulBoostRate"));
         Assert.Equal("+20%", Game.Text("txt_goldBoostRate"));
@@ -71,7 +66,7 @@ public class CombatTests
     [Fact]
     public void SoulsFillTheBarAndEachSkillUpNeedsTenMore()
     {
-        Round();
+        BareRound();
         GM.ins.OnGetSoul(2f);
         // 2 x (1 + ExpMulti 1) of 10
         Assert.Equal(0.4f, GM.ins.img_soulBar.fillAmount, 3);
@@ -86,7 +81,7 @@ public class CombatTests
     [Fact]
     public void CreaturesInitialiseByTypeAttackTheCharacterAndDropASoulOnDeath()
     {
-        Round();
+        BareRound();
         var melee = Spawn(20f);
         Assert.Equal(Character.State.Hold, melee.state);
         Assert.Equal(11, melee.gameObject.layer);
@@ -111,7 +106,7 @@ public class CombatTests
     [Fact]
     public void ArmourSoaksHitsPieceByPieceAndABrokenPieceIsPassedOver()
     {
-        Round();
+        BareRound();
         var defender = Spawn(20f, 0f, Creature.Type.Defender);
         var shield = defender.armors[0];
         var helmet = defender.armors[1];
@@ -134,7 +129,7 @@ public class CombatTests
     [Fact]
     public void AHitFromTheSameSideDealsATenth()
     {
-        Round();
+        BareRound();
         var a = Spawn(20f);
         var b = Spawn(24f);
         a.OnHit(Blow(b, 10f));
@@ -144,7 +139,7 @@ public class CombatTests
     [Fact]
     public void ABrokenBoxMayLeaveAPickupAndAnObstacleAheadStopsTheScrollUntilTheWayIsClear()
     {
-        Round();
+        BareRound();
         var p = Hero.tr.position;
         var box = PoolManager.ins.GetObjectFromPool(Scenes.BoxPrefab(), p + new Vector3(0f, 0f, 20f), Quaternion.identity).GetComponent<Box>();
         ((System.Collections.Generic.List<Box.Content>)box.Get("contents"))[0].chanceStack = 1f;
@@ -168,7 +163,7 @@ public class CombatTests
     [Fact]
     public void ObstaclesAndFencesTakeHitsAsTheirCodeSays()
     {
-        Round();
+        BareRound();
         var p = Hero.tr.position + new Vector3(5f, 0f, 15f);
         var obstacle = PoolManager.ins.GetObjectFromPool(Scenes.ObstaclePrefab(), p, Quaternion.identity).GetComponent<Obstacle>();
         obstacle.Respawn(null, null);
@@ -188,7 +183,7 @@ public class CombatTests
     [Fact]
     public void TouchedCoinsAndSoulsFlyToTheirBarsAndAPotionHeals()
     {
-        Round();
+        BareRound();
         var p = Hero.tr.position + new Vector3(0f, 0.5f, 3f);
         PoolManager.ins.GetObjectFromPool(GM.ins.p_coin, p, Quaternion.identity).GetComponent<PickupCoin>().Init(1f);
         PoolManager.ins.GetObjectFromPool(GM.ins.p_soul, p, Quaternion.identity).GetComponent<PickupSoul>().Init(1f);
@@ -204,7 +199,7 @@ public class CombatTests
     [Fact]
     public void HitsLowerHpAndAtZeroTheCharacterDiesAndTheRoundEnds()
     {
-        Round();
+        BareRound();
         var creature = Spawn(20f);
         Hero.OnHit(Blow(creature, 30f));
         Assert.Equal(Hp(Hero).m - (30f - Hero.statsD[T.Defense].c), Hp(Hero).c);
@@ -241,7 +236,7 @@ public class CombatTests
     [Fact]
     public void AHitAnOnHitSkillZeroedCostsNothing()
     {
-        Round();
+        BareRound();
         float hp = Hp(Hero).c;
         Hero.AddSkill(Hero.s.skillSs.Find(x => x.id == Skill.Invincible));
         Game.Wait(0.1f);
@@ -252,7 +247,7 @@ public class CombatTests
     [Fact]
     public void GameOverShowsTheRoundAndAddsItsGoldOnceMoreWithTheAdAndRecordsTheBests()
     {
-        Round();
+        BareRound();
         float coins = User.ins.s.coin;
         GM.ins.coin = 40f;
         GM.ins.maxCombo = 7;
@@ -273,7 +268,7 @@ public class CombatTests
     [Fact]
     public void GameOverRestartsTheRoundOrGoesToTheLobby()
     {
-        Round();
+        BareRound();
         GM.ins.OnCharacterDie();
         Game.Click("btn_restart");
         Game.Wait(0.1f);

@@ -81,7 +81,7 @@ public class ExtrasTests
     {
         Game.Round();
         Game.Wait(1f);
-        Program.Command("key F", TextWriter.Null);
+        Game.Command("key F");
         Game.Wait(0.5f);
         var dist = Game.Text("txt_dist");
         Game.Wait(2f);
@@ -107,7 +107,7 @@ public class ExtrasTests
         Assert.Equal(GM.ins.creatures.Count.ToString(), Game.Text("txt_creatureCnt"));
 
         // Paused frames count as 0 in the next average.
-        Program.Command("key Escape", TextWriter.Null);
+        Game.Command("key Escape");
         Game.Wait(1f);
         Game.Click("btn_no");
         Game.Wait(0.5f);

@@ -48,6 +48,9 @@ public static class Game
         return save;
     }
 
+    /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
+    public static void BareRound(Action<User.S> edit = null) { Round(s => { s.consumables.Clear(); edit?.Invoke(s); }); }
+
     /// <summary>From the lobby, through its start button, into a running round.</summary>
     public static void StartRound()
     {
@@ -59,6 +62,14 @@ public static class Game
 
     public static Character Hero { get { return GM.ins.lCharacter; } }
     public static Character.Stat Hp(Character c) { return c.statsD[Character.Stat.Type.Hp]; }
+    public static Skill.S SkillS(string id) { return Hero.s.skillSs.Find(s => s.id == id); }
+
+    /// <summary>Raises the skill a level as a picked card does; its instance.</summary>
+    public static Skill Take(string id)
+    {
+        Hero.AddSkill(SkillS(id));
+        return SkillS(id).ins;
+    }
 
     /// <summary>A creature from its pool, dz ahead of the character, as a spawner hands one on.</summary>
     public static Creature Spawn(float dz, float x = 0f, Creature.Type type = Creature.Type.Melee)
@@ -69,6 +80,8 @@ public static class Game
     }
 
     public static void Wait(float seconds) { Host.Run(seconds); }
+
+    public static void Command(string line) { Program.Command(line, TextWriter.Null); }
 
     public static string Show() { return Program.Show(); }
 
@@ -83,5 +96,5 @@ public static class Game
     }
 
     /// <summary>Quits as the player does, so the game saves on its way out.</summary>
-    public static void Quit() { Program.Command("quit", TextWriter.Null); }
+    public static void Quit() { Command("quit"); }
 }

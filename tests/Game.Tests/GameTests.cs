@@ -9,7 +9,7 @@ public class GameTests
 {
     static float Dist() { return float.Parse(Game.Text("txt_dist")); }
     static Transform Hero() { return GM.ins.lCharacter.tr; }
-    static void Command(string line) { Program.Command(line, TextWriter.Null); Game.Wait(0.1f); }
+    static void Command(string line) { Game.Command(line); Game.Wait(0.1f); }
     /// <summary>The active instances of a pooled prefab (not the pool's root of that name).</summary>
     static List<Transform> Active(string name) { return Host.AllComponents<Transform>().Where(t => t.name == name && t.parent && t.parent.name == name).ToList(); }
     static List<float> Units() { return Host.Roots().Where(g => g.activeSelf && g.name.StartsWith("unit_")).Select(g => g.transform.position.z).OrderBy(z => z).ToList(); }

@@ -15,7 +15,7 @@ public class LobbyTests
     static float M(T t) { return LobbyManager.ins.lCharacter.statsD[t].m; }
     static float SkillLv(string id) { return User.ins.s.characterS.skillSs.Find(x => x.id == id).l; }
     static float Alpha(string panel) { return GameObject.Find(panel).GetComponent<CanvasGroup>().alpha; }
-    static void Key(string key) { Program.Command("key " + key, TextWriter.Null); Game.Wait(0.1f); }
+    static void Key(string key) { Game.Command("key " + key); Game.Wait(0.1f); }
 
     /// <summary>What the game logs while act runs.</summary>
     static string Log(Action act)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,18 +5,6 @@ using static Game;
 
 public class PhysicsTests
 {
-    /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
-    static void Round() { Game.Round(s => s.consumables.Clear()); }
-
-    static Skill Take(string id)
-    {
-        var s = Hero.s.skillSs.Find(x => x.id == id);
-        Hero.AddSkill(s);
-        return s.ins;
-    }
-
-    static void Command(string line) { Program.Command(line, TextWriter.Null); }
-
     static Transform[] Active(string pool) { return Program.Find("PoolManager/" + pool).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray(); }
 
     /// <summary>A full punch as the player gives it, the pointer held a second and let go; the farthest the hero got.</summary>
@@ -38,7 +25,7 @@ public class PhysicsTests
     [Fact]
     public void BombsThatMissExplodeOnTheGroundWhereTheyLandAndTheRunGoesOnThroughTheirFire()
     {
-        Round();
+        BareRound();
         Take(Skill.RangeBomb).statsD[Skill.Stat.Type.CoolTime].c = 0f;
         Game.Wait(5f);
         var zones = Active("zone_bomb");
@@ -50,7 +37,7 @@ public class PhysicsTests
     [Fact]
     public void AHeroBehindTheScrollRunsOnOverTheGroundsOfTheChunksLaidAhead()
     {
-        Round();
+        BareRound();
         Command("touch 540 600");
         Game.Wait(0.1f);
         Command("move 540 400");
@@ -63,7 +50,7 @@ public class PhysicsTests
     [Fact]
     public void TheSoulGeneratorsSoulsFallLandAndAreTakenIntoTheSoulBar()
     {
-        Round();
+        BareRound();
         Take(Skill.GenExp);
         Game.Wait(6f);
         // None hangs where the circle threw it (y 5); at least ten lie on the ground, their radius of 0.6 above it.
@@ -78,7 +65,7 @@ public class PhysicsTests
     [Fact]
     public void AHeroStoppedByAnObstacleBreaksItWithPunchesFromWhereItStands()
     {
-        Round();
+        BareRound();
         var obstacle = PoolManager.ins.GetObjectFromPool(Scenes.ObstaclePrefab(), Hero.tr.position + new Vector3(0f, 0f, 6f), Quaternion.identity).GetComponent<Obstacle>();
         obstacle.Respawn(null, null);
         Game.Wait(2f);

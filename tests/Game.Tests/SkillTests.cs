@@ -9,20 +9,9 @@ using T = Character.Stat.Type;
 public class SkillTests
 {
     static Transform Root { get { return (Transform)UiSkillSelect.ins.Get("root"); } }
-    static Skill.S SkillS(string id) { return Hero.s.skillSs.Find(s => s.id == id); }
-
-    /// <summary>A round without the consumables, whose start dash and boosts would change what a test reads.</summary>
-    static void Round(Action<User.S> edit = null) { Game.Round(s => { s.consumables.Clear(); edit?.Invoke(s); }); }
 
     /// <summary>Sets the level of a stat in the save.</summary>
     static void Level(User.S s, T t, float l) { s.characterS.stats.Find(x => x.t == t).l = l; }
-
-    /// <summary>Raises the skill a level as a picked card does; its instance.</summary>
-    static Skill Take(string id)
-    {
-        Hero.AddSkill(SkillS(id));
-        return SkillS(id).ins;
-    }
 
     static bool Hurt(Creature c) { return Hp(c).c < Hp(c).m; }
 
@@ -46,7 +35,7 @@ public class SkillTests
     [Fact]
     public void SoulsOpenTheCardsAndAClickedCardRaisesItsSkillAndShowsItsIconWithItsLevel()
     {
-        Round();
+        BareRound();
         GM.ins.OnGetSoul(10f);
         GM.ins.OnGetSoul(20f);
         Host.Frame();
@@ -71,7 +60,7 @@ public class SkillTests
     [Fact]
     public void TheRageButtonFillsWithItsCoolTimeAndOnceFullDashesThroughCreatures()
     {
-        Round(s => Level(s, T.SAtkCool, 51f));
+        BareRound(s => Level(s, T.SAtkCool, 51f));
         var fire = Take(Skill.RangeFire);
         Game.Click("btn_skill");
         Assert.False(Hero.sSkill.isOn);
@@ -102,7 +91,7 @@ public class SkillTests
     [Fact]
     public void APositiveStartPosOpensTheRoundWithADashThatEndsAtThatDistance()
     {
-        Round(s => Level(s, T.StartPos, 11f));
+        BareRound(s => Level(s, T.StartPos, 11f));
         Assert.True(Hero.sSkill.isOn);
         Assert.True(WaitFor(() => !Hero.sSkill.isOn, 4f));
         Assert.InRange(ScrollManager.ins.distZ, 100f, 102f);
@@ -111,7 +100,7 @@ public class SkillTests
     [Fact]
     public void ASkillFromTheSavesCostumesFiresItsShotsAtTheCreaturesInARound()
     {
-        Round(s =>
+        BareRound(s =>
         {
             foreach (var c in s.characterS.costumeSs.Where(c => c.type == Costume.Type.Body)) c.isEquiped = false;
             var armor = s.characterS.costumeSs.Find(c => c.setId == 17 && c.type == Costume.Type.Body);
@@ -128,7 +117,7 @@ public class SkillTests
     [Fact]
     public void AShotsBuffAtTheSkillsLevelHurtsTheCreatureItHitsForItsTimeAndIsRemoved()
     {
-        Round();
+        BareRound();
         Take(Skill.RangeElectric);
         Take(Skill.RangeElectric);
         var creature = Spawn(25f);
@@ -144,7 +133,7 @@ public class SkillTests
     [Fact]
     public void TheCardsAreDrawnFromTheUsableSkillsAndAnUnownedOneStartsAtLevelZero()
     {
-        Round(s => s.characterS.skillSs.RemoveAll(x => x.id == Skill.Reflect));
+        BareRound(s => s.characterS.skillSs.RemoveAll(x => x.id == Skill.Reflect));
         OnlyCards(Skill.Reflect);
         GM.ins.OnGetSoul(10f);
         Host.Frame();
@@ -157,7 +146,7 @@ public class SkillTests
     [Fact]
     public void ACardsOnHitOrOnMeleeSkillIsRegisteredAndFiresThatRound()
     {
-        Round();
+        BareRound();
         OnlyCards(Skill.Invincible);
         GM.ins.OnGetSoul(10f);
         Host.Frame();
@@ -176,7 +165,7 @@ public class SkillTests
     [Fact]
     public void ADashUsedAtInitRunsItsDurationPastItsStatValueAndUsesUpItsLevel()
     {
-        Round();
+        BareRound();
         var dash = Take(Skill.RageBurstForAWhile);
         Assert.Equal(0f, SkillS(Skill.RageBurstForAWhile).l);
         Game.Wait(2.5f);
@@ -199,7 +188,7 @@ public class SkillTests
     [InlineData(Skill.Dash, 10f)]
     public void EachSkillThatAttacksHurtsACreatureInARound(string id, float ahead)
     {
-        Round();
+        BareRound();
         if (Take(id).statsD.TryGetValue(Skill.Stat.Type.CoolTime, out var cool)) cool.c = 0f;
         var creature = Spawn(ahead);
         Assert.True(WaitFor(() => Hurt(creature), 8f));
@@ -208,7 +197,7 @@ public class SkillTests
     [Fact]
     public void BoostersAndMultipliersChangeTheCharactersStats()
     {
-        Round();
+        BareRound();
         var coinMulti = Hero.statsD[T.CoinMulti];
         var booster = Take(Skill.CoinBoost);
         Assert.Equal(coinMulti.m + booster.statsD[Skill.Stat.Type.Add].c, coinMulti.c);
@@ -229,7 +218,7 @@ public class SkillTests
     [Fact]
     public void IronSkinRaisesDefenseSoACreaturesHitTakesLess()
     {
-        Round();
+        BareRound();
         var creature = Spawn(20f);
         var defense = Hero.statsD[T.Defense];
         float Lost() { float hp = Hp(Hero).c; Hero.OnHit(new DmgInfo { dmg = 8f, from = creature, dmgType = DmgType.Melee }); return hp - Hp(Hero).c; }
@@ -243,7 +232,7 @@ public class SkillTests
     [Fact]
     public void DealsLeaveOutTheCharactersOwnPunchAndRageBurst()
     {
-        Round();
+        BareRound();
         var dealt = new HashSet<string>();
         for (int i = 0; i < 100; i++)
         {
@@ -256,7 +245,7 @@ public class SkillTests
     [Fact]
     public void AMagnetPullsItsKindOfPickupAndLeavesTheOther()
     {
-        Round();
+        BareRound();
         var magnet = Take(Skill.MagnetCoin);
         var at = Hero.tr.position + new Vector3(3f, 0.4f, 1f);
         var coin = PoolManager.ins.GetObjectFromPool(GM.ins.p_coin, at, Quaternion.identity).GetComponent<Pickup>();
@@ -270,7 +259,7 @@ public class SkillTests
     [Fact]
     public void OnHitSkillsBuffTheCharacterAndSendAShotBack()
     {
-        Round();
+        BareRound();
         var onHitBuff = Take(Skill.OnHitBuff);
         onHitBuff.statsD[Skill.Stat.Type.Chance].c = 1f;
         var reflect = Take(Skill.Reflect);
@@ -284,7 +273,7 @@ public class SkillTests
     [Fact]
     public void ShieldsSoakHitsAndInvisibilityHidesTheCharacter()
     {
-        Round();
+        BareRound();
         var shields = Take(Skill.RevolvingShield);
         var shield = shields.GetComponentInChildren<HitBox>();
         float hp = shield.hp;
@@ -301,7 +290,7 @@ public class SkillTests
     [Fact]
     public void PunchesWithOnMeleeSkillsRaiseFirePillarsAndDrainHp()
     {
-        Round();
+        BareRound();
         var fire = Take(Skill.PunchFire);
         var drain = Take(Skill.HpDrain);
         fire.statsD[Skill.Stat.Type.Chance].c = 1f;
@@ -309,9 +298,9 @@ public class SkillTests
         var drained = (ParticleSystem)drain.Get("ptc");
         Assert.False(drained.gameObject.activeSelf);
         var creature = Spawn(9f);
-        Program.Command("touch 540 960", System.IO.TextWriter.Null);
+        Command("touch 540 960");
         Game.Wait(0.5f);
-        Program.Command("release", System.IO.TextWriter.Null);
+        Command("release");
         Assert.True(WaitFor(() => Hurt(creature), 1f));
         Assert.True(drained.gameObject.activeSelf && drained.isPlaying);
         Assert.NotNull(Program.Find("PoolManager/fx_firePillar"));
@@ -320,7 +309,7 @@ public class SkillTests
     [Fact]
     public void TwoShotsInFlightKeepTheirOwnDmgInfo()
     {
-        Round();
+        BareRound();
         var guide = Take(Skill.RangeGuide);
         Spawn(20f, -4f);
         Spawn(20f, 4f);
@@ -339,7 +328,7 @@ public class SkillTests
     [Fact]
     public void AnAurasBuffHasTheSkillsLevelAndEndsAfterItsTicks()
     {
-        Round();
+        BareRound();
         Take(Skill.AuraDmg);
         Take(Skill.AuraDmg);
         Take(Skill.AuraDmg);
@@ -352,7 +341,7 @@ public class SkillTests
         Assert.True(WaitFor(() => !creature.GetSameBuff(Buff.Id.Poison), 5f));
         Buff.MakeBuff(new Buff.S { id = Buff.Id.Poison }).ApplyTo(null);
 
-        Round();
+        BareRound();
         Take(Skill.AuraDmg);
         var next = Spawn(1f, 1f);
         Assert.True(WaitFor(() => next.GetSameBuff(Buff.Id.Poison), 1f));
@@ -361,7 +350,7 @@ public class SkillTests
     [Fact]
     public void ABoomerangsAfterimagesWaitInactiveUntilItFlies()
     {
-        Round();
+        BareRound();
         Take(Skill.RangeBoomerang).Use();
         Host.Frame();
         var boomerang = PoolManager.ins.GetComponentInChildren<ShotBoomerang>();
