@@ -28,6 +28,7 @@ public class CamEffect : MonoBehaviour
     void Awake()
     {
         ins = this;
+        cam = GetComponentInChildren<Camera>();
     }
     #region set
     public void ToggleOn()
@@ -73,7 +74,7 @@ public class CamEffect : MonoBehaviour
     /// </summary>
     public void DoHitShake(float _shakePosFactor, float _shakeAngFactor, float _duration, float _randPosAngInterval = 0.02f, float _shakeLerpDamp = 30)
     {
-        if (!gameObject.activeSelf)
+        if (!gameObject.activeInHierarchy)
         {
             return;
         }
