@@ -9,6 +9,7 @@ public class UiHighlight : MonoBehaviour
 	[SerializeField]
 	RectTransform rt_highlight;
 	RectTransform targetRt;
+	List<Image> imgs_off = new List<Image>();
 
 	private void Awake()
 	{
@@ -51,11 +52,13 @@ public class UiHighlight : MonoBehaviour
 	{
 		rt_highlight.gameObject.SetActive(true);
 
-		// Every Image is made unclickable so only the highlighted target receives input.
+		// Every clickable Image is made unclickable so only the highlighted target receives input.
 		var imgs = FindObjectsOfType<Image>();
 		for (int i = 0; i < imgs.Length; i++)
 		{
+			if (!imgs[i].raycastTarget) continue;
 			imgs[i].raycastTarget = false;
+			imgs_off.Add(imgs[i]);
 		}
 
 		var img = _rt.GetComponent<Graphic>();
@@ -85,12 +88,12 @@ public class UiHighlight : MonoBehaviour
 		this.enabled = false;
 		targetRt = null;
 
-		// Restores raycasts on every Image, including ones that had them off before Show.
-		var imgs = FindObjectsOfType<Image>();
-		for (int i = 0; i < imgs.Length; i++)
+		// Restores raycasts only on the Images that Show turned off.
+		for (int i = 0; i < imgs_off.Count; i++)
 		{
-			imgs[i].raycastTarget = true;
+			if (imgs_off[i]) imgs_off[i].raycastTarget = true;
 		}
+		imgs_off.Clear();
 
 		rt_highlight.gameObject.SetActive(false);
 	}
