@@ -19,6 +19,7 @@ public class AnimatorUpdator : MonoBehaviour {
 		var delT = Time.deltaTime;
 		t += delT;
 		if (t < updateInterval) return;
-		anim.Update(delT);
+		anim.Update(t);
+		t = 0;
 	}
 }
