@@ -112,9 +112,8 @@ public class ScrollManager : MonoBehaviour
 					// index; the next one is then promoted.
 					if (currUnitIns.position.z < unitSizeZ * idx - unitSizeZ * 1f)
 					{
-						// Returned to the pool of the newly picked unit type, not necessarily the
-						// pool it came from.
-						unitInfo.inss.Add(currUnitIns);
+						// Deactivated, it is free again in the list of its own unit type, which
+						// holds it since it was made.
 						currUnitIns.gameObject.SetActive(false);
 						currUnitIns = nextUnitIns;
 						nextUnitIns = null;
