@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Sirenix.OdinInspector;
 
-public class UiEffectController : MonoBehaviour
+public class UiEffectController : SerializedMonoBehaviour
 {
     [SerializeField]
     bool isStartOnStart;
