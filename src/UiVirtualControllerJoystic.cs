@@ -34,12 +34,19 @@ public class UiVirtualControllerJoystic : UiVirtualController
             else
             {
                 // Joystick
-                if (t[i].phase == TouchPhase.Began)
+                if (t[i].phase == TouchPhase.Began && (!isMovePressed || t[i].fingerId == moveTouchId))
                 {
                     isMovePressed = true;
                     moveTouchId = t[i].fingerId;
                     move = Vector2.zero;
                     rt_imgBg.position = t[i].position;
+                }
+                // A further finger pans while the stick is held.
+                else if (t[i].phase == TouchPhase.Began)
+                {
+                    isLookPressed = true;
+                    lookTouchId = t[i].fingerId;
+                    look = Vector2.zero;
                 }
                 if (t[i].fingerId == moveTouchId && isMovePressed)
                 {

@@ -131,6 +131,8 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 acceleration { get; set; } = new Vector3(0, 0, -1);
+        /// <summary>A test's own touches (more than one finger), in place of the pointer's while set.</summary>
+        public static Touch[] touchesFed;
         public static bool GetMouseButton(int button) { return button == 0 && pointerDown; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && downNow; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && upNow; }
@@ -145,6 +147,7 @@ namespace UnityEngine
         {
             get
             {
+                if (touchesFed != null) return touchesFed;
                 if (!pointerDown && !upNow) return new Touch[0];
                 var phase = downNow ? TouchPhase.Began : upNow ? TouchPhase.Ended : delta.sqrMagnitude > 0 ? TouchPhase.Moved : TouchPhase.Stationary;
                 return new[] { new Touch { fingerId = 0, position = pointer, deltaPosition = delta, phase = phase } };
@@ -170,6 +173,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             pointerDown = wasDown = downNow = upNow = false;
+            touchesFed = null;
             pointer = lastPointer = delta = Vector2.zero;
             keysFed.Clear();
             keysDown.Clear();
