@@ -21,5 +21,6 @@ public class UiVirtualControllerSensor : UiVirtualController
             inputY = -1.5f;
         }
         move = new Vector2(inputX, inputY);
+        isMovePressed = move.sqrMagnitude > 0;
     }
 }
