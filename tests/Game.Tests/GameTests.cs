@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 public class GameTests
@@ -173,6 +174,7 @@ public class GameTests
         Game.Wait(1f);
         Assert.Equal(0.7f, sensor.move.x, 2);
         Assert.Equal(-1.5f, sensor.move.y);
+        Assert.True(sensor.isMovePressed);
         Command("touch 540 600");
         Assert.Equal(2.5f, sensor.move.y);
     }
@@ -207,5 +209,72 @@ public class GameTests
         Assert.Equal(Loading.Load, Host.activeScene);
         Game.Wait(6f);
         Assert.Equal(Loading.Lobby, Host.activeScene);
+    }
+
+    [Fact]
+    public void ARecycledChunkIsFreedInItsOwnTypesListOnly()
+    {
+        Game.Round();
+        for (float d = 100f; d < 700f; d += 30f)
+        {
+            ScrollManager.ins.distZ = d;
+            Game.Wait(0.3f);
+        }
+        var units = (List<Scroll.Unit>)ScrollManager.ins.Get("units");
+        Assert.All(units, u => Assert.All(u.inss, t => Assert.Equal(u.prefab.name + "(Clone)", t.name)));
+        Assert.All(units, u => Assert.Equal(u.inss.Count, u.inss.Distinct().Count()));
+    }
+
+    static Touch Finger(int id, TouchPhase phase, float x, float dx = 0f) { return new Touch { fingerId = id, phase = phase, position = new Vector2(x, 600f), deltaPosition = new Vector2(dx, 0f) }; }
+
+    [Fact]
+    public void ASecondFingerPansWhileTheFirstKeepsTheStick()
+    {
+        Game.Round();
+        var stick = GM.ins.vController;
+        Input.touchesFed = new[] { Finger(0, TouchPhase.Began, 540f) };
+        Host.Frame();
+        Input.touchesFed = new[] { Finger(0, TouchPhase.Moved, 640f, 100f), Finger(1, TouchPhase.Began, 900f) };
+        Host.Frame();
+        Input.touchesFed = new[] { Finger(0, TouchPhase.Stationary, 640f), Finger(1, TouchPhase.Moved, 920f, 20f) };
+        Host.Frame();
+        Input.touchesFed = null;
+        Assert.True(stick.isMovePressed && stick.isLookPressed);
+        Assert.True(stick.move.x > 0.9f);
+        Assert.Equal(new Vector2(20f, 0f), stick.look);
+    }
+
+    [Fact]
+    public void CameraPartsHighlightAnimatorUpdatorAndUiEffectWork()
+    {
+        Game.Round();
+        CamEffect.ins.SetClipDistMin(0.1f);
+        Assert.Equal(0.1f, Camera.main.nearClipPlane);
+
+        UiHighlight hl = null;
+        Image off = null, target = null;
+        AnimatorUpdator upd = null;
+        UiEffectController fx = null;
+        Host.Build(() =>
+        {
+            var canvas = GM.ins.canvsa.transform;
+            hl = Scenes.Add<RectTransform>("UiHighlight", canvas).gameObject.AddComponent<UiHighlight>().Set("rt_highlight", Scenes.Add<RectTransform>("rt_highlight", canvas));
+            off = Scenes.Add<Image>("img_off", canvas);
+            off.raycastTarget = false;
+            target = Scenes.Add<Image>("btn_target", canvas);
+            upd = Scenes.Add<Animator>("model", canvas).gameObject.AddComponent<AnimatorUpdator>();
+            var p = Host.Asset(Scenes.Add<UiEffectController>("fx"));
+            p.Set("isStartOnStart", true).Set("uiEffect", new UiEffectController.UiEffect.Emphasize().Set("img", Scenes.Add<Image>("img", p.transform)));
+            fx = Object.Instantiate(p, canvas);
+        });
+        Game.Wait(0.5f);
+        hl.Show(target.rectTransform);
+        Host.Frame();
+        hl.Hide();
+        Assert.False(off.raycastTarget);
+        Assert.True(target.raycastTarget);
+        // Throttled: the time since the last animator update stays under the interval.
+        Assert.InRange((float)upd.Get("t"), 0f, 0.033f);
+        Assert.Equal(3, fx.transform.childCount);
     }
 }
