@@ -54,10 +54,10 @@ public class UiDmgText : MonoBehaviour
 		txt.gameObject.SetActive(true);
 		txt.text = str;
 		LeanTween.scale(txt.gameObject, Vector3.one * 2.0f, 0.7f).setEasePunch();
+		var color = isCritical ? color_critical : color_normal;
 		LeanTween.value(txt.gameObject, (t) =>
 		{
-			// Always uses the normal colour; isCritical is not read here.
-			txt.color = new Color(color_normal.r, color_normal.g, color_normal.b,
+			txt.color = new Color(color.r, color.g, color.b,
 				aCurve_alpha.Evaluate(t));
 		}, 0f, 1f, 0.75f).setEaseOutQuint();
 
