@@ -28,6 +28,7 @@ public class UiMiniLeaderboardLi : MonoBehaviour
             img_highlight.enabled = true;
 
             bool isRankIncreased = score.Rank <= UiMiniLeaderboard.ins.lastRank;
+            UiMiniLeaderboard.ins.lastRank = score.Rank;
             rankUpGo.SetActive(isRankIncreased);
             rankDownGo.SetActive(!isRankIncreased);
         }
