@@ -73,7 +73,7 @@ public class UiMiniLeaderboard : MonoBehaviour
                     Debug.Log("UnityJ : ActionScoreRequestReceived() - scorelist " + scorelist[i].Rank + "/" + scorelist[i].PlayerId);
                     lis[i].gameObject.SetActive(true);
                     lis[i].Init(scorelist[i]);
-                    scorelist[i].UpdateScore((long)maxDist.Get());
+                    if (scorelist[i].Player.name == Singleton<GooglePlayManager>.Instance.player.name) scorelist[i].UpdateScore((long)maxDist.Get());
                 }
                 else
                 {
