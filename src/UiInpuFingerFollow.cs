@@ -44,7 +44,7 @@ public class UiInpuFingerFollow : MonoBehaviour
                 var delta = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
                 inputs.Enqueue(delta);
                 inputsSum += delta;
-                if (inputs.Count < 5)
+                if (inputs.Count <= 5)
                 {
                     input = (inputsSum) / inputs.Count;
                 }
@@ -80,7 +80,7 @@ public class UiInpuFingerFollow : MonoBehaviour
                             var delta = t.deltaPosition * Time.deltaTime;
                             inputs.Enqueue(delta);
                             inputsSum += delta;
-                            if (inputs.Count < 10)
+                            if (inputs.Count <= 10)
                             {
                                 input = (inputsSum) / inputs.Count;
                             }
