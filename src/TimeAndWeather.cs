@@ -115,6 +115,8 @@ public class TimeAndWeather : MonoBehaviour
 				}
 				LeanTween.delayedCall(gameObject, 1, () =>
 				{
+					// Rain turned on again meanwhile keeps its volumes and sound.
+					if (isOnRain) return;
 					for (int i = 0; i < trs_rainPtc.Count; i++)
 					{
 						AudioManager.ins.SetAmbient(null);
