@@ -69,11 +69,12 @@ public class CharacterCustomize : MonoBehaviour
 		if(equipR != null)
 		{
 			// GetComponentsInChildren includes the root itself and inactive-excluded descendants,
-			// so the root is skipped to keep the attach point.
+			// so the root is skipped to keep the attach point, and so is a descendant already
+			// destroyed with its parent.
 			Transform[] trs = equipRootR.GetComponentsInChildren<Transform>();
 			for(int i=0; i<trs.Length; i++)
 			{
-				if(trs[i] != equipRootR)
+				if(trs[i] && trs[i] != equipRootR)
 				{
 					// DestroyImmediate is used because this runs from an editor button, where
 					// deferred Destroy would not run.
@@ -92,7 +93,7 @@ public class CharacterCustomize : MonoBehaviour
 			Transform[] trs = equipRootL.GetComponentsInChildren<Transform>();
 			for(int i=0; i<trs.Length; i++)
 			{
-				if(trs[i] != equipRootL)
+				if(trs[i] && trs[i] != equipRootL)
 				{
 					GameObject.DestroyImmediate(trs[i].gameObject);
 				}
