@@ -250,15 +250,15 @@ public class Costume
         /// <summary>
         /// Unlocks sets in steps of five for each 500 of distance. The cast truncates toward zero
         /// first. For example, dist 0 gives (0 + 1) * 5 - 1 = 4; dist 499.9 also gives 4; dist 500
-        /// gives 9; dist 1250 gives (2 + 1) * 5 - 1 = 14. The result is capped at infos.Count,
-        /// which is 27 with the list below. A negative dist of -500 or less gives (-1 + 1) * 5 - 1
-        /// = -1.
+        /// gives 9; dist 1250 gives (2 + 1) * 5 - 1 = 14. The result is capped at the last index,
+        /// infos.Count - 1, which is 26 with the list below. A negative dist of -500 or less gives
+        /// (-1 + 1) * 5 - 1 = -1.
         /// </summary>
         public static int GetMaxIdx(float dist)
         {
             // The int cast happens before the division, so only whole distance units count toward
             // the 500 steps.
-            return Mathf.Min(Costume.infos.Count, (((int)dist / 500) + 1) * 5 - 1);
+            return Mathf.Min(Costume.infos.Count - 1, (((int)dist / 500) + 1) * 5 - 1);
         }
 
     }

@@ -156,19 +156,19 @@ public class UiQuestBtn : MonoBehaviour
         }
     }
     /// <summary>
-    /// Acts on the first quest in list order that is not rewarded, which can differ from the quest
-    /// the balloon is showing.
+    /// Acts on the quest the balloon is showing: the first completed quest not rewarded, otherwise
+    /// the first quest in list order that is not rewarded.
     /// </summary>
     public void OnClick_this()
     {
         // 이 함수는 클릭 이벤트를 처리하는 함수로, 퀘스트 시스템에서 사용됩니다.
-        // 현재 퀘스트 중 보상을 받지 않은 첫 번째 퀘스트를 선택합니다.
+        // 말풍선처럼 완료되고 보상을 받지 않은 첫 번째 퀘스트를, 없으면 보상을 받지 않은 첫 번째 퀘스트를 선택합니다.
         // 선택된 퀘스트가 완료되었을 경우 해당 퀘스트의 보상을 지급하고 퀘스트를 보상 상태로 변경합니다.
         // 선택된 퀘스트가 완료되지 않았고 평가 퀘스트인 경우 외부 URL을 열고 퀘스트 완료 상태로 변경합니다.
         // 보상을 지급하거나 퀘스트 상태를 변경한 후 CheckQuest 함수를 호출하여 퀘스트 상태를 갱신합니다.
 
-        User.Quest quest = null;
-        for (int i = 0; i < User.ins.s.quests.Count; i++)
+        User.Quest quest = User.ins.s.quests.Find(x => x.cpl == true && x.rwd == false);
+        for (int i = 0; i < User.ins.s.quests.Count && quest == null; i++)
         {
             if (User.ins.s.quests[i].rwd == false)
             {

@@ -167,6 +167,28 @@ public class LobbyTests
     }
 
     [Fact]
+    public void TheClickPaysTheCompletedQuestTheBalloonOffersPastAnUnfinishedOne()
+    {
+        Game.Lobby(s => { s.quests[0].cpl = s.quests[0].rwd = true; s.records.Find(r => r.id == User.Record.Id.MaxCombo).val = 30; });
+        Game.Wait(0.5f);
+        Assert.False(User.ins.s.quests[1].cpl);
+        Assert.Equal("Great load, We prepared 500 G as offering. Please click me.", Game.Text("txt_balloon"));
+        var coin = User.ins.s.coin;
+        Game.Click("btn_quest");
+        Assert.Equal(coin + 500, User.ins.s.coin);
+        Assert.True(User.ins.s.quests[2].rwd);
+        Assert.StartsWith("Great load, Please run over 500 m.", Game.Text("txt_balloon"));
+    }
+
+    [Fact]
+    public void SetsUnlockFiveEvery500UpToTheLastSet()
+    {
+        Assert.Equal(14, Costume.Set.GetMaxIdx(1250));
+        Assert.Equal(Costume.infos.Count - 1, Costume.Set.GetMaxIdx(2500));
+        Assert.NotNull(Costume.infos[Costume.Set.GetMaxIdx(5000)]);
+    }
+
+    [Fact]
     public void ABetterRecordCompletesTheCurrentQuest()
     {
         Game.Lobby(s => s.quests[0].cpl = true);
