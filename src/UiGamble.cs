@@ -119,13 +119,14 @@ public class UiGamble : MonoBehaviour
 
                     if (userConsumable == null)
                     {
-                        User.ins.s.consumables.Add(consumable);
-                        UiConsumableIng.ins.AddConsumable(consumable);
+                        userConsumable = new Consumable(consumable.id, consumable.q, "", "", "", "");
+                        User.ins.s.consumables.Add(userConsumable);
+                        UiConsumableIng.ins.AddConsumable(userConsumable);
                     }
                     else
                     {
-                        // Owning the item already adds one to its stack; otherwise the shared info
-                        // object itself joins the user's list.
+                        // Owning the item already adds one to its stack; otherwise the user's list
+                        // gets its own copy of the shared info object, with its quantity.
                         userConsumable.q += 1;
                         UiConsumableIng.ins.AddConsumable(userConsumable);
                     }

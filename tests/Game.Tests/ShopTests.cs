@@ -220,6 +220,30 @@ public class ShopTests
     }
 
     [Fact]
+    public void ConsumableCardsForItemsNotOwnedGiveTheSaveItsOwnCopies()
+    {
+        Game.Lobby(s => s.consumables.Clear());
+        var infoQs = Consumable.infos.Select(c => c.q).ToList();
+        int revealed = 0;
+        for (int box = 0; box < 10; box++)
+        {
+            UiGamble.ins.ShowBox();
+            UiGamble.ins.ShowCards();
+            for (int i = 0; i < 4; i++)
+            {
+                if (Card(i, "txt_category") != "I") continue;
+                UiGamble.ins.uiItems[i].OnClickToReveal();
+                Game.Wait(0.3f);
+                revealed++;
+            }
+        }
+        Assert.True(revealed > Consumable.infos.Count);
+        Assert.Equal(revealed, S.consumables.Sum(c => c.q));
+        Assert.DoesNotContain(S.consumables, c => Consumable.infos.Contains(c));
+        Assert.Equal(infoQs, Consumable.infos.Select(c => c.q));
+    }
+
+    [Fact]
     public void ACostumeCardOnAnOwnedPieceAddsProgressAndTenMakeALevel()
     {
         Game.Lobby(s => s.characterS.costumeSs.ForEach(c => { c.l = 1; c.lProgress = 3; }));
