@@ -105,7 +105,6 @@ public class GPSManager : MonoBehaviour
     public void Load()
     {
         Debug.Log("UnityJ : Load()");
-        isInitLoaded = true;
         if (PlayerPrefs.HasKey(autoSave))
         {
             Debug.Log("UnityJ : 로컬세이브 파일 있음. 로컬세이브파일로 로드");
@@ -133,6 +132,7 @@ public class GPSManager : MonoBehaviour
 
     void OnLoadComplete()
     {
+        isInitLoaded = true;
         User.ins.OnLoadComplete();
         AdManager.ins.Init();
     }
@@ -165,6 +165,7 @@ public class GPSManager : MonoBehaviour
         else
         {
             Debug.Log("UnityJ : ActionGameSaveRemoved - fail : " + result.Response.ToString());
+            dontSaveOnQuit = false;
         }
     }
 
@@ -206,6 +207,11 @@ public class GPSManager : MonoBehaviour
 
     void ActionPlayerDisconnected()
     {
+        // Once loaded, the data in play is newer than the last save, so nothing is loaded again.
+        if (isInitLoaded)
+        {
+            return;
+        }
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
             Debug.Log("UnityJ : ActionPlayerDisconnected - editor > load");

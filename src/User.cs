@@ -103,9 +103,16 @@ public class User : MonoBehaviour
             var t = characterS;
             var dataS = JsonConvert.DeserializeObject<S>(data);
             ///기존 데이터는 그대로 적용하고 스텟이 변경되었을 경우 그 값만 변경해줌.
+            // Stats are paired by index as quests are below; stats missing from an older save are
+            // added from the defaults.
             for (int i = 0; i < t.stats.Count; i++)
             {
                 var cur = t.stats[i];
+                if (i >= dataS.characterS.stats.Count)
+                {
+                    dataS.characterS.stats.Add(cur);
+                    continue;
+                }
                 var loaded = dataS.characterS.stats[i];
                 loaded.i = cur.i;
                 loaded.lvFactor = cur.lvFactor;

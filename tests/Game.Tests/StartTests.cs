@@ -96,4 +96,61 @@ public class StartTests
         Assert.Equal(DefaultSave.Make().coin, User.ins.s.coin);
         Assert.Same(User.ins.s.quests[0], User.ins.curQuest);
     }
+
+    [Fact]
+    public void AnOlderSaveWithFewerStatsLoadsWithTheNewOnesAdded()
+    {
+        var save = Game.NewSave();
+        Game.Boot(save);
+        Game.Wait(1);
+        User.ins.s.coin = 4321;
+        int count = User.ins.s.characterS.stats.Count;
+        User.ins.s.characterS.stats.RemoveAt(count - 1);
+        GPSManager.ins.Save();
+
+        Game.Boot(save);
+        Game.Wait(1);
+        Assert.Equal(4321, User.ins.s.coin);
+        Assert.Equal(count, User.ins.s.characterS.stats.Count);
+        Assert.NotNull(User.ins.records);
+    }
+
+    [Fact]
+    public void AQuitWhileTheCloudLoadIsPendingOverwritesNoSave()
+    {
+        var save = Game.NewSave();
+        Game.Boot(save);
+        Game.Wait(1);
+        User.ins.s.coin = 77;
+        GPSManager.ins.Save();
+        PlayerPrefs.DeleteAll();
+
+        // The cloud's answer is held back, as a slow network would, until after the quit.
+        Game.Boot(save);
+        System.Action<GP_SpanshotLoadResult> loaded = null;
+        GP_SpanshotLoadResult pending = null;
+        GooglePlayConnection.ActionPlayerConnected += () =>
+        {
+            loaded = GooglePlaySavedGamesManager.ActionGameSaveLoaded;
+            GooglePlaySavedGamesManager.ActionGameSaveLoaded = r => pending = r;
+        };
+        Game.Wait(1);
+        Assert.NotNull(pending);
+        Game.Quit();
+        Assert.False(PlayerPrefs.HasKey(GPSManager.autoSave));
+        Assert.Contains("\"coin\":77", File.ReadAllText(Path.Combine(save, "snapshots", GPSManager.autoSave + ".json")));
+        loaded(pending);
+        Assert.Equal(77, User.ins.s.coin);
+    }
+
+    [Fact]
+    public void ADisconnectAfterTheLoadKeepsTheProgressInPlay()
+    {
+        Game.Lobby();
+        User.ins.s.coin = 4321;
+        var records = User.ins.records;
+        GooglePlayConnection.ActionPlayerDisconnected();
+        Assert.Equal(4321, User.ins.s.coin);
+        Assert.Same(records, User.ins.records);
+    }
 }
