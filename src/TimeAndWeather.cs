@@ -99,6 +99,7 @@ public class TimeAndWeather : MonoBehaviour
 				for (int i = 0; i < trs_rainPtc.Count; i++)
 				{
 					trs_rainPtc[i].gameObject.SetActive(true);
+					trs_rainPtc[i].GetComponent<ParticleSystem>().Play();
 				}
 			}
 		}
