@@ -60,6 +60,7 @@ public class Creature : Character
     private UiMarkWarning uiMarkWarning;
 
     private RuntimeAnimatorController aniconI;
+    private State defaultStateI;
 
     private int ahMoveY;
     private bool hasArmor;
@@ -82,6 +83,7 @@ public class Creature : Character
         initMass = rg.mass;
         initDrag = rg.drag;
         aniconI = anim.runtimeAnimatorController;
+        defaultStateI = defaultState;
 
         if (bSkill)
         {
@@ -169,7 +171,8 @@ public class Creature : Character
 
         targetCharacter = GM.ins.lCharacter;
 
-        state = defaultState;
+        // Restores the starting state, which a destroyed main equip replaced in an earlier life.
+        state = defaultState = defaultStateI;
         
         if (bSkill)
         {
@@ -454,10 +457,10 @@ public class Creature : Character
                     catch (System.Exception)
                     {
                     }
-                    // Losing the left main equip activates the fallback skill, restarts the
+                    // Losing the left main equip activates the fallback skill, if any, restarts the
                     // animator with that skill's controller and changes the state returned to
                     // after hits.
-                    if(equipL!=null && a.meshToDestory == equipL)
+                    if(equipL!=null && a.meshToDestory == equipL && bSkillOnMainEquipDestruct)
                     {
                         bSkillOnMainEquipDestruct.gameObject.SetActive(true); 
                         anim.gameObject.SetActive(false);
