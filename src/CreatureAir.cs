@@ -90,7 +90,7 @@ public class CreatureAir : Creature
                 rg.AddTorque(Vector3.Cross(tr.up, Vector3.up) * 8f);
                 break;
             case State.Dead:
-                rg.AddForce(Vector3.up * 0.5f, ForceMode.VelocityChange);
+                rg.AddForce(Vector3.up * 0.5f, ForceMode.Acceleration);
                 break;
         }
     }
@@ -119,10 +119,10 @@ public class CreatureAir : Creature
 
         if (hp.c > 0)
         {
-            // Returns to hovering 1.2 seconds after a non-lethal hit.
+            // Returns to hovering 1.2 seconds after a non-lethal hit, unless a later hit killed it.
             LeanTween.delayedCall(gameObject, 1.2f, () =>
             {
-                state = State.Idle;
+                if (state != State.Dead) state = State.Idle;
             });
         }
         else
