@@ -29,10 +29,10 @@ public class PickupCoin : Pickup
 			Vector3 toCharPos = to - tr.position;
 			Vector3 vel = toCharPos.normalized;
 			float magnitude = toCharPos.magnitude;
-			// Speed is ten times the remaining distance, capped at 30. At 2 units it moves 20 per
-			// second, and beyond 3 units it moves 30.
+			// Speed is ten times the remaining distance, capped at 30, on top of the scroll speed. At 2
+			// units it moves 20 per second, and beyond 3 units it moves 30.
 			float speed = Mathf.Min (30f, magnitude*10f);
-			tr.position += vel*speed*dt;
+			tr.position += (vel*speed + new Vector3(0f, 0f, scrollM.velZ))*dt;
 
 			// The coin is credited and pooled once it is within 1 unit.
 			if (magnitude < 1f)
