@@ -27,9 +27,8 @@ public class PickupSoul : Pickup
 	protected override void FixedUpdate ()
 	{
 		t += dt;
-		// After 10 seconds the soul is pooled from any state, but the rest of this step still
-		// runs.
-		if (t > 10f)
+		// After 10 seconds a soul not yet collected is pooled; a collected one flies on to its bar.
+		if (isOn && t > 10f)
 		{
 			PoolManager.ins.ReturnObjToPool (tr);
 		}
