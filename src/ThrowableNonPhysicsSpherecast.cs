@@ -135,8 +135,9 @@ public class ThrowableNonPhysicsSpherecast : Shot
         else {
             if (p_hit)
             {
-                // Uses the last cast result, so the effect shows at the final hit point.
-                Transform tmp = PoolManager.ins.GetObjectFromPool(p_hit,hit.point, Quaternion.FromToRotation(p_hit.forward, hit.normal)) as Transform;
+                // Shows where the throw ends: at its final hit point, facing the normal, when it stopped
+                // on a hit, else where its life ran out.
+                Transform tmp = PoolManager.ins.GetObjectFromPool(p_hit,tr.position, isStoped ? Quaternion.FromToRotation(p_hit.forward, hit.normal) : p_hit.rotation) as Transform;
                 tmp.SendMessage ("Init", d, SendMessageOptions.DontRequireReceiver);
             }
             PoolManager.ins.ReturnObjToPool (d.p, this);
