@@ -54,6 +54,8 @@ public class Obstacle : Actor, IDestoyable, IRespawnable
 
     public virtual void OnHit(DmgInfo d)
     {
+        // One already destroyed waits for the pool and takes no more hits.
+        if (isDestroyed) return;
         hp -= d.dmg;
         hitEffect.OnHitEffect();
         if (hp > 0)
