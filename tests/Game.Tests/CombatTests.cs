@@ -127,6 +127,64 @@ public class CombatTests
     }
 
     [Fact]
+    public void ALostMainEquipNeedsNoFallbackSkillAndItsStateLastsOneLife()
+    {
+        BareRound();
+        var bare = Spawn(20f, 0f, Creature.Type.Defender);
+        bare.Set("equipL", bare.armors[0].meshToDestory);
+        bare.OnHit(Blow(Hero, 15f));
+        Assert.False(bare.armors[0].meshToDestory.gameObject.activeSelf);
+
+        var armed = Spawn(30f, 0f, Creature.Type.Defender);
+        armed.Set("equipL", armed.armors[0].meshToDestory).Set("stateOnMainEquipDestruct", Character.State.Idle)
+            .Set("bSkillOnMainEquipDestruct", Object.Instantiate(Scenes.SkillPrefab(Skill.Punch), armed.tr));
+        armed.OnHit(Blow(Hero, 1000f));
+        Game.Wait(1f);
+        Assert.False(armed.gameObject.activeSelf);
+        Assert.Same(armed, Spawn(30f, 0f, Creature.Type.Defender));
+        Assert.Equal(Character.State.Hold, armed.state);
+    }
+
+    /// <summary>A flying creature from its pool, hovering dz ahead, x to the side.</summary>
+    static CreatureAir Drone(float dz, float x)
+    {
+        CreatureAir c = null;
+        Host.Build(() =>
+        {
+            var go = new GameObject("drone") { tag = "H", layer = 11 };
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<SphereCollider>().radius = 0.5f;
+            new GameObject("mesh").AddComponent<Animator>().transform.SetParent(go.transform);
+            c = go.AddComponent<CreatureAir>();
+            c.tr = go.transform;
+            c.s = new Character.S { l = 1, costumeSs = new(), skillSs = new(), stats = new() { new Character.Stat { t = T.Hp, i = 25f }, new Character.Stat { t = T.MovingSpeed, i = 2f } } };
+            c.bSkills = new();
+            c.armors = new Creature.Armor[0];
+            c.Set("propeller", c.tr).Set("p_explosion", GM.ins.p_hitFx).Set("hitEffect", go.AddComponent<HitEffect>());
+            Host.Asset(c);
+        });
+        c = PoolManager.ins.GetObjectFromPool(c.tr, new Vector3(x, 4.6f, Hero.tr.position.z + dz), Quaternion.identity).GetComponent<CreatureAir>();
+        c.Init(c.s);
+        return c;
+    }
+
+    [Fact]
+    public void AKilledDroneFallsAndExplodesAlsoRightAfterAnotherHit()
+    {
+        BareRound();
+        var shot = Drone(20f, 5f);
+        var hitTwice = Drone(20f, -5f);
+        Game.Wait(0.5f);
+        shot.OnHit(Blow(Hero, 1000f));
+        hitTwice.OnHit(Blow(Hero, 1f));
+        Game.Wait(0.1f);
+        hitTwice.OnHit(Blow(Hero, 1000f));
+        Game.Wait(3f);
+        Assert.False(shot.gameObject.activeSelf);
+        Assert.False(hitTwice.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AHitFromTheSameSideDealsATenth()
     {
         BareRound();
@@ -194,6 +252,51 @@ public class CombatTests
         Assert.Equal(Mathf.Round(GM.ins.coin).ToString(), Game.Text("txt_coin"));
         Assert.Equal(0.2f, GM.ins.img_soulBar.fillAmount, 3);
         Assert.True(Hp(Hero).c >= 60f);
+    }
+
+    [Fact]
+    public void ACoinTouchedAtDashSpeedStillReachesItsBar()
+    {
+        BareRound();
+        ScrollManager.ins.velZ = 12f;
+        var coin = PoolManager.ins.GetObjectFromPool(GM.ins.p_coin, Hero.tr.position + new Vector3(9f, 0.5f, -20f), Quaternion.identity).GetComponent<PickupCoin>();
+        coin.Init(1f);
+        GM.ins.coin = 0f;
+        coin.OnTriggerWithLocalCharacter(Hero);
+        Game.Wait(2f);
+        Assert.True(GM.ins.coin > 0f);
+    }
+
+    [Fact]
+    public void ASoulTouchedJustBeforeItsTimeRunsOutStillReachesItsBarOnce()
+    {
+        BareRound();
+        var p = Hero.tr.position + new Vector3(9f, 0.5f, -20f);
+        var far = PoolManager.ins.GetObjectFromPool(GM.ins.p_soul, p, Quaternion.identity).GetComponent<PickupSoul>();
+        var near = PoolManager.ins.GetObjectFromPool(GM.ins.p_soul, p, Quaternion.identity).GetComponent<PickupSoul>();
+        far.Init(1f);
+        near.Init(1f);
+        while ((float)near.Get("t") + Time.fixedDeltaTime <= 10f) Host.Frame();
+        near.tr.position = (Vector3)near.Get("endPos") + new Vector3(0f, 0f, ScrollManager.ins.distZ);
+        far.OnTriggerWithLocalCharacter(Hero);
+        near.OnTriggerWithLocalCharacter(Hero);
+        Game.Wait(3f);
+        Assert.Equal(1, PoolManager.ins.pools["soul"].Count(s => s == near.tr));
+        // 2 x 1 x (1 + ExpMulti 1) of 10
+        Assert.Equal(0.4f, GM.ins.img_soulBar.fillAmount, 3);
+    }
+
+    [Fact]
+    public void AShellWhoseLifeRunsOutInFlightBurstsWhereItIs()
+    {
+        BareRound();
+        var prefab = ((System.Collections.Generic.List<SkillRange.ShotInfo>)Scenes.SkillPrefab(Skill.RangeExplosion).Get("shotInfos"))[0].p_shot;
+        var at = Hero.tr.position + new Vector3(5f, 1f, 0f);
+        PoolManager.ins.GetShot(prefab, at, Quaternion.identity).Init(new DmgInfo { from = Hero, p = prefab });
+        Game.Wait(4f);
+        var zone = Program.Find("PoolManager/zone_explosion").transform.Cast<Transform>().Single(z => z.gameObject.activeSelf);
+        Assert.Equal(at.x, zone.position.x, 1);
+        Assert.Equal(at.z, zone.position.z, 1);
     }
 
     [Fact]
