@@ -39,7 +39,7 @@ public class ShotChainExplosion : Shot{
                 Vector3 genPos = startPos + startRot * Quaternion.Euler (0, curAng, 0) * new Vector3 (0, 0, 3 * waveCnt_);
                 Quaternion genRot = Quaternion.identity;
                 Transform tmp = PoolManager.ins.GetObjectFromPool (explosionP, genPos, genRot)as Transform;
-                tmp.SendMessage ("Init", new DmgInfo () { dmg = 10 });
+                tmp.SendMessage ("Init", _d);
                 AudioManager.ins.Play (ac_explode);
             }
 
