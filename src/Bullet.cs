@@ -104,6 +104,7 @@ public class Bullet : Shot
             {
                 var hitGo = hit.transform.gameObject;
                 bool isDying = true;
+                bool isPenatrating = false;
                 if (reflectCnt_ > 0)
                 {
                     isDying = false;
@@ -116,8 +117,8 @@ public class Bullet : Shot
                 if (penatrateCnt_ > 0)
                 {
                     isDying = false;
+                    isPenatrating = true;
                     --penatrateCnt_;
-                    d.dmg *= dmgReduceRateOnPenatrate;
                 }
 
                 d.ins = this;
@@ -160,12 +161,14 @@ public class Bullet : Shot
                             // references such as from and buff stay shared.
                             DmgInfo nd = (DmgInfo)d.Clone();
                             nd.leftSubShotCnt--;
-                            // Each sub-shot gets a random yaw within 90 degrees either side.
-                            Shot subBullet = PoolManager.ins.GetShot(nd.p, this.tr.position, Quaternion.Euler(0, Random.Range(-90f, 90f), 0));
+                            // Each sub-shot gets a random yaw within 90 degrees either side of the bullet's heading.
+                            Shot subBullet = PoolManager.ins.GetShot(nd.p, this.tr.position, this.tr.rotation * Quaternion.Euler(0, Random.Range(-90f, 90f), 0));
                             subBullet.Init(nd);
                         }
                     }
                 }
+                // Each pierce lowers the damage for every later hit, after the pierced one's.
+                if (isPenatrating) d.dmg *= dmgReduceRateOnPenatrate;
             }
             // Moves by rayDir, which is the reflected direction after a bounce.
             tr.position = oldPos + rayDir;

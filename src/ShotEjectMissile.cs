@@ -81,8 +81,6 @@ public class ShotEjectMissile : Shot
                 if (penatrateCnt_ > 0){
                     deactive = false;
                     penatrateCnt_--;
-                    // Each pierce lowers the damage for every later hit.
-                    d.dmg *= dmgReduceRateOnPenatrate;
                 }
                 d.force = tr.forward * knockBack;
                 if(obj.layer == 0 ){ //wall
@@ -106,6 +104,9 @@ public class ShotEjectMissile : Shot
                     if (deactive)
                         PoolManager.ins.ReturnObjToPool(d.p, this);
                 }
+                // Each pierce lowers the damage for every later hit, after the pierced one's.
+                if (!deactive)
+                    d.dmg *= dmgReduceRateOnPenatrate;
             }
             oldPos = tr.position;
             yield return null;
