@@ -20,6 +20,7 @@ public class SkillDash : Skill
 
     bool isCheckPosZ;
     float targetPosZ;
+    float initMass;
     [HideInInspector] public float dmgMultiByUpgrade = 1;
 
     public override void Init(Character _character, S _s, Transform parent = null)
@@ -90,7 +91,8 @@ public class SkillDash : Skill
         GM.ins.canShowUiSkillCards = false;
         float leftT = duration;
         float initVelZ = GM.ins.defaultScrollVelZ;
-        float initMass = character.rg.mass;
+        // A dash started again while one runs keeps the mass from before the first.
+        if (!isOn) initMass = character.rg.mass;
 
         isOn = true;
         triggerCol.enabled = true;
