@@ -121,15 +121,15 @@ public class SkillOnHit :  Skill
                 // Reflection only applies when the hit came from a shot instance.
                 if (chance2 < statsD[Stat.Type.Chance].c && d.ins)
                 {
-                    d.dmg = 0;
                     // Reflects the shot's facing around the flat direction from the character to
                     // the shot, ignoring height.
                     var dist = d.ins.tr.position - new Vector3(character.tr.position.x, d.ins.tr.position.y, character.tr.position.z);
-                    var rot = Quaternion.LookRotation(Vector3.Reflect(d.ins.tr.forward, dist));
+                    var rot = Quaternion.LookRotation(Vector3.Reflect(d.ins.tr.forward, dist.normalized));
                     var shot = PoolManager.ins.GetShot(d.p, d.ins.tr.position, rot);
-                    // Works on a clone so the zeroed original is left alone, and the reflected
-                    // shot is owned by the character with no fixed target.
+                    // Works on a clone taken before the original is zeroed, so the reflected shot
+                    // keeps the damage, owned by the character with no fixed target.
                     var newD= (DmgInfo)d.Clone();
+                    d.dmg = 0;
                     newD.from = character;
                     newD.to = null;
 
