@@ -77,7 +77,7 @@ public class SkillRevolvingObject : Skill, IHitBoxParent
             hitBox.gameObject.SetActive(true);
             inss_shield.Add(hitBox);
         }
-        statsD[Stat.Type.CoolTime].c = 0;
+        statsD[Stat.Type.CoolTime].c = statsD[Stat.Type.CoolTime].m;
     }
 
     private void Update()
@@ -119,7 +119,7 @@ public class SkillRevolvingObject : Skill, IHitBoxParent
         if ((1 << _col.gameObject.layer & lMask) == 0) return;
 
         var actor = _col.GetComponent<Actor>();
-        var dir = actor.tr.position - character.tr.position;
+        var dir = _col.transform.position - character.tr.position;
         var force = dir.normalized * forceFactorI;
         _col.SendMessage("OnHit", new DmgInfo { dmg = statsD[Stat.Type.Dmg].c, force = force });
         if (actor && onTriggerBuffS.id != 0)
