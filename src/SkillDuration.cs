@@ -42,6 +42,10 @@ public class SkillDuration : Skill
         {
             case Invisible:
                 StopCoroutine("IEnum_invisible");
+                // Stopped while invisible, the character is shown again; a dash keeps its own layer.
+                if (character.gameObject.layer == 9) character.gameObject.layer = layerI;
+                character.isVisible = true;
+                for (int i = 0; i < character.activeSkins.Count; i++) character.activeSkins[i].material.shader = shaderI;
                 break;
         }
     }
