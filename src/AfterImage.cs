@@ -21,10 +21,14 @@ public class AfterImage : MonoBehaviour {
 	public void StopIt () {
 
 		// Cancelling the fades also drops their Destroy callbacks, so the loop below must destroy
-		// every snapshot itself.
+		// every snapshot itself, with the mesh and material made for it.
 		LeanTween.cancel(gameObject);
 		StopCoroutine("IEnum_afterImg");
-		for (int i = 0; i < afterImgs.Count; i++)   Destroy(afterImgs[i].gameObject);
+		for (int i = 0; i < afterImgs.Count; i++) {
+
+			if (afterImgs[i]) { Destroy(afterImgs[i].GetComponent<MeshFilter>().mesh); Destroy(afterImgs[i].GetComponent<MeshRenderer>().material); }
+			Destroy(afterImgs[i].gameObject);
+		}
 		afterImgs.Clear();
 	}
 	private IEnumerator IEnum_afterImg () {
@@ -52,13 +56,15 @@ public class AfterImage : MonoBehaviour {
 					afterImgs.Add(go);
 
 					// Fades alpha from 1 to 0 over 0.5 s regardless of time scale, then destroys
-					// the snapshot.
+					// the snapshot, its mesh and its material.
 					LeanTween.value(gameObject, t0 => {
 
 						meshRen.material.SetColor("_Color", Color.Lerp(new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f), t0));
 					
 					}, 0f, 1f, .5f).setIgnoreTimeScale(true).setOnComplete(()=> {
 						
+						Destroy(mesh);
+						Destroy(meshRen.material);
 						Destroy(go);
 					});
 				}
