@@ -54,6 +54,12 @@ public class Buff : MonoBehaviour {
 				"buff_electric"
 			}
 		},
+		{
+			Id.Heal,
+			new List<object>(){
+				"buff_heal"
+			}
+		},
 	};
 	/// <summary>
 	/// One queue per id. MakeBuff and Remove both look up the id's queue here.
