@@ -58,6 +58,8 @@ public class ShotElectric : Shot
                     if (poss.Count > 0)
                     {
                         poss.RemoveAt(0);
+                        lr.positionCount = poss.Count;
+                        for (int i = 0; i < poss.Count; i++) lr.SetPosition(i, poss[i]);
                     }
                     else
                     {

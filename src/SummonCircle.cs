@@ -31,6 +31,7 @@ public class SummonCircle : MonoBehaviour
         if (co != null)
         {
             StopCoroutine(co);
+            LeanTween.cancel(meshTr.gameObject);
         }
         co = StartCoroutine(IEnum_show(durtion));
     }
