@@ -340,6 +340,7 @@ public class SkillTests
         Assert.Equal(hp - (2.5f + 0.75f * 2f), Hp(creature).c, 3);
         Assert.True(WaitFor(() => !creature.GetSameBuff(Buff.Id.Poison), 5f));
         Buff.MakeBuff(new Buff.S { id = Buff.Id.Poison }).ApplyTo(null);
+        Buff.MakeBuff(new Buff.S { id = Buff.Id.Heal }).ApplyTo(null);
 
         BareRound();
         Take(Skill.AuraDmg);
@@ -356,5 +357,105 @@ public class SkillTests
         var boomerang = PoolManager.ins.GetComponentInChildren<ShotBoomerang>();
         Assert.Equal(11, boomerang.GetComponentsInChildren<MeshRenderer>(true).Length);
         Assert.Single(boomerang.GetComponentsInChildren<MeshRenderer>());
+    }
+
+    static Shot ShotP(string id) { return ((List<SkillRange.ShotInfo>)Scenes.SkillPrefab(id).Get("shotInfos"))[0].p_shot; }
+
+    static DmgInfo blast;
+    public class Blast : MonoBehaviour { public void Init(DmgInfo d) { blast = d; } }
+
+    [Fact]
+    public void ChainBlastsCarryTheShootersDmgInfoAndPiercingShotsHitWithFullDamage()
+    {
+        BareRound();
+        var chain = new GameObject("chain").AddComponent<ShotChainExplosion>().Set("explosionP", new GameObject("blast").AddComponent<Blast>().transform);
+        var d = new DmgInfo { dmg = 33f, shotCnt = 1f, from = Hero };
+        chain.Init(d);
+        Assert.Same(d, blast);
+
+        foreach (var (id, x) in new[] { (Skill.RangeFlyingSword, 0f), (Skill.RangePanertrate, -4f) })
+        {
+            var p = ShotP(id);
+            var creature = Spawn(10f, x);
+            float hp = Hp(creature).c;
+            PoolManager.ins.GetShot(p, Hero.tr.position + new Vector3(x, 1f, 0f), Hero.tr.rotation).Init(new DmgInfo { dmg = 20f, speed = 30f, from = Hero, to = creature, p = p });
+            Assert.True(WaitFor(() => Hurt(creature), 4f));
+            Assert.Equal(hp - 20f, Hp(creature).c, 3);
+        }
+    }
+
+    [Fact]
+    public void ARageBurstUsedAgainMidDashLeavesTheMassAsItWas()
+    {
+        BareRound();
+        float mass = Hero.rg.mass;
+        Hero.sSkill.Use();
+        Game.Wait(0.5f);
+        Hero.sSkill.Use();
+        Assert.True(WaitFor(() => !Hero.sSkill.isOn, 8f));
+        Assert.Equal(mass, Hero.rg.mass);
+    }
+
+    [Fact]
+    public void AReflectedShotKeepsItsDamageAndMirrorsOffTheLineToTheCharacter()
+    {
+        BareRound();
+        var reflect = (SkillOnHit)Take(Skill.Reflect);
+        reflect.statsD[Skill.Stat.Type.Chance].c = 1f;
+        var p = ShotP(Skill.RangeFire);
+        var incoming = PoolManager.ins.GetShot(p, Hero.tr.position + new Vector3(3f, 1f, 4f), Quaternion.LookRotation(Vector3.back));
+        var before = PoolManager.ins.GetComponentsInChildren<Bullet>();
+        reflect.OnHit(new DmgInfo { dmg = 8f, from = Spawn(20f), ins = incoming, p = p });
+        var back = PoolManager.ins.GetComponentsInChildren<Bullet>().Except(before).Single();
+        Assert.Equal(8f, ((DmgInfo)back.Get("d")).dmg);
+        Assert.Equal(0.96f, back.tr.forward.x, 2);
+        Assert.Equal(0.28f, back.tr.forward.z, 2);
+    }
+
+    [Fact]
+    public void AShieldTouchesWhatHasNoActorAndABrokenOneWaitsItsCoolTime()
+    {
+        BareRound();
+        var shields = (SkillRevolvingObject)Take(Skill.RevolvingShield);
+        var shield = shields.GetComponentInChildren<HitBox>();
+        float hp = shield.hp;
+        shields.OnHitBoxTrigger(shield, new GameObject("wall") { layer = 11 }.AddComponent<BoxCollider>());
+        Assert.Equal(hp - shields.statsD[Skill.Stat.Type.Dmg].c, shield.hp);
+        shield.SendMessage("OnHit", new DmgInfo { dmg = hp });
+        Assert.False(shield.gameObject.activeSelf);
+        Game.Wait(3f);
+        Assert.False(shield.gameObject.activeSelf);
+        Assert.True(WaitFor(() => shield.gameObject.activeSelf, 3f));
+    }
+
+    [Fact]
+    public void InvisibilityStoppedWhileItHidesShowsTheCharacterAgain()
+    {
+        BareRound();
+        int layer = Hero.gameObject.layer;
+        var shader = Hero.activeSkins[0].material.shader;
+        var invisible = Take(Skill.Invisible);
+        Assert.False(Hero.isVisible);
+        invisible.StopUse();
+        Assert.True(Hero.isVisible);
+        Assert.Equal(layer, Hero.gameObject.layer);
+        Assert.Same(shader, Hero.activeSkins[0].material.shader);
+    }
+
+    [Fact]
+    public void AfterImagesFreeTheMeshAndMaterialMadeForEachSnapshot()
+    {
+        BareRound();
+        var trail = Hero.GetComponent<AfterImage>();
+        trail.StartIt();
+        Game.Wait(0.1f);
+        var snaps = (List<GameObject>)trail.Get("afterImgs");
+        UnityEngine.Object[] Made(GameObject go) { return new UnityEngine.Object[] { go.GetComponent<MeshFilter>().mesh, go.GetComponent<MeshRenderer>().material }; }
+        var faded = Made(snaps[0]);
+        Game.Wait(0.6f);
+        var stopped = Made(snaps.Last());
+        trail.StopIt();
+        Host.Frame();
+        Assert.All(faded.Concat(stopped), o => Assert.False(o));
     }
 }
