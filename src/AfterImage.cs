@@ -56,7 +56,7 @@ public class AfterImage : MonoBehaviour {
 					afterImgs.Add(go);
 
 					// Fades alpha from 1 to 0 over 0.5 s regardless of time scale, then destroys
-					// the snapshot, its mesh and its material.
+					// the snapshot, its mesh and its material, and drops it from the list.
 					LeanTween.value(gameObject, t0 => {
 
 						meshRen.material.SetColor("_Color", Color.Lerp(new Color(1f, 1f, 1f, 1f), new Color(1f, 1f, 1f, 0f), t0));
@@ -66,6 +66,7 @@ public class AfterImage : MonoBehaviour {
 						Destroy(mesh);
 						Destroy(meshRen.material);
 						Destroy(go);
+						afterImgs.Remove(go);
 					});
 				}
 			}

@@ -451,8 +451,10 @@ public class SkillTests
         Game.Wait(0.1f);
         var snaps = (List<GameObject>)trail.Get("afterImgs");
         UnityEngine.Object[] Made(GameObject go) { return new UnityEngine.Object[] { go.GetComponent<MeshFilter>().mesh, go.GetComponent<MeshRenderer>().material }; }
-        var faded = Made(snaps[0]);
+        var first = snaps[0];
+        var faded = Made(first);
         Game.Wait(0.6f);
+        Assert.DoesNotContain(first, snaps);
         var stopped = Made(snaps.Last());
         trail.StopIt();
         Host.Frame();
