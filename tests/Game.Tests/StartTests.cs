@@ -5,6 +5,17 @@ using Xunit;
 
 public class StartTests
 {
+    /// <summary>A first run's save with edit's changes saved; the next Boot on it is the test's.</summary>
+    static string Saved(System.Action edit)
+    {
+        var save = Game.NewSave();
+        Game.Boot(save);
+        Game.Wait(1);
+        edit();
+        GPSManager.ins.Save();
+        return save;
+    }
+
     [Fact]
     public void FirstRunGoesToTheIntroAndALaterRunToTheLobby()
     {
@@ -44,11 +55,7 @@ public class StartTests
     [Fact]
     public void ASaveWrittenByOneRunIsLoadedByTheNext()
     {
-        var save = Game.NewSave();
-        Game.Boot(save);
-        Game.Wait(1);
-        User.ins.s.coin = 4321;
-        GPSManager.ins.Save();
+        var save = Saved(() => User.ins.s.coin = 4321);
 
         Game.Boot(save);
         Game.Wait(1);
@@ -60,11 +67,7 @@ public class StartTests
     [Fact]
     public void LocalSaveIsTakenBeforeTheCloudSnapshot()
     {
-        var save = Game.NewSave();
-        Game.Boot(save);
-        Game.Wait(1);
-        User.ins.s.coin = 10;
-        GPSManager.ins.Save();
+        var save = Saved(() => User.ins.s.coin = 10);
         Singleton<GooglePlaySavedGamesManager>.Instance.CreateNewSnapshot(GPSManager.autoSave, "", null, Newtonsoft.Json.JsonConvert.SerializeObject(new { coin = 20 }), 0);
 
         Game.Boot(save);
@@ -75,11 +78,7 @@ public class StartTests
     [Fact]
     public void CloudSnapshotIsTakenWhenThereIsNoLocalSave()
     {
-        var save = Game.NewSave();
-        Game.Boot(save);
-        Game.Wait(1);
-        User.ins.s.coin = 77;
-        GPSManager.ins.Save();
+        var save = Saved(() => User.ins.s.coin = 77);
         PlayerPrefs.DeleteAll();
 
         Game.Boot(save);
@@ -100,13 +99,13 @@ public class StartTests
     [Fact]
     public void AnOlderSaveWithFewerStatsLoadsWithTheNewOnesAdded()
     {
-        var save = Game.NewSave();
-        Game.Boot(save);
-        Game.Wait(1);
-        User.ins.s.coin = 4321;
-        int count = User.ins.s.characterS.stats.Count;
-        User.ins.s.characterS.stats.RemoveAt(count - 1);
-        GPSManager.ins.Save();
+        int count = 0;
+        var save = Saved(() =>
+        {
+            User.ins.s.coin = 4321;
+            count = User.ins.s.characterS.stats.Count;
+            User.ins.s.characterS.stats.RemoveAt(count - 1);
+        });
 
         Game.Boot(save);
         Game.Wait(1);
@@ -118,11 +117,7 @@ public class StartTests
     [Fact]
     public void AQuitWhileTheCloudLoadIsPendingOverwritesNoSave()
     {
-        var save = Game.NewSave();
-        Game.Boot(save);
-        Game.Wait(1);
-        User.ins.s.coin = 77;
-        GPSManager.ins.Save();
+        var save = Saved(() => User.ins.s.coin = 77);
         PlayerPrefs.DeleteAll();
 
         // The cloud's answer is held back, as a slow network would, until after the quit.
