@@ -37,13 +37,13 @@ public class LoadingManager : MonoBehaviour
             doShowIntro = !(PlayerPrefs.GetInt("showIntro") != 0);
         }
         // An explicit target scene always takes priority over the first-run intro.
-        var needToShowTips = doShowIntro && !Loading.isIntroLoaded;
+        var needToShowIntro = doShowIntro && !Loading.isIntroLoaded;
         var hasTargetScene = Loading.targetScene != null && Loading.targetScene != string.Empty;
         if(hasTargetScene)
         {
-            needToShowTips = false;
+            needToShowIntro = false;
         }
-        if(needToShowTips)
+        if(needToShowIntro)
         {
             txt_tip.text = JLang.Get(string.Empty, string.Empty);
         }
@@ -52,7 +52,7 @@ public class LoadingManager : MonoBehaviour
             txt_tip.text = JLang.ToStr(Loading.tips[Random.Range(0, Loading.tips.Count)]);
         }
 
-        if (needToShowTips)
+        if (needToShowIntro)
         {
             PlayerPrefs.SetInt("showIntro", 1);
             Loading.isIntroLoaded = true;
