@@ -194,17 +194,17 @@ public class User : MonoBehaviour
         /// and rwd persist.
         /// </summary>
         [HorizontalGroup("H", 0, 0, 0, 0), HideLabel]
-        [Newtonsoft.Json.JsonIgnoreAttribute]
+        [JsonIgnore]
         public Record.Id recordId;
         [HorizontalGroup("H", 0, 0, 0, 0), HideLabel]
-        [Newtonsoft.Json.JsonIgnoreAttribute]
+        [JsonIgnore]
         public float targetVal;
 
         [HorizontalGroup("H", 0, 0, 0, 0), HideLabel]
-        [Newtonsoft.Json.JsonIgnoreAttribute]
+        [JsonIgnore]
         public RewardType rewardType;
         [HorizontalGroup("H", 0, 0, 0, 0), HideLabel]
-        [Newtonsoft.Json.JsonIgnoreAttribute]
+        [JsonIgnore]
         public float rewardVal;
 
         [HorizontalGroup("H", 0, 0, 0, 0), HideLabel]
@@ -225,13 +225,13 @@ public class User : MonoBehaviour
         }
     }
 
-    [Sirenix.OdinInspector.Button(Sirenix.OdinInspector.ButtonSizes.Small)]
+    [Button(ButtonSizes.Small)]
     public void DeleteAllSave()
     {
         PlayerPrefs.DeleteAll();
     }
 
-    [Sirenix.OdinInspector.Button(Sirenix.OdinInspector.ButtonSizes.Small)]
+    [Button(ButtonSizes.Small)]
     void SetCostumeLv0()
     {
         DeleteAllSave();
@@ -241,7 +241,7 @@ public class User : MonoBehaviour
             s.characterS.costumeSs[i].l = 0;
         }
     }
-    [Sirenix.OdinInspector.Button(Sirenix.OdinInspector.ButtonSizes.Small)]
+    [Button(ButtonSizes.Small)]
     void SetCostumeLv1()
     {
         DeleteAllSave();
@@ -250,7 +250,7 @@ public class User : MonoBehaviour
             s.characterS.costumeSs[i].l = 1;
         }
     }
-    [Sirenix.OdinInspector.Button(Sirenix.OdinInspector.ButtonSizes.Small)]
+    [Button(ButtonSizes.Small)]
     void SetStatLv1()
     {
         DeleteAllSave();
@@ -259,7 +259,7 @@ public class User : MonoBehaviour
             s.characterS.stats[i].l = 1;
         }
     }
-    [Sirenix.OdinInspector.Button(Sirenix.OdinInspector.ButtonSizes.Small)]
+    [Button(ButtonSizes.Small)]
     void SetStatLvBeforeMax()
     {
         DeleteAllSave();
