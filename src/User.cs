@@ -100,14 +100,13 @@ public class User : MonoBehaviour
         /// </summary>
         public S Deserialze(string data)
         {
-            var t = characterS;
             var dataS = JsonConvert.DeserializeObject<S>(data);
             ///기존 데이터는 그대로 적용하고 스텟이 변경되었을 경우 그 값만 변경해줌.
             // Stats are paired by index as quests are below; stats missing from an older save are
             // added from the defaults.
-            for (int i = 0; i < t.stats.Count; i++)
+            for (int i = 0; i < characterS.stats.Count; i++)
             {
-                var cur = t.stats[i];
+                var cur = characterS.stats[i];
                 if (i >= dataS.characterS.stats.Count)
                 {
                     dataS.characterS.stats.Add(cur);
@@ -269,7 +268,6 @@ public class User : MonoBehaviour
     {
         var cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject activity = cls.GetStatic<AndroidJavaObject>("currentActivity");
-        string path = activity.Call<AndroidJavaObject>("getFilesDir").Call<string>("getPath");
-        return path;
+        return activity.Call<AndroidJavaObject>("getFilesDir").Call<string>("getPath");
     }
 }
