@@ -52,8 +52,7 @@ public static class JLang
             // Auto is resolved on every call, so a system language change takes effect on the next
             // lookup.
             case Locale.Auto:
-                var either = Application.systemLanguage;
-                if (either == SystemLanguage.Korean)
+                if (Application.systemLanguage == SystemLanguage.Korean)
                 {
                     return data.ko;
                 }
@@ -68,8 +67,7 @@ public static class JLang
         {
             case Locale.Kor: return data.ko;
             case Locale.Auto:
-                var either = Application.systemLanguage;
-                if (either == SystemLanguage.Korean)
+                if (Application.systemLanguage == SystemLanguage.Korean)
                 {
                     return data.ko;
                 }
@@ -87,8 +85,7 @@ public static class JLang
         {
             case Locale.Kor: return data.ko;
             case Locale.Auto:
-                var either = Application.systemLanguage;
-                if (either == SystemLanguage.Korean)
+                if (Application.systemLanguage == SystemLanguage.Korean)
                 {
                     return data.ko;
                 }
@@ -103,8 +100,7 @@ public static class JLang
         {
             case Locale.Kor: return data.ko;
             case Locale.Auto:
-                var either = Application.systemLanguage;
-                if (either == SystemLanguage.Korean)
+                if (Application.systemLanguage == SystemLanguage.Korean)
                 {
                     return data.ko;
                 }
@@ -121,8 +117,7 @@ public static class JLang
         {
             case Locale.Kor: return _ko;
             case Locale.Auto:
-                var either = Application.systemLanguage;
-                if (either == SystemLanguage.Korean)
+                if (Application.systemLanguage == SystemLanguage.Korean)
                 {
                     return _ko;
                 }
