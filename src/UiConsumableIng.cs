@@ -52,7 +52,7 @@ public class UiConsumableIng : MonoBehaviour
         else
         {
             consumables.Add(consumable);
-            Transform ins = Transform.Instantiate(p_icon) as Transform;
+            Transform ins = Transform.Instantiate(p_icon);
             var img = ins.GetComponent<Image>();
             var txt_cnt = ins.Find("img_quantity");
 
