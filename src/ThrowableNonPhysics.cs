@@ -52,7 +52,7 @@ public class ThrowableNonPhysics : Shot{
             lmask_attackable = Layer.GetEnemy (d.from.tag);
         } else {
             // Fixed layer mask, used when the throw deals no hit damage.
-            lmask_attackable = 134220801;
+            lmask_attackable = Layer.ObjAndScreen;
         }
         isStoped = false;
         this.enabled = true;
@@ -87,7 +87,7 @@ public class ThrowableNonPhysics : Shot{
                             // "H"; such hits are ignored and the object keeps flying.
                             if (!hitTr.CompareTag (d.from.tag) || hitTr.CompareTag ("H")) {
                                 if (p_hit) {
-                                    Transform tmp = PoolManager.ins.GetObjectFromPool (p_hit, hit.point, Quaternion.identity) as Transform;
+                                    Transform tmp = PoolManager.ins.GetObjectFromPool (p_hit, hit.point, Quaternion.identity);
                                     tmp.SendMessage ("Init", d, SendMessageOptions.DontRequireReceiver);
                                 }
                                 hitTr.SendMessage ("OnHit",d,SendMessageOptions.DontRequireReceiver);
