@@ -94,7 +94,7 @@ public class ThrowableNonPhysicsSpherecast : Shot
                             {
                                 if (p_hit)
                                 {
-                                    Transform tmp = PoolManager.ins.GetObjectFromPool(p_hit,hit.point,Quaternion.FromToRotation(p_hit.forward,hit.normal)) as Transform;
+                                    Transform tmp = PoolManager.ins.GetObjectFromPool(p_hit,hit.point,Quaternion.FromToRotation(p_hit.forward,hit.normal));
                                     tmp.SendMessage("Init", d, SendMessageOptions.DontRequireReceiver);
                                 }
                                 hitTr.SendMessage("OnHit", d, SendMessageOptions.DontRequireReceiver);
@@ -137,7 +137,7 @@ public class ThrowableNonPhysicsSpherecast : Shot
             {
                 // Shows where the throw ends: at its final hit point, facing the normal, when it stopped
                 // on a hit, else where its life ran out.
-                Transform tmp = PoolManager.ins.GetObjectFromPool(p_hit,tr.position, isStoped ? Quaternion.FromToRotation(p_hit.forward, hit.normal) : p_hit.rotation) as Transform;
+                Transform tmp = PoolManager.ins.GetObjectFromPool(p_hit,tr.position, isStoped ? Quaternion.FromToRotation(p_hit.forward, hit.normal) : p_hit.rotation);
                 tmp.SendMessage ("Init", d, SendMessageOptions.DontRequireReceiver);
             }
             PoolManager.ins.ReturnObjToPool (d.p, this);
