@@ -274,7 +274,7 @@ public class Creature : Character
                             RaycastHit hit;
                             // Melee does not telegraph or attack while another layer-11 body is
                             // within 3 units ahead.
-                            if (Physics.Raycast(ray, out hit, 3, 1 << 11))
+                            if (Physics.Raycast(ray, out hit, 3, Layer.CreatureOnly))
                                 uiMarkWarning.gameObject.SetActive(false);
                             else
                             {
