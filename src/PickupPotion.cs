@@ -12,13 +12,13 @@ public class PickupPotion : Pickup
 		character = _character;
 		
 		// Heal is 10 times HpPotionMulti's m, so a multiplier of 1.5 heals 15.
-		float characterCallDmg = 10f * character.statsD[Character.Stat.Type.HpPotionMulti].m;
-		print (character.name + " hp 회복..." + characterCallDmg);
-		character.statsD[Character.Stat.Type.Hp].c += characterCallDmg;
+		float healAmount = 10f * character.statsD[Character.Stat.Type.HpPotionMulti].m;
+		print (character.name + " hp 회복..." + healAmount);
+		character.statsD[Character.Stat.Type.Hp].c += healAmount;
 		// Hp is clamped to its m value, so healing never overshoots.
 		character.statsD[Character.Stat.Type.Hp].c = Mathf.Min (character.statsD[ Character.Stat.Type.Hp ].c, character.statsD[ Character.Stat.Type.Hp ].m);
 		
-		FX _fx = ((Component)PoolManager.ins.GetObjectFromPool ( fx.tr, character.tr.position, Quaternion.identity )).GetComponent<FX>();
+		FX _fx = PoolManager.ins.GetObjectFromPool ( fx.tr, character.tr.position, Quaternion.identity ).GetComponent<FX>();
 		_fx.tr.SetParent (character.tr);
 		_fx.tr.localScale = Vector3.one;
 		_fx.Play (1f);
