@@ -217,16 +217,16 @@ public class Character : Actor, IControlMove, IDestoyable, IRespawnable
                 // subtracted from the maximum instead of added.
                 foreach (KeyValuePair<Stat.Type, float> statMulti in setInfo.statMultise)
                 {
-                    float statMulti2 = Costume.Set.GetStatMulti(statMulti.Value, setLv);
+                    float setStatMulti = Costume.Set.GetStatMulti(statMulti.Value, setLv);
                     Stat stat = s.stats.Find(x => x.t == statMulti.Key);
                     // Unlike ApplyCostume, set bonuses are not clamped to min or max here.
                     if (stat.lvFactor >= 0)
                     {
-                        stat.m += stat.i * statMulti2;
+                        stat.m += stat.i * setStatMulti;
                     }
                     else
                     {
-                        stat.m -= stat.i * statMulti2;
+                        stat.m -= stat.i * setStatMulti;
                     }
                 }
             }
