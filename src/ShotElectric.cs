@@ -23,7 +23,7 @@ public class ShotElectric : Shot
         targetTr = null;
 
         if (d.to == null)
-            d.to = Detector.GetClosestActor(d.from.tag,tr.position, tr,30, 2048);
+            d.to = Detector.GetClosestActor(d.from.tag,tr.position, tr,30, Layer.CreatureOnly);
         if (d.to != null)
             targetTr = d.to.tr;
 
@@ -44,7 +44,7 @@ public class ShotElectric : Shot
         {
             if (targetTr == null)
             {
-                Actor actor = Detector.GetClosestActor(d.from.tag, tr.position, tr, 30, 2048);
+                Actor actor = Detector.GetClosestActor(d.from.tag, tr.position, tr, 30, Layer.CreatureOnly);
 
                 if (actor)
                 {
@@ -100,7 +100,7 @@ public class ShotElectric : Shot
                             isSubShotGenerated = true;
                             if (d.leftSubShotCnt > 0)
                             {
-                                List<Transform> ts = Detector.GetClosestTargets(d.from.tag, targetTr.position, tr, 20, 2048);
+                                List<Transform> ts = Detector.GetClosestTargets(d.from.tag, targetTr.position, tr, 20, Layer.CreatureOnly);
                                 for (int i = 0, cnt= Mathf.Min (ts.Count, 2); i < cnt; i++)
                                 {
                                     // Each child gets a cloned DmgInfo with one fewer chain left,

@@ -57,7 +57,7 @@ public class SkillDashPrompt : Skill
             {
                 // If there is no target, the code waits one frame and that attempt still counts
                 // toward ShotCnt.
-                var target = Detector.GetRandomActor(character.tag, character.tr.position, character.tr, 20, 2048);
+                var target = Detector.GetRandomActor(character.tag, character.tr.position, character.tr, 20, Layer.CreatureOnly);
                 if (target)
                 {
                     hasTarget = true;

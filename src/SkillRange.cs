@@ -162,7 +162,7 @@ public class SkillRange : Skill
                         fireRot = Quaternion.Euler(0, Random.Range(-spreadAngYHalf, spreadAngYHalf), 0);
                         break;
                     case ShotSet.Targeting.RandomTarget:
-                        targetActor = Detector.GetRandomActor(character.tag, character.tr.position, character.tr, 30f, 2048);
+                        targetActor = Detector.GetRandomActor(character.tag, character.tr.position, character.tr, 30f, Layer.CreatureOnly);
                         if (targetActor != null)
                         {
                             fireRot = Quaternion.LookRotation(targetActor.tr.position - fireRoot.position);
@@ -176,7 +176,7 @@ public class SkillRange : Skill
 
                         if (targetActor == null)
                         {
-                            targetActor = Detector.GetClosestActor(character.tag, character.tr.position, character.tr, 30f, 2048);
+                            targetActor = Detector.GetClosestActor(character.tag, character.tr.position, character.tr, 30f, Layer.CreatureOnly);
                         }
                         if (targetActor != null)
                         {
