@@ -41,7 +41,7 @@ public class SkillDash : Skill
                     ;
                 break;
             case "H":
-                lMask = 1 << 8; //방해요소만 넉백
+                lMask = Layer.CharacterOnly; //방해요소만 넉백
                 break;
         }
         // Using the dash at init uses up one level of the skill, never going below 0, and its icon

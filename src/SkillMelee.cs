@@ -67,7 +67,7 @@ public class SkillMelee : Skill
                     ;
                 break;
             case "H":
-                lMask = 1 << 8;
+                lMask = Layer.CharacterOnly;
                 break;
         }
     }

@@ -40,10 +40,10 @@ public class SkillRevolvingObject : Skill, IHitBoxParent
             case "A":
                 // Layer masks chosen by the owner's tag; other tags leave the mask at 0, so
                 // triggers never hit anything.
-                lMask = 1 << 11;
+                lMask = Layer.CreatureOnly;
                 break;
             case "H":
-                lMask = 1 << 8;
+                lMask = Layer.CharacterOnly;
                 break;
         }
         Statics.SetTagRecursively(gameObject, character.tag);
