@@ -199,13 +199,12 @@ public class SkillDash : Skill
         //1.장애물에 부딪히면 아작내버림.
         if (((1 << _col.gameObject.layer) & lMask) != 0)
         {
-            Vector3 appliedForce = Vector3.zero;
             var dmg = new DmgInfo()
             {
                 dmgType = DmgType.InstantDestroy,
                 dmg = 100000,
                 from = character,
-                force = appliedForce,
+                force = Vector3.zero,
                 isDirectHit = false
             };
             // Damage is a very large value of type InstantDestroy with zero force, so targets are
