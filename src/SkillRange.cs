@@ -58,10 +58,9 @@ public class SkillRange : Skill
                 fireRoot = character.fireRoot ? character.fireRoot : tr;
                 break;
         }
-        var setInfo = shotInfos;
-        for (int i = 0; i < setInfo.Count; i++)
+        for (int i = 0; i < shotInfos.Count; i++)
         {
-            var info = setInfo[i];
+            var info = shotInfos[i];
             // Creatures share the skill's own stats with every shot info. Otherwise each info's
             // stats are level-scaled, and the skill's stats end up as those of the last info in
             // the list.
