@@ -38,7 +38,7 @@ public class ShotChainExplosion : Shot{
                 // Wave 0 stacks all blasts at startPos, which is 3.5 units ahead of the wielder.
                 Vector3 genPos = startPos + startRot * Quaternion.Euler (0, curAng, 0) * new Vector3 (0, 0, 3 * waveCnt_);
                 Quaternion genRot = Quaternion.identity;
-                Transform tmp = PoolManager.ins.GetObjectFromPool (explosionP, genPos, genRot)as Transform;
+                Transform tmp = PoolManager.ins.GetObjectFromPool (explosionP, genPos, genRot);
                 tmp.SendMessage ("Init", _d);
                 AudioManager.ins.Play (ac_explode);
             }
