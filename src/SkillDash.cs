@@ -41,7 +41,7 @@ public class SkillDash : Skill
                     ;
                 break;
             case "H":
-                lMask = 1 << 8; //방해요소만 넉백
+                lMask = Layer.CharacterOnly; //방해요소만 넉백
                 break;
         }
         // Using the dash at init uses up one level of the skill, never going below 0, and its icon
@@ -199,13 +199,12 @@ public class SkillDash : Skill
         //1.장애물에 부딪히면 아작내버림.
         if (((1 << _col.gameObject.layer) & lMask) != 0)
         {
-            Vector3 appliedForce = Vector3.zero;
             var dmg = new DmgInfo()
             {
                 dmgType = DmgType.InstantDestroy,
                 dmg = 100000,
                 from = character,
-                force = appliedForce,
+                force = Vector3.zero,
                 isDirectHit = false
             };
             // Damage is a very large value of type InstantDestroy with zero force, so targets are

@@ -58,10 +58,9 @@ public class SkillRange : Skill
                 fireRoot = character.fireRoot ? character.fireRoot : tr;
                 break;
         }
-        var setInfo = shotInfos;
-        for (int i = 0; i < setInfo.Count; i++)
+        for (int i = 0; i < shotInfos.Count; i++)
         {
-            var info = setInfo[i];
+            var info = shotInfos[i];
             // Creatures share the skill's own stats with every shot info. Otherwise each info's
             // stats are level-scaled, and the skill's stats end up as those of the last info in
             // the list.
@@ -162,7 +161,7 @@ public class SkillRange : Skill
                         fireRot = Quaternion.Euler(0, Random.Range(-spreadAngYHalf, spreadAngYHalf), 0);
                         break;
                     case ShotSet.Targeting.RandomTarget:
-                        targetActor = Detector.GetRandomActor(character.tag, character.tr.position, character.tr, 30f, 2048);
+                        targetActor = Detector.GetRandomActor(character.tag, character.tr.position, character.tr, 30f, Layer.CreatureOnly);
                         if (targetActor != null)
                         {
                             fireRot = Quaternion.LookRotation(targetActor.tr.position - fireRoot.position);
@@ -176,7 +175,7 @@ public class SkillRange : Skill
 
                         if (targetActor == null)
                         {
-                            targetActor = Detector.GetClosestActor(character.tag, character.tr.position, character.tr, 30f, 2048);
+                            targetActor = Detector.GetClosestActor(character.tag, character.tr.position, character.tr, 30f, Layer.CreatureOnly);
                         }
                         if (targetActor != null)
                         {
