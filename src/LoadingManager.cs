@@ -34,7 +34,7 @@ public class LoadingManager : MonoBehaviour
         {
             // A stored nonzero value means the intro has already been shown, so doShowIntro
             // becomes false.
-            doShowIntro = !(PlayerPrefs.GetInt("showIntro") != 0);
+            doShowIntro = PlayerPrefs.GetInt("showIntro") == 0;
         }
         // An explicit target scene always takes priority over the first-run intro.
         var needToShowIntro = doShowIntro && !Loading.isIntroLoaded;
